@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace Evlelia {
+public class InputObject : Object {
+}
+}

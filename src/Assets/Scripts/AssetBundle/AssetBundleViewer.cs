@@ -1,0 +1,9 @@
+namespace Evlelia
+{
+	/// <summary>
+	/// アセットバンドルビューア
+	/// </summary>
+	public class AssetBundleViewer : UnityEngine.MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Evlelia
+{
+	[AddComponentMenu("Custom/Evlelia/ButtonAnimationTester")]
+    public class ButtonAnimationTester : MonoBehaviour
+    {
+		
+    }
+}

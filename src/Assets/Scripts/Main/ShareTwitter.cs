@@ -1,0 +1,69 @@
+using UnityEngine;
+using LitJson;
+
+namespace Evlelia
+{
+	// ---------------------------------------------------
+	// ツイッターシェア
+	// ---------------------------------------------------
+	public class ShareTwitter : ShareBase
+	{
+		//--------------------------------------------------------
+		// 定数
+		//--------------------------------------------------------
+
+		// パッケージ名
+		private static readonly string PACKAGE_NAME = "com.twitter.android";
+
+		// キャンセルフラグ
+		bool f_isCancelChecked = false;
+
+		// 結果フラグ
+		bool f_isAddBonus = false;
+        
+		public delegate void CallBackAddBonus();
+		private CallBackAddBonus f_cbAddBonusStart = null;
+		private CallBackAddBonus f_cbAddBonusEnd = null;
+
+        public ShareTwitter() {}
+
+		public override void OnAwake()
+		{
+			base.OnAwake();
+			SetName("ShareTwitter");
+		}
+
+		/** パッケージインストール確認(デバッグ) */
+		protected override bool _CheckInstalledPackage()
+		{
+			return true;
+		}
+
+		/** コールバック関数設定(成功時) */
+		public void SetCallBackAddBonusStart(CallBackAddBonus func)
+		{
+			f_cbAddBonusStart = func;
+		}
+		public void SetCallBackAddBonusEnd(CallBackAddBonus func)
+		{
+			f_cbAddBonusEnd = func;
+		}
+
+		/** ポスト支持 */
+		private void postMessage()
+		{
+
+		}
+
+		/** ポスト支持 */
+		private bool addBonus()
+		{
+			return false;
+		}
+
+		/** ポスト実行関数 */
+		protected override void _Post()
+		{
+		}
+	}
+}

@@ -1,0 +1,64 @@
+using UnityEngine;
+using Taldeza;
+
+using DefString = GlobalDefineProduct.DefString;
+using IntData = GlobalDefineProduct.IntData;
+using SceneID = GlobalDefineProduct.SceneID;
+using PtotoID = GlobalDefineProduct.PtotoID;
+using Coop = GlobalDefineProduct.Coop;
+using ScreenshotFunction = GlobalDefineProduct.ScreenshotFunction;
+using AdType = GlobalDefineProduct.AdType;
+using IconID = GlobalDefineProduct.IconID;
+using PopUpMessage = GlobalDefineProduct.PopUpMessage;
+using DebugCommandID = GlobalDefineProduct.DebugCommandID;
+using Value = GlobalDefineProduct.Value;
+
+namespace Evlelia
+{
+	// ================================================================ //
+	/// <summary>
+	/// LINEシェア.
+	/// </summary>
+	// ================================================================ //
+	public class ShareLine : ShareBase
+	{
+		// ---------------------------------------------------------------- //
+		/// アプリケーションパッケージ名
+		private static readonly string	PACKAGE_NAME = "jp.naver.line.android";			// LINE
+
+		// ---------------------------------------------------------------- //
+		// 起動時処理.
+		// ---------------------------------------------------------------- //
+		public override void OnAwake()
+		{
+			base.OnAwake();
+
+			// タスク名
+			SetName( "ShareLine" );
+		}
+
+		// ================================================================ //
+		// 実装.
+		// ================================================================ //
+
+		// ---------------------------------------------------------------- //
+		/// <summary>
+		/// アプリケーションがインストール済みかチェック.
+		/// </summary>
+		/// <returns>判定結果 true:成功 false:失敗</returns>
+		// ---------------------------------------------------------------- //
+		protected override bool _CheckInstalledPackage()
+		{
+			return true;
+		}
+
+		// ---------------------------------------------------------------- //
+		/// <summary>
+		/// 状態_掲示板.
+		/// </summary>
+		// ---------------------------------------------------------------- //
+		protected override void _Post()
+		{
+		}
+	}
+}

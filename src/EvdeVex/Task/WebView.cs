@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Evlelia
+{
+	public class WebView : Task
+	{
+		public WebView()
+		{
+		}
+	}
+}
