@@ -39,6 +39,10 @@ namespace Evlelia
         /// スプライトのリスト
         /// </summary>
         protected List<SpriteInfo> f_spriteInfos = new List<SpriteInfo>();
+        /// <summary>
+        /// 色 (f_color)
+        /// </summary>
+        protected Color f_internalColor { get { return f_color; } }
 
         public StillSprite()
         {

@@ -44,7 +44,7 @@ namespace Evlelia
 		public override void OnAwake()
 		{
 			this.SetName("HttpConnecter");
-			this.SetPauseGroup(Task.PauseGroup.System, forceAwake:false);
+			this.SetPauseGroup(Task.PauseGroup.System, alsoChild:false);
 			this.SetDebugLogGroup(DebugLogGroup.Network);
 		}
 

@@ -199,7 +199,7 @@ namespace Evlelia
 				if( null == f_www.error )
 				{
 					f_success = true;
-					File.WriteAllBytes( Application.persistentDataPath + "/image.png", f_www.bytes );
+					System.IO.File.WriteAllBytes( Application.persistentDataPath + "/image.png", f_www.bytes );
 				}
 				SetPhase( PHASE_POST );
 			}

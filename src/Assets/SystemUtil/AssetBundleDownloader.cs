@@ -654,7 +654,7 @@ namespace Evlelia
 
 		public void RetryToServer()
 		{
-			this.SetPhase(PHASE_IDLE, forceAwake:false);
+			this.SetPhase(PHASE_IDLE, forced:false);
 		}
 
 		public int GetDownloadProgress()

@@ -11,6 +11,7 @@ namespace Evlelia
 		private Texture f_texture;
 		private Material f_material;
 		private bool f_autoAdjustedScale = true;
+		private GameObject gameObjectOfParts { get { return this.f_gameObject; } set { this.f_gameObject = value; } }
 		public override void OnAwake()
 		{
 			base.OnAwake();

@@ -199,6 +199,8 @@ namespace Evlelia {
 
         private TextFilterMode f_textFilterMode = TextFilterMode.Bilinear; // Unityのデフォルト
 
+        private Color hm { get { return f_color; } } // 色 (f_color)
+
         // ------------------------------------------------------------------------
         //  Awake
         // ------------------------------------------------------------------------

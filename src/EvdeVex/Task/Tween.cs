@@ -1,10 +1,17 @@
 using UnityEngine;
 using System;
+using System.Collections;
 
 namespace Evlelia
 {
 	public class Tween
 	{
+		public const int TYPE_POSITION = GraphicObject.MoveEventType.POSITION;
+		public const int TYPE_ROTATION = GraphicObject.MoveEventType.ROTATION;
+		public const int TYPE_SCALE = GraphicObject.MoveEventType.SCALE;
+		public const int TYPE_COLOR = GraphicObject.MoveEventType.COLOR;
+		public const int TYPE_ALPHA = GraphicObject.MoveEventType.ALPHA;
+
 		public enum KeyType
 		{
 			X,
@@ -60,6 +67,81 @@ namespace Evlelia
 		public static string GetKeyName(KeyType keyType)
 		{
 			return KeyNames[(int)keyType];
+		}
+
+		public static void PlayMoveTo(GameObject targetObject, TweenInfo info)
+		{
+			Hashtable args = MakeArgs(targetObject, info);
+			if(info.toValues != null)
+			{
+				args[GetKeyName(KeyType.Path)] = info.toValues;
+				args[GetKeyName(KeyType.OrientToPath)] = info.orientToPath;
+			}
+			else
+			{
+				args["position"] = info.toValue;
+			}
+			iTween.MoveTo(targetObject, args);
+		}
+
+		public static void PlayRotateTo(GameObject targetObject, TweenInfo info)
+		{
+			Hashtable args = MakeArgs(targetObject, info);
+			args["rotation"] = info.toValue;
+			iTween.RotateTo(targetObject, args);
+		}
+
+		public static void PlayScaleTo(GameObject targetObject, TweenInfo info)
+		{
+			Hashtable args = MakeArgs(targetObject, info);
+			args["scale"] = info.toValue;
+			iTween.ScaleTo(targetObject, args);
+		}
+
+		public static void PlayValueTo(GameObject targetObject, TweenInfo info)
+		{
+			Hashtable args = MakeArgs(targetObject, info);
+			args[GetKeyName(KeyType.FromValue)] = info.fromValue;
+			args[GetKeyName(KeyType.ToValue)] = info.toValue;
+			iTween.ValueTo(targetObject, args);
+		}
+
+		// TweenInfo から iTween の引数を作る（時間と遅延はフレーム数なので秒に直す）
+		private static Hashtable MakeArgs(GameObject targetObject, TweenInfo info)
+		{
+			Hashtable args = new Hashtable();
+			args[GetKeyName(KeyType.Time)] = (float)info.time / (float)Application.targetFrameRate;
+			args[GetKeyName(KeyType.Delay)] = (float)info.delay / (float)Application.targetFrameRate;
+			// InterpolationMode の値は iTween.EaseType と同じ並び
+			args[GetKeyName(KeyType.EaseType)] = (iTween.EaseType)(int)info.mode;
+			switch(info.loopType)
+			{
+			case Mathf.InterpolationLoopType.Loop:
+				args[GetKeyName(KeyType.LoopType)] = iTween.LoopType.loop;
+				break;
+			case Mathf.InterpolationLoopType.PingPong:
+				args[GetKeyName(KeyType.LoopType)] = iTween.LoopType.pingPong;
+				break;
+			default:
+				args[GetKeyName(KeyType.LoopType)] = iTween.LoopType.none;
+				break;
+			}
+			args[GetKeyName(KeyType.IsLocal)] = info.localChanged;
+			AddCallback(args, targetObject, KeyType.OnStartFunction, KeyType.OnStartParam, info.onStartFunctionName, info.onStartParam);
+			AddCallback(args, targetObject, KeyType.OnUpdateFunction, KeyType.OnUpdateParam, info.onUpdateFunctionName, info.onUpdateParam);
+			AddCallback(args, targetObject, KeyType.OnCompleteFunction, KeyType.OnCompleteParam, info.onCompleteFunctionName, info.onCompleteParam);
+			return args;
+		}
+
+		// コールバックは SendMessage で対象のオブジェクトに送る
+		private static void AddCallback(Hashtable args, GameObject targetObject, KeyType functionKey, KeyType paramKey, string functionName, object param)
+		{
+			if(string.IsNullOrEmpty(functionName) == false)
+			{
+				args[GetKeyName(functionKey)] = functionName;
+				args[GetKeyName(functionKey) + "target"] = targetObject;
+				args[GetKeyName(paramKey)] = param;
+			}
 		}
 
 		public static void StopMoveTo(GameObject targetObject)

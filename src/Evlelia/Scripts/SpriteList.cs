@@ -16,14 +16,14 @@ namespace Evlelia
 		//==================================================
 		// スプライト
 		[UnityEngine.SerializeField]
-		public Sprite[]	sprites = new Sprite[INIT_SPRITE_NUM];
+		public UnityEngine.Sprite[]	sprites = new UnityEngine.Sprite[INIT_SPRITE_NUM];
 
 
 		//==================================================
 		// ## 公開関数 ## 
 		//==================================================
 		// 指定したスプライトを取得する
-		public Sprite GetSprite(string spriteName){
+		public UnityEngine.Sprite GetSprite(string spriteName){
 			for(int i=0; i<sprites.Length; i++){
 				if( sprites[i] != null && sprites[i].name == spriteName ){
 					return sprites[i];

@@ -8,6 +8,7 @@ namespace Evlelia
 		{
 			public const int PINHOLE_SIZE = 1000;
 		}
+		protected bool f_movingPinHoleSize;
 		protected override void ReflectColorToObject(Color color, GraphicObject.PartsInfo partsInfo)
 		{
 			base.ReflectColorToObject(color, partsInfo);

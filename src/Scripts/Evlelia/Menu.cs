@@ -391,7 +391,7 @@ namespace Evlelia
 				// ESCキーが反応するかの判定
 				if (CheckBackKeyEnabled(f_backKeyGroup)) {
 					// バックキー入力
-					if (Input.GetKeyDown(KeyCode.Escape)) {	//Android
+					if (UnityEngine.Input.GetKeyDown(KeyCode.Escape)) {	//Android
 						OnBackKey();
 						Debug.Log("aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa+ESC");
 					}

@@ -44,6 +44,15 @@ namespace Evlelia
     public const int POPUP_ANM_GET_BOOT_COIN = 4;
     public const int POPUP_ANM_GET_REVIEW_COIN = 5;
     public const int POPUP_ANM_NUM = 6;	//個数
+    //Okポップの種類(ボーナス)
+    public static class PopupOk {
+      public const int BonusFirstBoot = POPUP_ANM_GET_BOOT_COIN;
+      public const int BonusRecover = POPUP_ANM_GET_FREE_COIN;
+      public const int BonusLogin = POPUP_ANM_BONUS_GET;
+    }
+    public enum OKPopupType { GachaNotEnoughNeta = POPUP_ANM_NOT_ENOUGH }
+    //カード状態(ガチャ)
+    public enum CardState { NONE = CARD_STATE_NONE, UNREAD = CARD_STATE_NEW, READ = CARD_STATE_HAVE }
 
     //バックキー
     public const Task.BackKeyGroup BACKKEY_TITLE = Task.BackKeyGroup.NORMAL;

@@ -130,7 +130,7 @@ public class CryptAES
 		System.IO.MemoryStream						MemoryStream	= new System.IO.MemoryStream( DecByteString );
 		System.Security.Cryptography.CryptoStream	CryptoStream	= new System.Security.Cryptography.CryptoStream( MemoryStream, decryptor, System.Security.Cryptography.CryptoStreamMode.Read );
 		
-		CryptoStream.Read( DecptBuffer, 0, DecptBuffer.Length );
+		CryptoStream.ReadAtLeast( DecptBuffer, DecptBuffer.Length, false );
 		
 		String						DecString	= System.Text.Encoding.UTF8.GetString( DecptBuffer );
 		System.Text.StringBuilder	Builder		= new System.Text.StringBuilder( DecString.Length );

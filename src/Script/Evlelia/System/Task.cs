@@ -72,6 +72,7 @@ public abstract class Task : Object
 																						, H
 																						, I
 																						, J
+																						, NORMAL
 																						, Num
 																						};
 
@@ -160,6 +161,7 @@ public abstract class Task : Object
 			if( Evlelia.Task.CheckBackKeyEnabled( this.f_backKeyGroup ) && UnityEngine.Input.GetKeyDown( UnityEngine.KeyCode.Escape ) )
 			{
 				UnityEngine.Debug.Log( "bbbbbbbbbbbbbbbbbbbbbbbbbbbbbbbbbbbbb+ESC" );
+				this.OnBackKey();
 			}
 		}
 		else if( f_paused && false == f_exited )

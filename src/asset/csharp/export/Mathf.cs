@@ -5,7 +5,8 @@ namespace Evlelia{
 		public enum InterpolationLoopType{
 			None,
 			Loop,
-			PingPong
+			PingPong,
+			Once
 		}
 		public enum InterpolationMode{
 			Linear=(1 <<4) +5,
@@ -168,6 +169,9 @@ namespace Evlelia{
 		public static float Ceil(float value){
 			return UnityEngine.Mathf.Ceil(value);
 		}
+		public static int CeilToInt(float value){
+			return (int)Ceil(value);
+		}
 		public static float Floor(float value){
 			return UnityEngine.Mathf.Floor(value);
 		}
@@ -180,11 +184,20 @@ namespace Evlelia{
 			else
 				return b;
 		}
+		public static int Min(int a,int b){
+			if(a<b)
+				return a;
+			else
+				return b;
+		}
 		public static float Max(float a,float b){
 			if(a>b)
 				return a;
 			else
 				return b;
+		}
+		public static bool Approximately(float a,float b){
+			return Abs(b-a)<Max(0.000001F*Max(Abs(a),Abs(b)),float.Epsilon*8);
 		}
 	}
 }

@@ -222,6 +222,9 @@ public class Text : Sprite {
 	protected string f_text = string.Empty;
 	protected float f_lineSpace = 1.0f;
 	protected Vector2 f_textAreaSize = new Vector2(0,0);
+	protected new GameObject gameObject { get{ return f_gameObject; } set{ f_gameObject = value; } }	//	フォントのオブジェクト (f_gameObject)
+	protected Color color { get{ return f_color; } set{ f_color = value; } }
+	protected float scale { get{ return f_fitRateToContainer; } }	//	画面に合わせる率
 
 	//	enum
 	public enum FontStyle {

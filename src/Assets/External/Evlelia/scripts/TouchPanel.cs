@@ -12,6 +12,7 @@ public class TouchPanel : InputObject {
 		Ended,
 		Canceled,
 		Out,
+		Free = None,
 	}
 
 	//	class variable
@@ -25,7 +26,7 @@ public class TouchPanel : InputObject {
 	Vector3[] f_touchPositions;
 	Vector3[] f_lastTouchPositions;
 	int[] f_touchTimes;
-	Camera f_targetCamera;
+	UnityEngine.Camera f_targetCamera;
 	int f_touchMax = 1;
 	bool f_pinching;
 	float f_pinchDistance;
@@ -44,7 +45,7 @@ public class TouchPanel : InputObject {
 	}
 
 	public override void OnUpdate() {
-		Camera camera = f_targetCamera;
+		UnityEngine.Camera camera = f_targetCamera;
 		if(camera != null) {
 			float orthographicScale = (camera.orthographicSize /(camera.rect.height / 2.0f));
 			float cameraScale = camera.rect.height / Screen.height;
@@ -164,11 +165,11 @@ public class TouchPanel : InputObject {
 		}
 	}
 
-	public void SetTargetCamera(Camera targetCamera) {
+	public void SetTargetCamera(UnityEngine.Camera targetCamera) {
 		f_targetCamera = targetCamera;
 	}
 
-	public Camera GetTargetCamera() {
+	public UnityEngine.Camera GetTargetCamera() {
 		return f_targetCamera;
 	}
 

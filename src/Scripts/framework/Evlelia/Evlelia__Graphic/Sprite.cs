@@ -42,6 +42,7 @@ namespace Evlelia
 		protected bool[] f_touched;
 		protected int f_firstTouchNo = -1;
 		protected Camera f_targetCamera;
+		protected GameObject hf { get { return f_gameObject; } set { f_gameObject = value; } }	// 生成したオブジェクト (f_gameObject)
 		[SerializeField]
 		protected List<ColliderInfo> f_colliderInfos = new List<ColliderInfo>();
 

@@ -12,12 +12,12 @@ namespace Evlelia {
 		}
 		
 		public static void Enable() {
-			Input.gyro.enabled = true;
+			UnityEngine.Input.gyro.enabled = true;
 			f_acceleration = Vector3.zero;
 		}
 		
 		public static void Disable() {
-			Input.gyro.enabled = false;
+			UnityEngine.Input.gyro.enabled = false;
 			f_acceleration = Vector3.zero;
 		}
 
@@ -28,9 +28,9 @@ namespace Evlelia {
 		public static Vector3 GetAcceleration(float kFilteringFactor = 0.1f) {
 			// Device.acceleration の座標系から Gyro.userAcceleration の座標系に変換する（参考: http://answers.unity3d.com/questions/306594/problem-with-acceleration-sensor.html）
 			Vector3 acceleration = Vector3.zero;
-			acceleration.x = -Input.acceleration.y;
-			acceleration.y = Input.acceleration.x;
-			acceleration.z = Input.acceleration.z;
+			acceleration.x = -UnityEngine.Input.acceleration.y;
+			acceleration.y = UnityEngine.Input.acceleration.x;
+			acceleration.z = UnityEngine.Input.acceleration.z;
 			
 			// ローパスフィルタ法
 			f_acceleration.x = acceleration.x * kFilteringFactor + f_acceleration.x * (1f - kFilteringFactor);
@@ -46,9 +46,9 @@ namespace Evlelia {
 		public static Vector3 GetUserAcceleration() {
 			// Gyro.userAcceleration の座標系に変換する
 			Vector3 acceleration = Vector3.zero;
-			acceleration.x = Input.gyro.userAcceleration.x * Mathf.Cos(90f * Mathf.Deg2Rad) - Input.gyro.userAcceleration.y * Mathf.Sin(90f * Mathf.Deg2Rad);
-			acceleration.y = Input.gyro.userAcceleration.x * Mathf.Sin(90f * Mathf.Deg2Rad) + Input.gyro.userAcceleration.y * Mathf.Cos(90f * Mathf.Deg2Rad);
-			acceleration.z = Input.gyro.userAcceleration.z;
+			acceleration.x = UnityEngine.Input.gyro.userAcceleration.x * Mathf.Cos(90f * Mathf.Deg2Rad) - UnityEngine.Input.gyro.userAcceleration.y * Mathf.Sin(90f * Mathf.Deg2Rad);
+			acceleration.y = UnityEngine.Input.gyro.userAcceleration.x * Mathf.Sin(90f * Mathf.Deg2Rad) + UnityEngine.Input.gyro.userAcceleration.y * Mathf.Cos(90f * Mathf.Deg2Rad);
+			acceleration.z = UnityEngine.Input.gyro.userAcceleration.z;
 			
 			return acceleration;
 		}
@@ -59,9 +59,9 @@ namespace Evlelia {
 		public static Vector3 GetRotation() {
 			// Gyro.userAcceleration の座標系に変換する
 			Vector3 rotation = Vector3.zero;
-			rotation.x = Input.gyro.rotationRate.x * Mathf.Cos(90f * Mathf.Deg2Rad) - Input.gyro.rotationRate.y * Mathf.Sin(90f * Mathf.Deg2Rad);
-			rotation.y = Input.gyro.rotationRate.x * Mathf.Sin(90f * Mathf.Deg2Rad) + Input.gyro.rotationRate.y * Mathf.Cos(90f * Mathf.Deg2Rad);
-			rotation.z = Input.gyro.rotationRate.z;
+			rotation.x = UnityEngine.Input.gyro.rotationRate.x * Mathf.Cos(90f * Mathf.Deg2Rad) - UnityEngine.Input.gyro.rotationRate.y * Mathf.Sin(90f * Mathf.Deg2Rad);
+			rotation.y = UnityEngine.Input.gyro.rotationRate.x * Mathf.Sin(90f * Mathf.Deg2Rad) + UnityEngine.Input.gyro.rotationRate.y * Mathf.Cos(90f * Mathf.Deg2Rad);
+			rotation.z = UnityEngine.Input.gyro.rotationRate.z;
 			
 			return rotation;
 		}
@@ -71,9 +71,9 @@ namespace Evlelia {
 		/// </summary>
 		public static Vector3 GetGravity() {
 			Vector3 gravity = Vector3.zero;
-			gravity.x = Input.gyro.gravity.x;
-			gravity.y = Input.gyro.gravity.y;
-			gravity.z = Input.gyro.gravity.z;
+			gravity.x = UnityEngine.Input.gyro.gravity.x;
+			gravity.y = UnityEngine.Input.gyro.gravity.y;
+			gravity.z = UnityEngine.Input.gyro.gravity.z;
 			
 			return gravity;
 		}
@@ -82,7 +82,7 @@ namespace Evlelia {
 		/// 回転
 		/// </summary>
 		public static Quaternion GetAttitude() {
-			return Input.gyro.attitude;
+			return UnityEngine.Input.gyro.attitude;
 		}
 	}
 }

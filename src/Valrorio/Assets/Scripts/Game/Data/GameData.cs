@@ -11,6 +11,11 @@ namespace Evlelia
 	{
 		private GameData(){}
 
+		/// <summary>
+		/// カード獲得状態(図鑑)
+		/// </summary>
+		public enum ObtainStatus { not_got = GlobalData.CARD_STATE_NONE, got_notSeen = GlobalData.CARD_STATE_NEW, got_seen = GlobalData.CARD_STATE_HAVE }
+
 		//------------------------------
 		// データ保存用バッファサイズ
 		//------------------------------

@@ -181,8 +181,8 @@ public class AnimationModel : Model
 		if (loaded == true)
 		{
 			f_object.name = fileName;
-			AddPartsInfo(f_object, immediately:true);
-			SetRenderTarget(f_renderTarget, immediately:true);
+			AddPartsInfo(f_object, inChild:true);
+			SetRenderTarget(f_renderTarget, inChild:true);
 		}
 	}
 

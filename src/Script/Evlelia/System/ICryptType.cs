@@ -1,0 +1,10 @@
+namespace Evlelia
+{
+/* 暗号化された値の型 */
+
+public interface ICryptType< T >
+{
+	T		value		{ get; set; }
+};
+
+}
