@@ -11,16 +11,17 @@ public static class Player
 {
 	public static int Main(string[] args)
 	{
-		string script = null, data = "save";
+		string script = null, data = "save", root = "Main";
 		for (int i = 0; i < args.Length; ++i)
 		{
 			if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+			else if (args[i] == "--root" && i + 1 < args.Length) root = args[++i];
 			else script = args[i];
 		}
 		// the game keeps its files beside persistentDataPath (File.GetCurrentDirectory), as on the phone: all under DIR
 		Application.persistentDataPath = Path.Combine(Path.GetFullPath(data), "files");
 		Directory.CreateDirectory(Application.persistentDataPath);
-		Scene.Load();
+		Scene.Load(root);
 		TextReader input = script == null ? Console.In : new StreamReader(script);
 		string line;
 		while (!EngineHost.quitRequested && (line = input.ReadLine()) != null)
@@ -42,8 +43,9 @@ public static class Player
 		case "frames": Frames(int.Parse(c[1])); break;
 		case "touch": Input.InjectTouch(float.Parse(c[1]), float.Parse(c[2])); Frames(2); break;
 		case "tap":
-			GameObject target = UICamera.FindTarget(c[1]);
-			if (target == null || !UICamera.Tap(target)) Console.WriteLine("player: no button " + c[1] + " on screen");
+			string name = string.Join(" ", c.Skip(1));
+			GameObject target = UICamera.FindTarget(name);
+			if ((target == null || !UICamera.Tap(target)) && !GUI.Tap(name)) Console.WriteLine("player: no button " + name + " on screen");
 			else Frames(1);
 			break;
 		case "key": Input.InjectKey((KeyCode)Enum.Parse(typeof(KeyCode), c[1])); Frames(1); break;

@@ -1,10 +1,11 @@
 // The game's scene as the Unity editor saved it: the home camera, the splash and banner objects, and the root object
-// carrying SystemConfig and Main with Main's scene fields set as the inspector does.
+// carrying SystemConfig and Main with Main's scene fields set as the inspector does. Another root script (the sample
+// scene's AdSample) stands alone on the root object.
 using UnityEngine;
 
 public static class Scene
 {
-	public static Evlelia.Main Load()
+	public static void Load(string rootScript = "Main")
 	{
 		var camera = new GameObject("Camera");
 		camera.tag = "MainCamera";
@@ -12,13 +13,15 @@ public static class Scene
 		var splash = new GameObject("splash");
 		var banner = new GameObject("banner");
 		banner.SetActive(false);
-		var root = new GameObject("Main");
+		var root = new GameObject(rootScript);
 		root.SetActive(false);
 		root.AddComponent<Evlelia.SystemConfig>();
-		var main = root.AddComponent<Evlelia.Main>();
-		main.m_splashGO = splash;
-		main.m_BannerGo = banner;
+		var script = root.AddComponent(typeof(Evlelia.Main).Assembly.GetType(rootScript) ?? typeof(Evlelia.Main).Assembly.GetType("Evlelia." + rootScript));
+		if (script is Evlelia.Main main)
+		{
+			main.m_splashGO = splash;
+			main.m_BannerGo = banner;
+		}
 		root.SetActive(true);
-		return main;
 	}
 }

@@ -35,6 +35,9 @@ namespace UnityEngine
 			Each("Update");
 			foreach (var co in s_coroutines.ToArray()) co.Tick(false);
 			Each("LateUpdate");
+			GUI.BeginFrame();
+			Each("OnGUI");
+			GUI.EndFrame();
 			foreach (var co in s_coroutines.ToArray()) co.Tick(true);
 			s_coroutines.RemoveAll(c => c.m_done);
 			var doomed = s_destroyQueue.ToArray();
