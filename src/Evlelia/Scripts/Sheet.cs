@@ -60,9 +60,9 @@ namespace Evlelia {
 				int sheetNo = GetSheetNo(sheetName);
 				int columnNo = GetColumnToNumber(column);
 				int index = f_excelData.startIndexes[sheetNo] + ((row-1) * f_excelData.cellMaxes[sheetNo]) + (columnNo-1);
-				if(	f_excelData.cellDatas[index] != null
-				&&	columnNo <= f_excelData.cellMaxes[sheetNo]
-				&&	row <= f_excelData.rowMaxes[sheetNo]){
+				if(	columnNo <= f_excelData.cellMaxes[sheetNo]
+				&&	row <= f_excelData.rowMaxes[sheetNo]
+				&&	f_excelData.cellDatas[index] != null){
 					return f_excelData.cellDatas[index];
 				}
 			}
@@ -83,9 +83,9 @@ namespace Evlelia {
 			if(f_excelData != null){
 				int sheetNo = GetSheetNo(sheetName);
 				int index = f_excelData.startIndexes[sheetNo] + (row * f_excelData.cellMaxes[sheetNo]) + column;
-				if(	f_excelData.cellDatas[index] != null
-				&&	column <= f_excelData.cellMaxes[sheetNo]
-				&&	row <= f_excelData.rowMaxes[sheetNo]){
+				if(	column < f_excelData.cellMaxes[sheetNo]
+				&&	row < f_excelData.rowMaxes[sheetNo]
+				&&	f_excelData.cellDatas[index] != null){
 					return f_excelData.cellDatas[index];
 				}
 			}

@@ -158,7 +158,7 @@ public abstract class Task : Object
 				this.OnUpdate();
 			}
 			
-			if( Evlelia.Task.CheckBackKeyEnabled( this.f_backKeyGroup ) && UnityEngine.Input.GetKeyDown( UnityEngine.KeyCode.Escape ) )
+			if( false == f_exited && Evlelia.Task.CheckBackKeyEnabled( this.f_backKeyGroup ) && UnityEngine.Input.GetKeyDown( UnityEngine.KeyCode.Escape ) )
 			{
 				UnityEngine.Debug.Log( "bbbbbbbbbbbbbbbbbbbbbbbbbbbbbbbbbbbbb+ESC" );
 				this.OnBackKey();
