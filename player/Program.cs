@@ -31,7 +31,7 @@ public static class Player
 			Console.WriteLine("> " + line);
 			if (!Run(line.Split(' ', StringSplitOptions.RemoveEmptyEntries))) break;
 		}
-		if (!EngineHost.quitRequested) EngineHost.Quit();
+		EngineHost.Quit();	// as Unity, OnApplicationQuit also after Application.Quit()
 		return 0;
 	}
 
@@ -76,7 +76,7 @@ public static class Player
 			foreach (TextMesh t in go.GetComponents<TextMesh>()) shown.Add("text \"" + t.text + "\"");
 			foreach (SysFontText t in go.GetComponents<SysFontText>()) shown.Add("text \"" + t.Text + "\"");
 			foreach (tk2dSprite t in go.GetComponents<tk2dSprite>()) if (t.CurrentSprite != null) shown.Add("sprite " + t.CurrentSprite.name);
-			foreach (AudioSource a in go.GetComponents<AudioSource>()) if (a.isPlaying) shown.Add("sound " + (a.clip != null ? a.clip.name : go.name));
+			foreach (AudioSource a in go.GetComponents<AudioSource>()) foreach (string clip in a.playingClipNames) shown.Add("sound " + clip + (a.volume == 0f ? " (muted)" : ""));
 			if (shown.Count > 0) Console.WriteLine(PathOf(go.transform) + ": " + string.Join(", ", shown));
 		}
 		Console.WriteLine("---");

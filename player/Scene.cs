@@ -7,9 +7,12 @@ public static class Scene
 {
 	public static void Load(string rootScript = "Main")
 	{
+		// Script Execution Order: the game's tasks run before the screen objects they drive (which reset their button states)
+		EngineHost.executionOrder = t => typeof(Evlelia.Task).IsAssignableFrom(t) ? -100 : 0;
 		var camera = new GameObject("Camera");
 		camera.tag = "MainCamera";
 		camera.AddComponent<UnityEngine.Camera>();
+		camera.AddComponent<UICamera>();	// NGUI's event camera on the menu camera, as the scene has it
 		var splash = new GameObject("splash");
 		var banner = new GameObject("banner");
 		banner.SetActive(false);

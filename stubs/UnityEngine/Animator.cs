@@ -38,6 +38,7 @@ namespace UnityEngine
 		public string next;
 		public List<AnimatorStateTransition> transitions = new List<AnimatorStateTransition>();
 		public List<AnimationEvent> events = new List<AnimationEvent>();
+		public List<string> show = new List<string>(), hide = new List<string>();	// child paths the clip activates / deactivates (m_IsActive curves)
 	}
 
 	public partial class RuntimeAnimatorController : Object
@@ -124,7 +125,12 @@ namespace UnityEngine
 			}
 		}
 
-		void Enter(AnimatorState s, float normalizedTime) { f_state = s; f_time = normalizedTime * Len(s); f_sent = f_time - 1e-5f; }
+		void Enter(AnimatorState s, float normalizedTime)
+		{
+			f_state = s; f_time = normalizedTime * Len(s); f_sent = f_time - 1e-5f;
+			foreach (var p in s.show) transform.Find(p)?.gameObject.SetActive(true);
+			foreach (var p in s.hide) transform.Find(p)?.gameObject.SetActive(false);
+		}
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(StringToHash(stateName), layer, normalizedTime);
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)

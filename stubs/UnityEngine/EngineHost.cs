@@ -18,8 +18,10 @@ namespace UnityEngine
 		internal static List<Component> s_components = new List<Component>();
 		internal static List<Coroutine> s_coroutines = new List<Coroutine>();
 		internal static List<Object> s_destroyQueue = new List<Object>();
+		/// <summary>The project's Script Execution Order setting (host, not Unity API): a script type's order, lower first; unset = 0.</summary>
+		public static Func<Type, int> executionOrder;
 
-		/// <summary>Runs one frame: input, Start, FixedUpdate, Update, coroutines, LateUpdate, end of frame, destroys.</summary>
+		/// <summary>Runs one frame: input, Start, FixedUpdate, contacts, Update, coroutines, LateUpdate, end of frame, destroys.</summary>
 		public static void RunFrame()
 		{
 			Time.Advance();
@@ -32,6 +34,7 @@ namespace UnityEngine
 					if (CallLifecycle(c, "Start") is IEnumerator e && c is MonoBehaviour mb) mb.StartCoroutine(e);
 				}
 			Each("FixedUpdate");
+			Physics.Contacts();
 			Each("Update");
 			foreach (var co in s_coroutines.ToArray()) co.Tick(false);
 			Each("LateUpdate");
@@ -77,7 +80,7 @@ namespace UnityEngine
 
 		static void Each(string method)
 		{
-			foreach (var c in s_components.ToArray())
+			foreach (var c in executionOrder == null ? s_components.ToArray() : s_components.OrderBy(x => executionOrder(x.GetType())).ToArray())
 				if (c.m_on && c.m_started && !c.m_destroyed) CallLifecycle(c, method);
 		}
 		static void Broadcast(string method, object arg)

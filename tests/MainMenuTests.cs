@@ -1,0 +1,131 @@
+// The main menu played through the player: bonuses on entry, the carousel and screen buttons, options and help, ads.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class MainMenuTests
+{
+	const string ToMenu = "frames 300\ntouch 320 568\nframes 120\n";
+	// first boot: the tutorial help, then the first-boot and day-one login bonus popups, each closed
+	const string PastFirstBoot = ToMenu + "tap button_help_close\nframes 5\ntap button_ok\nframes 5\ntap button_ok\nframes 5\n";
+	const string Menu = "MenuPrefabs/MainMenu/";
+
+	static string Data() => Path.Combine(Path.GetTempPath(), "alnair-menu-" + Guid.NewGuid().ToString("N"));
+
+	// the `show` outputs of a log, in order
+	static string[] Screens(string log) => log.Split("--- screen").Skip(1).Select(s => s.Split("\n---")[0]).ToArray();
+
+	// the number the coin counter shows (its digit sprites, ones first)
+	static int Coins(string screen) => Regex.Matches(screen, @"Common/coin/number_00_0/(\d+): sprite number_0_(\d)")
+		.Sum(m => int.Parse(m.Groups[2].Value) * (int)Math.Pow(10, int.Parse(m.Groups[1].Value) - 1));
+
+	[Fact]
+	public void FirstBootOpensTheHelpThenPaysTheBootAndLoginBonuses()
+	{
+		string[] s = Screens(PlayerScript.Run(ToMenu + "show\ntap button_arrow_r\nframes 40\nshow\ntap button_help_close\nframes 5\nshow\n"
+			+ "tap button_ok\nframes 5\nshow\ntap button_ok\nframes 5\nshow\n"));
+		Assert.Contains("help/scroll view/page_01", s[0]);
+		Assert.DoesNotContain("button_arrow_l/", s[0]);
+		Assert.Contains("button_arrow_l/", s[1]);
+		Assert.Contains("popup1_button/button_ok", s[2]);
+		Assert.DoesNotContain(Menu + "help/", s[2]);
+		Assert.Equal(new[] { 500, 550, 550 }, new[] { Coins(s[2]), Coins(s[3]), Coins(s[4]) });
+		Assert.DoesNotContain("popup1", s[4]);
+	}
+
+	[Fact]
+	public void ALaterEntryPaysTheCappedRecoveryAndTheNextDaysLoginBonusOnce()
+	{
+		string data = Data();
+		PlayerScript.Run(PastFirstBoot, data, tz: "Etc/GMT+12");
+		// 26 hours later by the phone's clock: 26 recoveries, capped at 200, and day two's login bonus (60)
+		string log = PlayerScript.Run(ToMenu + "show\ntap button_ok\nframes 5\nshow\ntap button_ok\nframes 5\nshow\n", data, tz: "Etc/GMT-14");
+		Assert.Contains("Check Bonus : Time Recover", log);
+		Assert.Contains("Check Bonus : Login Bonus", log);
+		string[] s = Screens(log);
+		Assert.Equal(new[] { 750, 810, 810 }, new[] { Coins(s[0]), Coins(s[1]), Coins(s[2]) });
+		Assert.DoesNotContain("popup1", s[2]);
+		string again = PlayerScript.Run(ToMenu, data, tz: "Etc/GMT-14");
+		Assert.DoesNotContain("Check Bonus", again);
+	}
+
+	[Fact]
+	public void TheCarouselBringsEachScreenToTheFrontAndItsButtonStartsIt()
+	{
+		string log = PlayerScript.Run(PastFirstBoot + "show\ntap button_send_right\nframes 30\nshow\ntap button_send_left\nframes 30\n"
+			+ "tap button_send_left\nframes 30\nshow\ntap button_collection_large\nframes 60\n");
+		string[] s = Screens(log);
+		string[] large = { "button_gacha_large", "button_minigame_large", "button_collection_large" };
+		Assert.Equal(large, s.Select(x => large.Single(x.Contains)).ToArray());
+		Assert.Contains("Collection Task Start.", log);
+	}
+
+	[Fact]
+	public void TheSmallGachaButtonStartsTheGacha()
+	{
+		Assert.Contains("Gacha Task Start.", PlayerScript.Run(PastFirstBoot + "tap button_gacha\nframes 60\n"));
+	}
+
+	[Fact]
+	public void TheSoundSwitchMutesAndIsSavedThePushSwitchTogglesAndHelpReturnsToOptions()
+	{
+		string data = Data();
+		string[] s = Screens(PlayerScript.Run(PastFirstBoot + "tap button_option\nframes 5\ntap button_sound\nframes 5\ntap button_push\nframes 5\n"
+			+ "tap button_help\nframes 5\nshow\ntap button_help_close\nframes 5\nshow\n", data));
+		Assert.Contains("sound bgm_common (muted)", s[0]);
+		Assert.Contains("button_sound/image_off", s[0]);
+		Assert.Contains("button_push/image_off", s[0]);
+		Assert.Contains("help/scroll view/page_01", s[0]);
+		Assert.DoesNotContain(Menu + "help/", s[1]);
+		Assert.Contains(Menu + "option/button_close", s[1]);
+		s = Screens(PlayerScript.Run("frames 300\nshow\ntouch 320 568\nframes 120\ntap button_option\nframes 5\ntap button_sound\nframes 5\nshow\n", data));
+		Assert.Contains("sound bgm_common (muted)", s[0]);
+		Assert.Contains("sound bgm_common", s[1]);
+		Assert.DoesNotContain("(muted)", s[1]);
+		Assert.Contains("button_sound/image_on", s[1]);
+	}
+
+	[Fact]
+	public void TheBackKeyReturnsToTheTitleAndTheThirdReturnsInterstitialPaysWhenItCloses()
+	{
+		string back = "key Escape\nframes 60\ntouch 320 568\nframes 60\n";
+		string log = PlayerScript.Run(PastFirstBoot + back + back + back + "show\n");
+		Assert.Equal(4, Regex.Matches(log, "Title Task Start.").Count);
+		Assert.Contains("[ad] interstitial closed", log);
+		int paid = Coins(Screens(log)[0]) - 550;
+		Assert.InRange(paid, 10, 30);
+		Assert.Contains("Common/coin_get/number_00_0/", Screens(log)[0]);
+	}
+
+	// The video button comes 30 to 60 seconds (the phone's clock) after boot: the finger waits for it on screen.
+	[Fact]
+	public void TheMovieButtonWhenDueAsksYesOrNo()
+	{
+		var info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Player.dll")}\" --data \"{Data()}\"")
+		{ RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = AppContext.BaseDirectory };
+		using Process p = Process.Start(info);
+		var log = new StringBuilder();
+		p.OutputDataReceived += (_, e) => { lock (log) log.AppendLine(e.Data); };
+		p.BeginOutputReadLine();
+		string Log() { lock (log) return log.ToString(); }
+		p.StandardInput.Write(PastFirstBoot);
+		var watch = Stopwatch.StartNew();
+		while (!Log().Contains(Menu + "mainmenu_movie/button_movie/button") && watch.Elapsed.TotalSeconds < 100)
+		{
+			p.StandardInput.WriteLine("frames 30\nshow");
+			System.Threading.Thread.Sleep(1000);
+		}
+		p.StandardInput.Write("tap button_movie\nframes 5\nshow\ntap button_yes\nframes 5\nshow\nquit\n");
+		p.WaitForExit();
+		string[] s = Screens(Log()).SkipWhile(x => !x.Contains("mainmenu_movie/button_movie")).ToArray();
+		Assert.Contains("popup0_button/button_yes", s[1]);
+		Assert.Contains("popup0_button/button_no", s[1]);
+		Assert.DoesNotContain("popup0", s[2]);
+		Assert.DoesNotContain("button_movie/button", s[2]);
+		Assert.Contains("DoCallAD_Jili", Log());
+	}
+}
