@@ -1,4 +1,4 @@
-// Stands in for Unity's physics: colliders with world bounds, ray casts against them, and rigidbodies that keep their settings (nothing is simulated).
+// Stands in for Unity's physics: colliders with world bounds, ray casts against them, contacts of overlapping bounds, and rigidbodies that keep their settings (no motion is simulated).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -128,6 +128,33 @@ namespace UnityEngine
 			RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
 			hitInfo = hits.Length > 0 ? hits[0] : default(RaycastHit);
 			return hits.Length > 0;
+		}
+
+		// Once a frame after FixedUpdate (host): enabled colliders whose bounds overlap, one of them on a Rigidbody that detects collisions,
+		// are told OnTriggerEnter/Stay/Exit (the other collider) if either is a trigger, else OnCollisionEnter/Stay/Exit (a Collision).
+		static HashSet<(Collider, Collider)> s_contacts = new HashSet<(Collider, Collider)>();
+		internal static void Contacts()
+		{
+			var all = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToArray();
+			var now = new HashSet<(Collider, Collider)>();
+			foreach (var a in all.Where(OnBody))
+				foreach (var b in all)
+					if (a != b && Overlap(a.bounds, b.bounds)) now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
+			foreach (var p in now) Tell(p, s_contacts.Contains(p) ? "Stay" : "Enter");
+			foreach (var p in s_contacts) if (!now.Contains(p) && p.Item1 && p.Item2) Tell(p, "Exit");
+			s_contacts = now;
+		}
+		static bool OnBody(Collider c)
+		{
+			for (var t = c.transform; t != null; t = t.parent) if (t.GetComponent<Rigidbody>() is Rigidbody r) return r.detectCollisions;
+			return false;
+		}
+		static bool Overlap(Bounds a, Bounds b) => a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y && a.min.z <= b.max.z && b.min.z <= a.max.z;
+		static void Tell((Collider a, Collider b) p, string phase)
+		{
+			bool trigger = p.a.isTrigger || p.b.isTrigger;
+			p.a.gameObject.SendMessage((trigger ? "OnTrigger" : "OnCollision") + phase, trigger ? (object)p.b : new Collision { collider = p.b }, SendMessageOptions.DontRequireReceiver);
+			p.b.gameObject.SendMessage((trigger ? "OnTrigger" : "OnCollision") + phase, trigger ? (object)p.a : new Collision { collider = p.a }, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }
