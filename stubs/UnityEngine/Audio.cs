@@ -1,6 +1,7 @@
 // Stand-in for Unity's AudioSource and AudioListener: a source plays its clip for the clip's length (no sound output).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -17,6 +18,8 @@ namespace UnityEngine
 		[NonSerialized] readonly List<KeyValuePair<AudioClip, float>> f_shots = new List<KeyValuePair<AudioClip, float>>();	// one-shots with the seconds they have left
 
 		public bool isPlaying => !f_paused && (f_playing || f_shots.Count > 0);
+		/// <summary>Host (not Unity API): the names of the clips sounding now, the source's clip and each one-shot over it.</summary>
+		public IEnumerable<string> playingClipNames => f_paused ? Enumerable.Empty<string>() : (f_playing && clip != null ? new[] { clip.name } : Enumerable.Empty<string>()).Concat(f_shots.Select(s => s.Key.name)).Distinct();
 
 		public void Play()
 		{
