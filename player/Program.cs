@@ -1,6 +1,7 @@
 // The player: does Unity's part for the game. It lays out the scene (the "Camera" object and the root object with
 // SystemConfig and Main, its scene fields set as the inspector would), runs frames and feeds the phone's input
-// from commands, one a line (see README): frames N, touch X Y, tap NAME, key Escape, pause, resume, show, quit.
+// from commands, one a line (see README): frames N, touch X Y, tap NAME, swipe NAME DX DY, key Escape, pause, resume,
+// show, quit.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -47,6 +48,11 @@ public static class Player
 			GameObject target = UICamera.FindTarget(name);
 			if ((target == null || !UICamera.Tap(target)) && !GUI.Tap(name)) Console.WriteLine("player: no button " + name + " on screen");
 			else Frames(1);
+			break;
+		case "swipe":
+			GameObject dragged = UICamera.FindTarget(c[1]);
+			if (dragged == null || !UICamera.Swipe(dragged, new Vector2(float.Parse(c[2]), float.Parse(c[3])))) Console.WriteLine("player: nothing to swipe at " + c[1]);
+			else Frames(6);
 			break;
 		case "key": Input.InjectKey((KeyCode)Enum.Parse(typeof(KeyCode), c[1])); Frames(1); break;
 		case "pause": EngineHost.Pause(true); break;

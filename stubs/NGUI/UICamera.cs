@@ -8,6 +8,7 @@ public class UICamera : MonoBehaviour
 	public class MouseOrTouch
 	{
 		public GameObject pressed, current;
+		public Vector2 delta;	// the finger's move this frame, in pixels
 	}
 
 	public bool allowMultiTouch = true;
@@ -29,6 +30,18 @@ public class UICamera : MonoBehaviour
 		s_taps.Add(target);
 		return true;
 	}
+
+	// Host entry (not NGUI API): the finger presses target, moves by delta over `frames` frames and lifts, as NGUI delivers a drag
+	// (OnPress, OnDragStart, OnDrag each frame, OnPress false, OnDragEnd; no click). False if nothing could be hit.
+	public static bool Swipe(GameObject target, Vector2 delta, int frames = 5)
+	{
+		if (!Hittable(target) || frames < 1) return false;
+		EngineHost.FrameStarting -= Deliver;
+		EngineHost.FrameStarting += Deliver;
+		s_swipe = (target, new Vector2(delta.x / frames, delta.y / frames), frames + 1, false);
+		return true;
+	}
+	static (GameObject go, Vector2 step, int left, bool started) s_swipe;
 
 	// Host entry: the object "NAME" or "PARENT/NAME" (ancestors in order) that a tap there would hit, the frontmost;
 	// a named object without a collider or receiver stands for its first descendant that has one.
@@ -92,6 +105,7 @@ public class UICamera : MonoBehaviour
 
 	static void Deliver()
 	{
+		if (s_swipe.go != null) DeliverSwipe();
 		var taps = s_taps.ToArray();
 		s_taps.Clear();
 		if (!FindObjectsOfType<UICamera>().Any(c => c.enabled)) { if (taps.Length > 0) Debug.Log("[UICamera] no UI camera: tap dropped"); return; }
@@ -117,6 +131,17 @@ public class UICamera : MonoBehaviour
 			currentTouch = null;
 			currentTouchID = -100;
 		}
+	}
+	static void DeliverSwipe()
+	{
+		var (go, step, left, _) = s_swipe;
+		currentTouchID = 0;
+		currentTouch = new MouseOrTouch { pressed = go, current = go, delta = left > 1 ? step : Vector2.zero };
+		if (!s_swipe.started) { s_swipe.started = true; Notify(go, "OnPress", true); Notify(go, "OnDragStart", null); }
+		if (--s_swipe.left > 0) Notify(go, "OnDrag", step);
+		else { Notify(go, "OnPress", false); Notify(go, "OnDragEnd", null); s_swipe = default; }
+		currentTouch = null;
+		currentTouchID = -100;
 	}
 	static void Notify(GameObject go, string msg, object arg) { if (go && go.activeInHierarchy) go.SendMessage(msg, arg, SendMessageOptions.DontRequireReceiver); }
 }

@@ -1,4 +1,4 @@
-// Stands in for NGUI's UIScrollView, SpringPanel and UICenterOnChild: the panel and its clip offset move together, kept within bounds, with notifications.
+// Stands in for NGUI's UIScrollView, SpringPanel, UIDragScrollView and UICenterOnChild: the panel and its clip offset move together, kept within bounds, with notifications.
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
@@ -15,9 +15,11 @@ public class UIScrollView : MonoBehaviour
 	public OnDragNotification onDragStarted, onDragFinished, onMomentumMove, onStoppedMoving;
 	public Vector3 currentMomentum;  // world units, spent over the next frames
 
+	public float momentumAmount = 35f;
+
 	UIPanel f_panel;
 	float f_scroll;
-	bool f_shouldMove, f_ignoreBars;
+	bool f_shouldMove, f_ignoreBars, f_pressed, f_dragStarted;
 
 	public UIPanel panel => f_panel != null ? f_panel : (f_panel = GetComponent<UIPanel>());
 	bool canH => movement != Movement.Vertical;
@@ -95,6 +97,27 @@ public class UIScrollView : MonoBehaviour
 		f_ignoreBars = false;
 	}
 
+	// a finger down on the content (UIDragScrollView hands it on) stops the view; lifted, the view is kept in bounds and glides on
+	public void Press(bool pressed)
+	{
+		if (!enabled || !NGUITools.GetActive(gameObject)) return;
+		f_pressed = pressed;
+		if (pressed) { currentMomentum = Vector3.zero; f_scroll = 0f; DisableSpring(); f_dragStarted = false; return; }
+		if (restrictWithinPanel) RestrictWithinBounds(dragEffect == DragEffect.None, canH, canV);
+		if (f_dragStarted) onDragFinished?.Invoke(gameObject);
+		f_shouldMove = true;
+	}
+	// the finger moves: the view follows it (one pixel a unit here) and gathers momentum
+	public void Drag()
+	{
+		if (!enabled || !f_pressed || !NGUITools.GetActive(gameObject) || UICamera.currentTouch == null) return;
+		if (!f_dragStarted) { f_dragStarted = true; onDragStarted?.Invoke(gameObject); }
+		var d = UICamera.currentTouch.delta;
+		var offset = new Vector3(canH ? d.x : 0f, canV ? d.y : 0f, 0f);
+		currentMomentum += transform.TransformDirection(offset) * (0.01f * momentumAmount * 0.67f);
+		MoveRelative(offset);
+	}
+
 	// the mouse wheel: momentum along the scroll direction
 	public void Scroll(float delta)
 	{
@@ -107,7 +130,7 @@ public class UIScrollView : MonoBehaviour
 
 	void LateUpdate()
 	{
-		if (!f_shouldMove) return;
+		if (!f_shouldMove || f_pressed) return;
 		float dt = Time.deltaTime;
 		if (currentMomentum.magnitude > 0.0001f || Mathf.Abs(f_scroll) > 0.0001f)
 		{
@@ -177,6 +200,15 @@ public class SpringPanel : MonoBehaviour
 	}
 }
 
+// Stands in for NGUI's UIDragScrollView: a press and drag on this object move the scroll view above it.
+public class UIDragScrollView : MonoBehaviour
+{
+	public UIScrollView scrollView;
+	UIScrollView sv => scrollView != null ? scrollView : (scrollView = NGUITools.FindInParents<UIScrollView>(gameObject));
+	void OnPress(bool pressed) { if (enabled && sv != null) sv.Press(pressed); }
+	void OnDrag(Vector2 delta) { if (enabled && sv != null) sv.Drag(); }
+}
+
 public class UICenterOnChild : MonoBehaviour
 {
 	public float springStrength = 8f;
@@ -184,6 +216,24 @@ public class UICenterOnChild : MonoBehaviour
 	public SpringPanel.OnCentering onCentering;
 
 	public GameObject centeredObject { get; private set; }
+
+	// when a drag ends, the child nearest to where the view is heading comes to the centre
+	void Start() { var sv = NGUITools.FindInParents<UIScrollView>(gameObject); if (sv != null) sv.onDragFinished += go => { if (enabled) Recenter(); }; }
+	void Recenter()
+	{
+		var sv = NGUITools.FindInParents<UIScrollView>(gameObject);
+		if (sv == null || sv.panel == null) return;
+		var pick = sv.panel.transform.TransformPoint(sv.panel.clipCenter) - sv.currentMomentum * (sv.momentumAmount * 0.1f);
+		Transform best = null;
+		float bestD = float.MaxValue;
+		foreach (Transform c in transform)
+		{
+			if (!c.gameObject.activeInHierarchy) continue;
+			float d = (c.position - pick).sqrMagnitude;
+			if (d < bestD) { bestD = d; best = c; }
+		}
+		CenterOn(best);
+	}
 
 	// springs the scroll view above so that target comes to the centre of its panel's view
 	public void CenterOn(Transform target)

@@ -25,7 +25,11 @@ namespace UnityEngine
 		float TargetHeight => targetTexture != null ? targetTexture.height : Screen.height;
 		public Rect pixelRect
 		{
-			get { return new Rect(rect.x * TargetWidth, rect.y * TargetHeight, rect.width * TargetWidth, rect.height * TargetHeight); }
+			get	// the viewport rect is clamped to the screen, as Unity does
+			{
+				float x = Mathf.Clamp01(rect.x), y = Mathf.Clamp01(rect.y);
+				return new Rect(x * TargetWidth, y * TargetHeight, (Mathf.Clamp01(rect.x + rect.width) - x) * TargetWidth, (Mathf.Clamp01(rect.y + rect.height) - y) * TargetHeight);
+			}
 			set { rect = new Rect(value.x / TargetWidth, value.y / TargetHeight, value.width / TargetWidth, value.height / TargetHeight); }
 		}
 		public int pixelWidth => (int)pixelRect.width;

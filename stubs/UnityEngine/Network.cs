@@ -12,6 +12,7 @@ namespace UnityEngine
 		static readonly HttpClient s_http = new HttpClient();
 		readonly CancellationTokenSource f_cancel = new CancellationTokenSource();
 		volatile bool f_done;
+		volatile float f_progress;	// share of the body received, while its length is known
 		byte[] f_bytes;
 		string f_error;
 		public string url { get; }
@@ -45,8 +46,12 @@ namespace UnityEngine
 				if (headers != null)
 					foreach (var h in headers)
 						if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value) && req.Content != null) { req.Content.Headers.Remove(h.Key); req.Content.Headers.TryAddWithoutValidation(h.Key, h.Value); }
-				using var res = await s_http.SendAsync(req, f_cancel.Token);
-				f_bytes = await res.Content.ReadAsByteArrayAsync(f_cancel.Token);
+				using var res = await s_http.SendAsync(req, HttpCompletionOption.ResponseHeadersRead, f_cancel.Token);
+				long size = res.Content.Headers.ContentLength ?? 0;
+				var body = new System.IO.MemoryStream(); var chunk = new byte[8192];
+				using (var s = await res.Content.ReadAsStreamAsync(f_cancel.Token))
+					for (int n; (n = await s.ReadAsync(chunk, f_cancel.Token)) > 0;) { body.Write(chunk, 0, n); if (size > 0) f_progress = (float)body.Length / size; }
+				f_bytes = body.ToArray();
 				if (!res.IsSuccessStatusCode) f_error = (int)res.StatusCode + " " + res.ReasonPhrase;
 			}
 			catch (Exception e) { f_error = e.Message; }
@@ -55,7 +60,7 @@ namespace UnityEngine
 
 		public bool isDone => f_done;
 		public string error => f_done ? f_error : null;
-		public float progress => f_done ? 1f : 0f;
+		public float progress => f_done ? 1f : f_progress;
 		public float uploadProgress => f_done ? 1f : 0f;
 		public byte[] bytes => f_done ? f_bytes ?? new byte[0] : new byte[0];
 		public string text => Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF');

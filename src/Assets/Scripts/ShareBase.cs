@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.IO;
+using System.Collections.Generic;
 using Taldeza;
 
 using DefString = GlobalDefineProduct.DefString;
@@ -51,6 +52,8 @@ namespace Evlelia
 		protected ScreenCapture f_screenCapture = null;		// スクリーンキャプチャ.
 
 		protected bool f_success = false;					// 共有成功判定.
+
+		private int f_permit = PERMIT_UNDEF;				// 権限要求・ダイアログの返答.
 
 		// 共通実装.
 		private WWW f_www = null;                           // ファイル読み込み用.
@@ -129,6 +132,8 @@ namespace Evlelia
 		// ---------------------------------------------------------------- //
 		private void _PackageCheck()
 		{
+			// 共有先が入っていなければダイアログを出して終了.
+			SetPhase( _CheckInstalledPackage() ? PHASE_CHECK : PHASE_NOT_PERMIT );
 		}
 
 		// ---------------------------------------------------------------- //
@@ -138,6 +143,24 @@ namespace Evlelia
 		// ---------------------------------------------------------------- //
 		private void _Check()
 		{
+			if( GetPhaseTime() == 0 )
+			{
+				if( Phone.Permission.IsGranted( _PERMISSION ) )
+				{
+					f_permit = PERMIT_YES;
+				}
+				else
+				{
+					// 権限要求. 返答はコールバックで受け取る.
+					f_permit = PERMIT_WAIT;
+					Phone.Permission.Request( _PERMISSION, _DIALOG_MSG_CHECK_PERMISSION, _OnPermitCallback, _NotPermitCallback );
+				}
+			}
+			switch( f_permit )
+			{
+				case PERMIT_YES:	SetPhase( PHASE_CAPTURE );		break;
+				case PERMIT_NO:		SetPhase( PHASE_NOT_PERMIT );	break;
+			}
 		}
 
 		// ---------------------------------------------------------------- //
@@ -147,6 +170,16 @@ namespace Evlelia
 		// ---------------------------------------------------------------- //
 		private void _NotPermit()
 		{
+			if( GetPhaseTime() == 0 )
+			{
+				// 権限拒否なら権限のダイアログ、権限要求前ならアプリケーションが無いダイアログ.
+				Phone.AlertDialog.Show( ( PERMIT_NO == f_permit ) ? _DIALOG_MSG_DISABLE_PERMISSION : _DIALOG_NO_PACKAGE, _DialogClickedCallback );
+				f_permit = PERMIT_WAIT;
+			}
+			if( PERMIT_OK == f_permit )
+			{
+				SetPhase( PHASE_EXIT );
+			}
 		}
 
 		// ---------------------------------------------------------------- //
@@ -154,6 +187,7 @@ namespace Evlelia
 		// ---------------------------------------------------------------- //
 		private void _OnPermitCallback()
 		{
+			f_permit = PERMIT_YES;
 		}
 
 		// ---------------------------------------------------------------- //
@@ -161,6 +195,7 @@ namespace Evlelia
 		// ---------------------------------------------------------------- //
 		private void _NotPermitCallback()
 		{
+			f_permit = PERMIT_NO;
 		}
 
 		// ---------------------------------------------------------------- //
@@ -170,6 +205,7 @@ namespace Evlelia
 		// ---------------------------------------------------------------- //
 		private void _DialogClickedCallback()
 		{
+			f_permit = PERMIT_OK;
 		}
 
 		// ---------------------------------------------------------------- //
@@ -179,6 +215,16 @@ namespace Evlelia
 		// ---------------------------------------------------------------- //
 		private void _Capture()
 		{
+			if( GetPhaseTime() == 0 )
+			{
+				f_screenCapture = ScreenCapture.Capture( Main.MainCamera );
+			}
+			// キャプチャ完了を待って画像を書き出す.
+			if( f_screenCapture.IsCaptured() )
+			{
+				f_screenCapture.Save( "share" );
+				SetPhase( PHASE_FILE_SAVE );
+			}
 		}
 
 		// ---------------------------------------------------------------- //
@@ -246,6 +292,38 @@ namespace Evlelia
 			}
 			f_screenCapture = null;
 			f_success = false;
+			f_permit = PERMIT_UNDEF;
+		}
+
+		// ---------------------------------------------------------------- //
+		/// <summary>
+		/// 共有文を取得. ガチャ・コレクションからは表示中のカード名を添える.
+		/// </summary>
+		/// <returns>共有文</returns>
+		// ---------------------------------------------------------------- //
+		protected string _GetShareText()
+		{
+			string text = GlobalData.SNS_TWITTER_TEXT + " " + GlobalData.SNS_TWITTER_URL;
+			if( GlobalData.SNS_TWITTER_TYPE_NORMAL != GlobalData.ShareTwitterType )
+			{
+				text = GlobalData.CardDataList[ GlobalData.SelectCardId ].Title + " " + text;
+			}
+			return( text );
+		}
+
+		// ---------------------------------------------------------------- //
+		/// <summary>
+		/// 保存した画像と共有文を共有先のアプリケーションへ渡す.
+		/// </summary>
+		/// <param name="packageName">パッケージ名</param>
+		/// <param name="text">共有文</param>
+		// ---------------------------------------------------------------- //
+		protected void _SendImage( string packageName, string text )
+		{
+			if( f_success )
+			{
+				f_success = Phone.Intent.Send( packageName, Application.persistentDataPath + "/image.png", text );
+			}
 		}
 
 		// ---------------------------------------------------------------- //
@@ -268,20 +346,28 @@ namespace Evlelia
 		// ---------------------------------------------------------------- //
 		protected bool _CheckInstalledPackage( string packageName )
 		{
-			return( true );
+			List<Phone.ApplicationInfo> applicationInfoList = Phone.PackageManager.GetInstalledApplications();
+			for( int i = 0; i < applicationInfoList.Count; i++ )
+			{
+				if( _GetPackageName( applicationInfoList, i ) == packageName )
+				{
+					return( true );
+				}
+			}
+			return( false );
 		}
 
 		// ---------------------------------------------------------------- //
 		/// <summary>
 		/// アプリケーションのパッケージ名を取得.
 		/// </summary>
-		/// <param name="joApplicationInfoList">インストール済みのアプリケーション一覧</param>
+		/// <param name="applicationInfoList">インストール済みのアプリケーション一覧</param>
 		/// <param name="index">インデックス</param>
 		/// <returns>パッケージ名</returns>
 		// ---------------------------------------------------------------- //
-		private string _GetPackageName( AndroidJavaObject joApplicationInfoList, int index )
+		private string _GetPackageName( List<Phone.ApplicationInfo> applicationInfoList, int index )
 		{
-			return( string.Empty );
+			return( applicationInfoList[ index ].packageName );
 		}
 	}
 }

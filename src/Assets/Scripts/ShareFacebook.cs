@@ -49,7 +49,7 @@ namespace Evlelia
 		// ---------------------------------------------------------------- //
 		protected override bool _CheckInstalledPackage()
 		{
-			return true;
+			return _CheckInstalledPackage( PACKAGE_NAME );
 		}
 
 		// ---------------------------------------------------------------- //
@@ -59,6 +59,9 @@ namespace Evlelia
 		// ---------------------------------------------------------------- //
 		protected override void _Post()
 		{
+			// 投稿文はストアのURL.
+			_SendImage( PACKAGE_NAME, GlobalData.SNS_FACEBOOK_ANDROID_URL );
+			SetPhase( PHASE_EXIT );
 		}
 	}
 }

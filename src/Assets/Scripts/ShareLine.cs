@@ -49,7 +49,7 @@ namespace Evlelia
 		// ---------------------------------------------------------------- //
 		protected override bool _CheckInstalledPackage()
 		{
-			return true;
+			return _CheckInstalledPackage( PACKAGE_NAME );
 		}
 
 		// ---------------------------------------------------------------- //
@@ -59,6 +59,8 @@ namespace Evlelia
 		// ---------------------------------------------------------------- //
 		protected override void _Post()
 		{
+			_SendImage( PACKAGE_NAME, GlobalData.SNS_TWITTER_TEXT + " " + GlobalData.SNS_TWITTER_URL );
+			SetPhase( PHASE_EXIT );
 		}
 	}
 }

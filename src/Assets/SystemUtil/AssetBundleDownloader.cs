@@ -292,12 +292,12 @@ namespace Evlelia
 			
 			
 			// Read.
-			string contentCode = this.ReadString();
+			string contentCode = (buffer.Length >= 10 && this.ConvertBufferToInt(buffer, 0) == ASSET_PACKAGE_CODE.Length) ? this.ReadString() : string.Empty;
 			if(contentCode.Equals(ASSET_PACKAGE_CODE))
 			{
 				int fileInfosSize = this.ReadInt();
 				int startIndex = f_tempBufferCursor;
-				for(int i = startIndex; i < fileInfosSize; i++)
+				for(int i = startIndex; i < startIndex + fileInfosSize; i++)
 				{
 					int value = f_tempBuffer[i] & 0xff;
 					value = value ^ 0xaa;
@@ -345,7 +345,6 @@ namespace Evlelia
 			if(this.GetPhaseTime() == 0)
 			{
 				PlayConnectEvent(CallBackType.Error, f_connectingRequestInfo);
-				this.RemoveRequestInfo(f_connectingRequestInfo);
 			}
 		}
 

@@ -122,6 +122,7 @@ namespace Evlelia
 
 		void Initialize()
 		{
+			FB.Init(InitStartCallback, InitEndCallback);
 		}
 
 		public void Login()

@@ -23,15 +23,17 @@ namespace Evlelia
 			SetName("ShareWechat");
 		}
 
-		/** パッケージインストール確認(デバッグ) */
+		/** パッケージインストール確認 */
 		protected override bool _CheckInstalledPackage()
 		{
-			return true;
+			return _CheckInstalledPackage(PACKAGE_NAME);
 		}
 
 		/** ポスト実行関数 */
 		protected override void _Post()
 		{
+			_SendImage(PACKAGE_NAME, GlobalData.SNS_TWITTER_TEXT + " " + GlobalData.SNS_TWITTER_URL);
+			SetPhase(PHASE_EXIT);
 		}
 	}
 }

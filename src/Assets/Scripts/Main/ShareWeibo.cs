@@ -33,10 +33,10 @@ namespace Evlelia
 			SetName("ShareWeibo");
 		}
 
-		/** パッケージインストール確認(デバッグ) */
+		/** パッケージインストール確認 */
 		protected override bool _CheckInstalledPackage()
 		{
-			return true;
+			return _CheckInstalledPackage(PACKAGE_NAME);
 		}
 
 		/** コールバック関数設定(成功時) */
@@ -52,7 +52,8 @@ namespace Evlelia
 		/** ポスト支持 */
 		private void postMessage()
 		{
-
+			// 画像と宣伝文(ShareTwitterType別)を渡す
+			_SendImage(PACKAGE_NAME, _GetShareText());
 		}
 
 		/** ポスト支持 */
@@ -64,6 +65,8 @@ namespace Evlelia
 		/** ポスト実行関数 */
 		protected override void _Post()
 		{
+			postMessage();
+			SetPhase(PHASE_EXIT);
 		}
 	}
 }

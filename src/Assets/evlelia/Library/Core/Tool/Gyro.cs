@@ -46,8 +46,8 @@ namespace Evlelia {
 		public static Vector3 GetUserAcceleration() {
 			// Gyro.userAcceleration の座標系に変換する
 			Vector3 acceleration = Vector3.zero;
-			acceleration.x = UnityEngine.Input.gyro.userAcceleration.x * Mathf.Cos(90f * Mathf.Deg2Rad) - UnityEngine.Input.gyro.userAcceleration.y * Mathf.Sin(90f * Mathf.Deg2Rad);
-			acceleration.y = UnityEngine.Input.gyro.userAcceleration.x * Mathf.Sin(90f * Mathf.Deg2Rad) + UnityEngine.Input.gyro.userAcceleration.y * Mathf.Cos(90f * Mathf.Deg2Rad);
+			acceleration.x = UnityEngine.Input.gyro.userAcceleration.x * Mathf.Cos(90f) - UnityEngine.Input.gyro.userAcceleration.y * Mathf.Sin(90f);
+			acceleration.y = UnityEngine.Input.gyro.userAcceleration.x * Mathf.Sin(90f) + UnityEngine.Input.gyro.userAcceleration.y * Mathf.Cos(90f);
 			acceleration.z = UnityEngine.Input.gyro.userAcceleration.z;
 			
 			return acceleration;
@@ -59,8 +59,8 @@ namespace Evlelia {
 		public static Vector3 GetRotation() {
 			// Gyro.userAcceleration の座標系に変換する
 			Vector3 rotation = Vector3.zero;
-			rotation.x = UnityEngine.Input.gyro.rotationRate.x * Mathf.Cos(90f * Mathf.Deg2Rad) - UnityEngine.Input.gyro.rotationRate.y * Mathf.Sin(90f * Mathf.Deg2Rad);
-			rotation.y = UnityEngine.Input.gyro.rotationRate.x * Mathf.Sin(90f * Mathf.Deg2Rad) + UnityEngine.Input.gyro.rotationRate.y * Mathf.Cos(90f * Mathf.Deg2Rad);
+			rotation.x = UnityEngine.Input.gyro.rotationRate.x * Mathf.Cos(90f) - UnityEngine.Input.gyro.rotationRate.y * Mathf.Sin(90f);
+			rotation.y = UnityEngine.Input.gyro.rotationRate.x * Mathf.Sin(90f) + UnityEngine.Input.gyro.rotationRate.y * Mathf.Cos(90f);
 			rotation.z = UnityEngine.Input.gyro.rotationRate.z;
 			
 			return rotation;
