@@ -149,6 +149,7 @@ namespace Evlelia
 			RemoveModel(owner);
 			RemoveText(owner);
 			RemoveCamera(owner);
+			RemoveLight(owner);
 		}
 
 		#region Camera
@@ -255,8 +256,6 @@ namespace Evlelia
 					cur.Exit();
 				}
 			}
-			
-			f_cameras.Clear();
 			
 			// フラグをセット
 			f_removed[(int)Type.Camera] = true;

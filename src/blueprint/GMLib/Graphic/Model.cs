@@ -33,15 +33,7 @@ namespace Evlelia
         protected bool f_colorMoved = false;
         protected bool f_alphaMoved = false;
         protected bool f_pinHoleSizeMoved = false;
-        protected Vector3 f_position = new Vector3(0, 0, 0);
-        protected Vector3 f_positionOffset = new Vector3(0, 0, 0);
-        protected Vector3 f_positionCorrection = new Vector3(0, 0, 0);
-        protected Vector3 f_rotation = new Vector3(0, 0, 0);
-        protected Vector3 f_rotationOffset = new Vector3(0, 0, 0);
-        protected Vector3 f_scale = new Vector3(1, 1, 1);
-        protected Color f_color = new Color(1, 1, 1);
         protected float f_positionScale = 1.0f;
-        protected CorrectionMode f_correctionMode = GraphicObject.CorrectionMode.None;
         protected bool f_billBoardEnabled = false;
         protected BillBoardType f_billBoardType = BillBoardType.All;
         protected UnityEngine.Camera f_billBoardCamera = UnityEngine.Camera.main;

@@ -142,6 +142,7 @@ namespace Evlelia
 
 				if (created == true) {
 					f_object.name = fileName;
+					f_animationListener = f_object.GetComponent(typeof(AnimationListener)) as AnimationListener;
 					AddPartsInfo(f_object, true);
 					SetRenderTarget(f_renderTarget, true);
 					SetColor(f_color);
@@ -170,11 +171,9 @@ namespace Evlelia
 
 
 		protected Animator GetAnimator(string animationObject = null, string parentName = null) {
-			if (string.IsNullOrEmpty(animationObject) == false) {
-				AnimatorInfo animatorInfo = GetAnimatorInfo(animationObject, parentName);
-				if (animatorInfo != null) {
-					return animatorInfo.animator;
-				}
+			AnimatorInfo animatorInfo = GetAnimatorInfo(animationObject, parentName);
+			if (animatorInfo != null) {
+				return animatorInfo.animator;
 			}
 
 			return null;
@@ -241,7 +240,7 @@ namespace Evlelia
 
 		protected AnimatorInfo GetAnimatorInfo(string partsName) {
 			if (f_animatorInfos != null) {
-				return f_animatorInfos.Find(c => c.gameObject.name == partsName);
+				return GetAnimatorInfo(partsName, null);
 			}
 
 			return null;
@@ -249,6 +248,9 @@ namespace Evlelia
 	
 
 		protected AnimatorInfo GetAnimatorInfo(string partsName, string parentName) {
+			if (string.IsNullOrEmpty(partsName)) {
+				return f_animatorInfos.Find(c => c.gameObject == f_object);	// パーツ名なしはモデル本体.
+			}
 			bool noparent = string.IsNullOrEmpty(parentName);
 			foreach (var info in f_animatorInfos)
 			{

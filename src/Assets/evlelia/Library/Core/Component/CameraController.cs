@@ -122,7 +122,7 @@ namespace Evlelia {
 
 		protected virtual void UpdateParam() {
 			if (f_targetCamera != null) {
-				float angle = f_param.angle * Mathf.Deg2Rad;
+				float angle = f_param.angle;	// Evlelia.Mathf の Cos/Sin は度で受ける
 				Vector3 targetPoint = f_param.targetPoint;
 				
 				if (f_targetObject != null) {
@@ -140,6 +140,23 @@ namespace Evlelia {
 				f_targetCamera.LookAt(targetPoint);
 			}
 		}
+
+		/// <summary>
+		/// 操作するカメラと追跡対象（無ければ null）を設定する
+		/// </summary>
+		public void SetTarget(Camera targetCamera, GameObject targetObject = null) {
+			f_targetCamera = targetCamera;
+			f_targetObject = targetObject;
+			UpdateParam();
+		}
+
+		// 各 Move* の値の遷移を受け取る
+		public void OnTweenTargetPointEventUpdate(Vector3 value) { SetTargetPoint(value); }
+		public void OnTweenDistanceEventUpdate(float value) { SetDistance(value); }
+		public void OnTweenAngleEventUpdate(float value) { SetAngle(value); }
+		public void OnTweenHeightEventUpdate(float value) { SetHeight(value); }
+		public void OnTweenFieldOfViewEventUpdate(float value) { SetFieldOfView(value); }
+		public void OnTweenUpDirectionEventUpdate(Vector3 value) { SetUpDirection(value); }
 
 		protected virtual void ResetParam() {
 			f_param.targetPoint = Vector3.zero;
@@ -420,7 +437,7 @@ namespace Evlelia {
 				                            (object)f_param.fieldOfView,
 				                            time, mode, loopType, delay,
 				                            "OnTweenEventStart", MoveEventType.FieldOfView,
-				                            "OnTweenAngleEventUpdate", gameObject,
+				                            "OnTweenFieldOfViewEventUpdate", gameObject,
                                             "OnTweenEventComplete", MoveEventType.FieldOfView);
 				Tween.PlayValueTo(gameObject, tweenInfo);
 			}
