@@ -63,7 +63,7 @@ public class CollectionTests
 	}
 
 	[Fact]
-	public void ACompleteBookPlaysTheSealTheSwitchesTurnToTheirPagesAndBackReturnsToTheMenu()
+	public void ACompleteBookPlaysTheSealTheSwitchesAndASwipeTurnPagesAndBackReturnsToTheMenu()
 	{
 		string data = Data(), kept = UnityEngine.Application.persistentDataPath;
 		UnityEngine.Application.persistentDataPath = Path.Combine(data, "files");
@@ -79,11 +79,12 @@ public class CollectionTests
 		UnityEngine.Object.DestroyImmediate(g.gameObject);
 		UnityEngine.Application.persistentDataPath = kept;
 
-		string log = PlayerScript.Run(ToMenu + ToBook + "show\ntap button_switch_02\nframes 60\nshow\ntap button_back\nframes 30\n", data);
+		string log = PlayerScript.Run(ToMenu + ToBook + "show\ntap button_switch_02\nframes 60\nshow\nswipe page_07 -400 0\nframes 60\nshow\ntap button_back\nframes 30\n", data);
 		var screens = Screens(log);
 		Assert.Contains(screens[0], l => l.EndsWith("collection_seal/image_seal: sprite image_seal"));
 		Assert.Equal(Enumerable.Range(1, 18), Cards(screens[0]).Keys.OrderBy(n => n));
 		Assert.Equal(Enumerable.Range(46, 27), Cards(screens[1]).Keys.OrderBy(n => n));  // tab 2: page 7 in the middle
+		Assert.Equal(Enumerable.Range(55, 27), Cards(screens[2]).Keys.OrderBy(n => n));  // a swipe to the left: page 8
 		Assert.Contains("MainMenu Task Start.", log.Substring(log.LastIndexOf("> tap button_back")));
 	}
 }
