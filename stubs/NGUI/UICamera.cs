@@ -7,7 +7,6 @@ public class UICamera : MonoBehaviour
 {
 	public class MouseOrTouch
 	{
-		public GameObject pressed, current;
 		public Vector2 delta;	// the finger's move this frame, in pixels
 	}
 
@@ -113,7 +112,7 @@ public class UICamera : MonoBehaviour
 		{
 			if (!Hittable(go)) { Debug.Log("[UICamera] tap missed: " + (go ? go.name : "null")); continue; }
 			currentTouchID = 0;
-			currentTouch = new MouseOrTouch { pressed = go, current = go };
+			currentTouch = new MouseOrTouch();
 			if (selectedObject != go)
 			{
 				if (selectedObject) Notify(selectedObject, "OnSelect", false);
@@ -136,7 +135,7 @@ public class UICamera : MonoBehaviour
 	{
 		var (go, step, left, _) = s_swipe;
 		currentTouchID = 0;
-		currentTouch = new MouseOrTouch { pressed = go, current = go, delta = left > 1 ? step : Vector2.zero };
+		currentTouch = new MouseOrTouch { delta = left > 1 ? step : Vector2.zero };
 		if (!s_swipe.started) { s_swipe.started = true; Notify(go, "OnPress", true); Notify(go, "OnDragStart", null); }
 		if (--s_swipe.left > 0) Notify(go, "OnDrag", step);
 		else { Notify(go, "OnPress", false); Notify(go, "OnDragEnd", null); s_swipe = default; }

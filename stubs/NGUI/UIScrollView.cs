@@ -40,7 +40,6 @@ public class UIScrollView : MonoBehaviour
 
 	public void DisableSpring() { var sp = GetComponent<SpringPanel>(); if (sp != null) sp.enabled = false; }
 
-	public bool RestrictWithinBounds(bool instant) => RestrictWithinBounds(instant, true, true);
 	public bool RestrictWithinBounds(bool instant, bool horizontal, bool vertical)
 	{
 		if (!Content(out var min, out var max)) return false;
@@ -161,7 +160,6 @@ public class SpringPanel : MonoBehaviour
 	public delegate void OnFinished(GameObject go);
 	public delegate void OnCentering(GameObject go, Vector3 offset);
 
-	public static SpringPanel current;
 	public Vector3 target;
 	public float strength = 10f;
 	public OnFinished onFinished;
@@ -196,7 +194,7 @@ public class SpringPanel : MonoBehaviour
 		var sv = GetComponent<UIScrollView>();
 		if (sv != null) sv.UpdateScrollbars(false);
 		onCentering?.Invoke(gameObject, offset);
-		if (done && onFinished != null) { current = this; onFinished(gameObject); current = null; }
+		if (done && onFinished != null) onFinished(gameObject);
 	}
 }
 

@@ -53,12 +53,6 @@ public abstract class UITweener : MonoBehaviour
 	protected abstract void OnUpdate(float factor, bool isFinished);
 }
 
-public class TweenPosition : UITweener
-{
-	public Vector3 from, to;
-	protected override void OnUpdate(float f, bool isFinished) => transform.localPosition = from * (1f - f) + to * f;
-}
-
 public class TweenScale : UITweener
 {
 	public Vector3 from = Vector3.one, to = Vector3.one;
@@ -71,8 +65,3 @@ public class TweenAlpha : UITweener
 	protected override void OnUpdate(float f, bool isFinished) { var r = GetComponent<UIRect>(); if (r != null) r.alpha = Mathf.Lerp(from, to, f); }
 }
 
-public class TweenColor : UITweener
-{
-	public Color from = new Color(1f, 1f, 1f, 1f), to = new Color(1f, 1f, 1f, 1f);
-	protected override void OnUpdate(float f, bool isFinished) { var w = GetComponent<UIWidget>(); if (w != null) w.color = Color.Lerp(from, to, f); }
-}

@@ -11,8 +11,6 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -26,7 +24,7 @@ namespace UnityEngine
 		/// <summary>Host (not Unity API): one finger touches x,y (pixels, origin bottom-left) for a frame and lifts the next.</summary>
 		public static void InjectTouch(float x, float y)
 		{
-			var t = new Touch { fingerId = 0, position = new Vector2(x, y), tapCount = 1, phase = TouchPhase.Began };
+			var t = new Touch { fingerId = 0, position = new Vector2(x, y), phase = TouchPhase.Began };
 			s_touchFrames.Enqueue(t);
 			t.phase = TouchPhase.Ended;
 			s_touchFrames.Enqueue(t);

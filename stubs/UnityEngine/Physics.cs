@@ -11,7 +11,6 @@ namespace UnityEngine
 		Vector3 f_dir;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; f_dir = direction.normalized; }
 		public Vector3 direction { get { return f_dir; } set { f_dir = value.normalized; } }
-		public Vector3 GetPoint(float distance) => origin + f_dir * distance;
 	}
 
 	public partial struct Bounds
@@ -42,9 +41,7 @@ namespace UnityEngine
 	public partial struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
-		public Transform transform => collider != null ? collider.transform : null;
 	}
 
 	public partial class Collision
@@ -120,7 +117,7 @@ namespace UnityEngine
 			var hits = new List<RaycastHit>();
 			foreach (Collider c in Object.FindObjectsOfType<Collider>())
 				if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && c.bounds.IntersectRay(ray, out float d) && d <= maxDistance)
-					hits.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) });
+					hits.Add(new RaycastHit { collider = c, distance = d });
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -1)

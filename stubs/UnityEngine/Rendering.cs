@@ -37,7 +37,6 @@ namespace UnityEngine
 		public Material(Material source) { shader = source.shader; name = source.name; CopyPropertiesFromMaterial(source); }
 		public void CopyPropertiesFromMaterial(Material m) { foreach (var kv in m.f_props) f_props[kv.Key] = kv.Value; }
 		public bool HasProperty(string n) => f_props.ContainsKey(n);
-		public bool HasProperty(int id) => HasProperty(Shader.NameOf(id));
 		object Get(string n) => f_props.TryGetValue(n, out object v) ? v : null;
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
@@ -59,7 +58,6 @@ namespace UnityEngine
 		Material[] f_materials = new Material[0];
 		int f_owner;    // the id of the renderer whose own copies f_materials are (a clone made by Instantiate is not)
 		public bool enabled { get; set; } = true;
-		public Material sharedMaterial { get { return f_materials.Length > 0 ? f_materials[0] : null; } set { f_materials = new[] { value }; f_owner = 0; } }
 		// like Unity, the first use of .material/.materials gives this renderer its own copies (a default one if it has none)
 		public Material[] materials
 		{
@@ -161,7 +159,6 @@ namespace UnityEngine
 	{
 		public Texture2D(int width, int height) { Resize(width, height); }
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) Pixels[y * width + x] = c; }
-		public Color[] GetPixels() => (Color[])Pixels.Clone();
 		public Color[] GetPixels(int x, int y, int w, int h)
 		{
 			var r = new Color[w * h];
