@@ -83,9 +83,19 @@ public static class Player
 			foreach (SysFontText t in go.GetComponents<SysFontText>()) shown.Add("text \"" + t.Text + "\"");
 			foreach (tk2dSprite t in go.GetComponents<tk2dSprite>()) if (t.CurrentSprite != null) shown.Add("sprite " + t.CurrentSprite.name);
 			foreach (AudioSource a in go.GetComponents<AudioSource>()) foreach (string clip in a.playingClipNames) shown.Add("sound " + clip + (a.volume == 0f ? " (muted)" : ""));
+			string number = Number(go);
+			if (number != "") shown.Add("number " + number);
 			if (shown.Count > 0) Console.WriteLine(PathOf(go.transform) + ": " + string.Join(", ", shown));
 		}
 		Console.WriteLine("---");
+	}
+
+	// A number drawn as digit sprites (number_N_D, number_N_plus) under one object, read left to right as the screen shows it.
+	static string Number(GameObject go)
+	{
+		var digits = go.GetComponentsInChildren<UISprite>().Where(s => s.enabled && s.transform.parent != null && s.transform.parent.gameObject == go
+			&& System.Text.RegularExpressions.Regex.IsMatch(s.spriteName ?? "", @"^number_\d+_(\d|plus)$"));
+		return string.Concat(digits.OrderBy(s => s.transform.position.x).Select(s => s.spriteName.EndsWith("plus") ? "+" : s.spriteName.Substring(s.spriteName.Length - 1)));
 	}
 
 	static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
