@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 
 namespace UnityEngine
@@ -85,12 +84,8 @@ namespace UnityEngine
 
 		public static int StringToHash(string name)
 		{
-			uint c = 0xFFFFFFFF;	// CRC-32, as Unity hashes state and parameter names
-			foreach (byte b in Encoding.UTF8.GetBytes(name ?? "")) {
-				c ^= b;
-				for (int k = 0; k < 8; k++) c = (c >> 1) ^ (0xEDB88320u & (uint)-(int)(c & 1));
-			}
-			return (int)~c;
+			var b = Encoding.UTF8.GetBytes(name ?? "");	// CRC-32, as Unity hashes state and parameter names
+			return (int)Mathf.Crc32(b, 0, b.Length);
 		}
 
 		public RuntimeAnimatorController runtimeAnimatorController {
@@ -202,11 +197,7 @@ namespace UnityEngine
 		// A clip event goes to the GameObject by SendMessage, with the parameter the receiving method takes (as Unity does).
 		void Send(AnimationEvent e)
 		{
-			MethodInfo m = null;
-			foreach (var c in gameObject.GetComponents<MonoBehaviour>()) {
-				m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x.Name == e.functionName && x.GetParameters().Length <= 1);
-				if (m != null) break;
-			}
+			var m = gameObject.GetComponents<MonoBehaviour>().Select(c => EngineHost.FindMethod(c.GetType(), e.functionName, 1)).FirstOrDefault(x => x != null);
 			if (m == null) { Debug.LogError("AnimationEvent '" + e.functionName + "' on animator '" + name + "' has no receiver"); return; }
 			var p = m.GetParameters();
 			if (p.Length == 0) { gameObject.SendMessage(e.functionName); return; }

@@ -33,13 +33,15 @@ namespace UnityEngine
 					c.m_started = true;
 					if (CallLifecycle(c, "Start") is IEnumerator e && c is MonoBehaviour mb) mb.StartCoroutine(e);
 				}
-			Each("FixedUpdate");
+			// one ordered list serves the frame's passes: only the Start pass above starts components
+			var order = executionOrder == null ? s_components.ToArray() : s_components.OrderBy(x => executionOrder(x.GetType())).ToArray();
+			Each(order, "FixedUpdate");
 			Physics.Contacts();
-			Each("Update");
+			Each(order, "Update");
 			foreach (var co in s_coroutines.ToArray()) co.Tick(false);
-			Each("LateUpdate");
+			Each(order, "LateUpdate");
 			GUI.BeginFrame();
-			Each("OnGUI");
+			Each(order, "OnGUI");
 			GUI.EndFrame();
 			foreach (var co in s_coroutines.ToArray()) co.Tick(true);
 			s_coroutines.RemoveAll(c => c.m_done);
@@ -78,9 +80,9 @@ namespace UnityEngine
 			Application.targetFrameRate = 30;
 		}
 
-		static void Each(string method)
+		static void Each(Component[] order, string method)
 		{
-			foreach (var c in executionOrder == null ? s_components.ToArray() : s_components.OrderBy(x => executionOrder(x.GetType())).ToArray())
+			foreach (var c in order)
 				if (c.m_on && c.m_started && !c.m_destroyed) CallLifecycle(c, method);
 		}
 		static void Broadcast(string method, object arg)
@@ -154,7 +156,7 @@ namespace UnityEngine
 			}
 			bool on = IsLive(c.m_go) && c.LifecycleEnabled && !c.m_destroyed && !c.m_dying;
 			if (on && !c.m_on) { c.m_on = true; CallLifecycle(c, "OnEnable"); }
-			else if (!on && c.m_on) { c.m_on = false; CallLifecycle(c, "OnDisable"); }
+			else if (!on) Disable(c);
 			if (!IsLive(c.m_go) && c is MonoBehaviour mb) mb.StopAllCoroutines();
 		}
 		internal static void RefreshTree(GameObject go)
@@ -185,7 +187,7 @@ namespace UnityEngine
 					var tree = new List<GameObject>();
 					Collect(go, tree);
 					foreach (var g in tree) g.m_dying = true;
-					foreach (var g in tree) foreach (var c in g.m_components.ToArray()) if (c.m_on) { c.m_on = false; CallLifecycle(c, "OnDisable"); }
+					foreach (var g in tree) foreach (var c in g.m_components.ToArray()) Disable(c);
 					foreach (var g in tree) foreach (var c in g.m_components.ToArray()) { c.m_dying = true; Finish(c); }
 					foreach (var g in tree) g.m_destroyed = true;
 					go.m_transform.m_parent?.m_children.Remove(go.m_transform);
@@ -199,9 +201,10 @@ namespace UnityEngine
 			into.Add(go);
 			foreach (var ch in go.m_transform.m_children) Collect(ch.m_go, into);
 		}
+		static void Disable(Component c) { if (c.m_on) { c.m_on = false; CallLifecycle(c, "OnDisable"); } }
 		static void Finish(Component c)
 		{
-			if (c.m_on) { c.m_on = false; CallLifecycle(c, "OnDisable"); }
+			Disable(c);
 			if (c is MonoBehaviour mb) mb.StopAllCoroutines();
 			if (c.m_awoken) CallLifecycle(c, "OnDestroy");
 			c.m_destroyed = true;

@@ -31,6 +31,8 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public bool activeSelf => m_activeSelf;
 		public bool activeInHierarchy => m_activeSelf && (m_transform.m_parent == null || m_transform.m_parent.m_go.activeInHierarchy);
+		// what Find, FindGameObjectsWithTag and FindObjectsOfType see: active scene objects only
+		internal bool ActiveInScene => !m_destroyed && m_inScene && activeInHierarchy;
 
 		public void SetActive(bool value)
 		{
@@ -81,7 +83,7 @@ namespace UnityEngine
 			var parts = name.Trim('/').Split('/');
 			foreach (var go in EngineHost.s_objects.ToArray())
 			{
-				if (!go || !go.m_inScene || !go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
+				if (!go.ActiveInScene || go.name != parts[parts.Length - 1]) continue;
 				var t = go.m_transform; int i = parts.Length - 1;
 				while (i > 0 && t.m_parent != null && t.m_parent.m_go.name == parts[i - 1]) { t = t.m_parent; i--; }
 				if (i == 0 && (!rooted || t.m_parent == null)) return go;
@@ -89,7 +91,7 @@ namespace UnityEngine
 			return null;
 		}
 		public static GameObject[] FindGameObjectsWithTag(string tag) =>
-			EngineHost.s_objects.Where(g => g && g.m_inScene && g.activeInHierarchy && g.tag == tag).ToArray();
+			EngineHost.s_objects.Where(g => g.ActiveInScene && g.tag == tag).ToArray();
 
 		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);

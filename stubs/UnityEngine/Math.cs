@@ -149,6 +149,20 @@ namespace UnityEngine
 		public const float Rad2Deg = 180f / PI;
 		internal static string F1(float f) => f.ToString("F1", CultureInfo.InvariantCulture);
 		internal static string F2(float f) => f.ToString("F2", CultureInfo.InvariantCulture);
+		// CRC-32 (zlib's): PNG chunks and Animator.StringToHash
+		static readonly uint[] s_crc = CrcTable();
+		static uint[] CrcTable()
+		{
+			var t = new uint[256];
+			for (uint n = 0; n < 256; n++) { uint c = n; for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1; t[n] = c; }
+			return t;
+		}
+		internal static uint Crc32(byte[] b, int offset, int count)
+		{
+			uint crc = 0xFFFFFFFFu;
+			for (int i = offset; i < offset + count; i++) crc = s_crc[(crc ^ b[i]) & 0xFF] ^ (crc >> 8);
+			return ~crc;
+		}
 
 		public static float Sin(float f) => (float)Math.Sin(f);
 		public static float Cos(float f) => (float)Math.Cos(f);

@@ -41,7 +41,7 @@ namespace UnityEngine
 			var r = new List<T>();
 			foreach (var go in EngineHost.s_objects)
 			{
-				if (!go || !go.m_inScene || !go.activeInHierarchy) continue;
+				if (!go.ActiveInScene) continue;
 				if (go is T g) r.Add(g);
 				r.AddRange(go.m_components.OfType<T>().Where(c => c));
 			}

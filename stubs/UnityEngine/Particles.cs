@@ -57,7 +57,7 @@ namespace UnityEngine
 		{
 			if (f_paused) return;
 			float dt = Time.deltaTime;
-			if (f_emitting) { f_time += dt; if (!loop && f_time >= duration) { f_emitting = false; f_left = startLifetime; } }
+			if (f_emitting) { f_time += dt; if (!loop && f_time >= duration) Stop(false); }
 			else if (f_left > 0) f_left = Math.Max(0, f_left - dt);
 		}
 	}

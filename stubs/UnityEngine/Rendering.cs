@@ -253,7 +253,6 @@ namespace UnityEngine
 				}
 				(prev, cur) = (cur, prev);
 			}
-			m_png = null;
 			Resize(w, h);
 			Pixels = px;
 			return true;
@@ -262,21 +261,13 @@ namespace UnityEngine
 		static byte B(float v) => (byte)Math.Round(Math.Clamp(v, 0f, 1f) * 255f);
 		static int BE(byte[] b, int o) => b[o] << 24 | b[o + 1] << 16 | b[o + 2] << 8 | b[o + 3];
 		static void BE(byte[] b, int o, int v) { b[o] = (byte)(v >> 24); b[o + 1] = (byte)(v >> 16); b[o + 2] = (byte)(v >> 8); b[o + 3] = (byte)v; }
-		static uint[] s_crc;
 		static void Chunk(Stream s, string type, byte[] data)
 		{
 			var b = new byte[data.Length + 12];
 			BE(b, 0, data.Length);
 			Encoding.ASCII.GetBytes(type, 0, 4, b, 4);
 			Buffer.BlockCopy(data, 0, b, 8, data.Length);
-			if (s_crc == null)
-			{
-				s_crc = new uint[256];
-				for (uint n = 0; n < 256; n++) { uint c = n; for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1; s_crc[n] = c; }
-			}
-			uint crc = 0xFFFFFFFFu;
-			for (int i = 4; i < data.Length + 8; i++) crc = s_crc[(crc ^ b[i]) & 0xFF] ^ (crc >> 8);
-			BE(b, data.Length + 8, (int)~crc);
+			BE(b, data.Length + 8, (int)Mathf.Crc32(b, 4, data.Length + 4));
 			s.Write(b, 0, b.Length);
 		}
 	}

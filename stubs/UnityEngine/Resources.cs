@@ -81,7 +81,7 @@ namespace UnityEngine
 			{
 				case ".prefab.json":
 				case ".asset.json":
-					try { o = suffix == ".asset.json" ? AssetJson.BuildAsset(JObject.Parse(File.ReadAllText(file)), file) : AssetJson.BuildPrefab(JObject.Parse(File.ReadAllText(file)), file); }
+					try { var j = JObject.Parse(File.ReadAllText(file)); o = suffix == ".asset.json" ? AssetJson.BuildAsset(j, file) : AssetJson.BuildPrefab(j, file); }
 					catch (Exception e) when (!(e is TargetInvocationException)) { Debug.LogError(file + ": " + e.Message); o = null; }
 					break;
 				case ".png":
