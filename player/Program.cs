@@ -93,8 +93,8 @@ public static class Player
 	// A number drawn as digit sprites (number_N_D, number_N_plus) under one object, read left to right as the screen shows it.
 	static string Number(GameObject go)
 	{
-		var digits = go.GetComponentsInChildren<UISprite>().Where(s => s.enabled && s.transform.parent != null && s.transform.parent.gameObject == go
-			&& System.Text.RegularExpressions.Regex.IsMatch(s.spriteName ?? "", @"^number_\d+_(\d|plus)$"));
+		var digits = go.transform.Cast<Transform>().Where(c => c.gameObject.activeInHierarchy).SelectMany(c => c.gameObject.GetComponents<UISprite>())
+			.Where(s => s.enabled && System.Text.RegularExpressions.Regex.IsMatch(s.spriteName ?? "", @"^number_\d+_(\d|plus)$"));
 		return string.Concat(digits.OrderBy(s => s.transform.position.x).Select(s => s.spriteName.EndsWith("plus") ? "+" : s.spriteName.Substring(s.spriteName.Length - 1)));
 	}
 

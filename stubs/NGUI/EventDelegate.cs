@@ -12,7 +12,6 @@ public class EventDelegate
 	Callback f_callback;
 	MonoBehaviour f_target;
 	string f_methodName;
-	public bool oneShot;
 
 	public EventDelegate(Callback call) { f_callback = call; }
 	public EventDelegate(MonoBehaviour target, string methodName) { f_target = target; f_methodName = methodName; }
@@ -51,15 +50,10 @@ public class EventDelegate
 	}
 	public static void Add(List<EventDelegate> list, EventDelegate ev) { if (!list.Any(x => x != null && x.Equals(ev))) list.Add(ev); }
 
-	// Runs every delegate of the list with the arguments; one-shot ones are removed after their call.
+	// Runs every delegate of the list with the arguments (a copy: a callback may change the list).
 	public static void Execute(List<EventDelegate> list, params object[] args)
 	{
 		if (list == null) return;
-		foreach (var d in list.ToArray())
-		{
-			if (d == null) continue;
-			d.Execute(args);
-			if (d.oneShot) list.Remove(d);
-		}
+		foreach (var d in list.ToArray()) if (d != null) d.Execute(args);
 	}
 }

@@ -24,8 +24,7 @@ public class UICamera : MonoBehaviour
 	public static bool Tap(GameObject target)
 	{
 		if (!Hittable(target)) return false;
-		EngineHost.FrameStarting -= Deliver;  // once, also after the host resets its events
-		EngineHost.FrameStarting += Deliver;
+		Hook();
 		s_taps.Add(target);
 		return true;
 	}
@@ -35,12 +34,12 @@ public class UICamera : MonoBehaviour
 	public static bool Swipe(GameObject target, Vector2 delta, int frames = 5)
 	{
 		if (!Hittable(target) || frames < 1) return false;
-		EngineHost.FrameStarting -= Deliver;
-		EngineHost.FrameStarting += Deliver;
+		Hook();
 		s_swipe = (target, new Vector2(delta.x / frames, delta.y / frames), frames + 1, false);
 		return true;
 	}
 	static (GameObject go, Vector2 step, int left, bool started) s_swipe;
+	static void Hook() { EngineHost.FrameStarting -= Deliver; EngineHost.FrameStarting += Deliver; }  // once, also after the host resets its events
 
 	// Host entry: the object "NAME" or "PARENT/NAME" (ancestors in order) that a tap there would hit, the frontmost;
 	// a named object without a collider or receiver stands for its first descendant that has one.
@@ -78,7 +77,7 @@ public class UICamera : MonoBehaviour
 	// what NGUI's raycast sorts by: the panel's depth, then the widget's
 	static int RaycastDepth(GameObject go)
 	{
-		var w = go.GetComponent<UIWidget>() ?? go.GetComponentInChildren<UIWidget>();
+		var w = go.GetComponentInChildren<UIWidget>();	// go's own first (it is active: hittable)
 		var p = NGUITools.FindInParents<UIPanel>(go);
 		return (p != null ? p.depth * 1000 : 0) + (w != null ? w.depth : 0);
 	}
@@ -105,9 +104,10 @@ public class UICamera : MonoBehaviour
 	static void Deliver()
 	{
 		if (s_swipe.go != null) DeliverSwipe();
+		if (s_taps.Count == 0) return;	// hooked for good: most frames bring no tap
 		var taps = s_taps.ToArray();
 		s_taps.Clear();
-		if (!FindObjectsOfType<UICamera>().Any(c => c.enabled)) { if (taps.Length > 0) Debug.Log("[UICamera] no UI camera: tap dropped"); return; }
+		if (!FindObjectsOfType<UICamera>().Any(c => c.enabled)) { Debug.Log("[UICamera] no UI camera: tap dropped"); return; }
 		foreach (var go in taps)
 		{
 			if (!Hittable(go)) { Debug.Log("[UICamera] tap missed: " + (go ? go.name : "null")); continue; }

@@ -82,7 +82,7 @@ public class tk2dSprite : MonoBehaviour
 		float pixelsPerUnit = collection.invOrthoSize * collection.halfTargetHeight;
 		BoxCollider box = GetComponent<BoxCollider>();
 		if (box == null) box = gameObject.AddComponent<BoxCollider>();
-		box.center = new Vector3(d.center.x * scale.x, d.center.y * scale.y, 0f);
+		box.center = GetCenterPoint();
 		box.size = new Vector3(Math.Abs(d.clipSize.x * scale.x / pixelsPerUnit), Math.Abs(d.clipSize.y * scale.y / pixelsPerUnit), 0.2f);
 	}
 }

@@ -33,7 +33,6 @@ public class tk2dSpriteAnimation : MonoBehaviour
 public class tk2dSpriteAnimator : MonoBehaviour
 {
 	public tk2dSpriteAnimation Library;
-	public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
 	tk2dSpriteAnimationClip clip;
 	float clipTime;
 	bool playing, paused;
@@ -59,15 +58,9 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	{
 		if (!playing || paused || clip == null) return;
 		clipTime += Time.deltaTime * clip.fps;
-		int n = clip.frames.Length, f = (int)(clipTime + 1e-4f);
-		if (clip.wrapMode == tk2dSpriteAnimationClip.WrapMode.Once && f >= n)
-		{
-			ShowFrame(n - 1);
-			playing = false;
-			if (AnimationCompleted != null) AnimationCompleted(this, clip);
-			return;
-		}
-		ShowFrame(FrameAt(f));
+		int f = (int)(clipTime + 1e-4f);
+		ShowFrame(FrameAt(f));	// a Once clip holds its last frame and stops there
+		if (clip.wrapMode == tk2dSpriteAnimationClip.WrapMode.Once && f >= clip.frames.Length) playing = false;
 	}
 
 	int FrameAt(int f)
