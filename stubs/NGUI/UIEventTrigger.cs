@@ -31,4 +31,7 @@ public class UIEventTrigger : MonoBehaviour
 		EventDelegate.Execute(onClickEx, UICamera.currentTouchID);
 	}
 	void OnDoubleClick() => EventDelegate.Execute(onDoubleClick);
+	void OnDragStart() => EventDelegate.Execute(onDragStart);
+	void OnDrag(Vector2 delta) => EventDelegate.Execute(onDrag);
+	void OnDragEnd() => EventDelegate.Execute(onDragEnd);
 }
