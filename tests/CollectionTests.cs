@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Evlelia;
 using Xunit;
+using static PlayerScript;
 
 [Collection("engine")]  // the complete book's save is written in-process (GameData, persistentDataPath)
 public class CollectionTests
@@ -14,10 +15,8 @@ public class CollectionTests
 	// main menu (gacha in front) → the book
 	const string ToBook = "tap button_send_left\nframes 40\ntap button_collection_large\nframes 60\n";
 
-	static string Data() => Path.Combine(Path.GetTempPath(), "alnair-book-" + System.Guid.NewGuid().ToString("N"));
 	// the screens `show` printed, each as its lines
-	static List<string[]> Screens(string log) =>
-		Regex.Matches(log, @"--- screen \(frame \d+\)\n(.*?)\n---", RegexOptions.Singleline).Select(m => m.Groups[1].Value.Split('\n')).ToList();
+	static List<string[]> Screens(string log) => PlayerScript.Screens(log).Select(s => s.Split('\n')).ToList();
 	static string CardNumber(string[] screen) => screen.Select(l => Regex.Match(l, @"text_number: label ""\[FFFFFF\](No\.\d+)").Groups[1].Value).FirstOrDefault(s => s != "");
 	// the cards a page of the book shows: number label and thumbnail, per card number
 	static Dictionary<int, string> Cards(string[] screen) => screen

@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using Evlelia;
 using UnityEngine;
 using Xunit;
@@ -57,6 +59,17 @@ public abstract class EngineTest : IDisposable
 	protected EngineTest(Engine engine) { this.engine = engine; }
 	protected Probe NewTask() { var t = engine.root.Child(); made.Add(t); return t; }
 	protected static void Frames(int n) => Engine.Frames(n);
+	protected static SystemConfig Config => UnityEngine.Object.FindObjectsOfType<SystemConfig>()[0];
+	// a child task of owner, as the owner's own AddTask makes it
+	protected static T Add<T>(Task owner) where T : Task =>
+		(T)typeof(Task).GetMethod("AddTask", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(owner, new object[] { typeof(T), new object[0] });
+	// frames at the phone's pace (30 a second) until done, at most max of them
+	protected static void Until(Func<bool> done, int max = 100)
+	{
+		for (int i = 0; i < max && !done(); ++i) { Thread.Sleep(33); Frames(1); }
+		Assert.True(done());
+	}
+	protected static void LoadAll() => Until(() => !ResourceLoader.GetInstance().IsLoading(), 10);
 	public void Dispose()
 	{
 		foreach (var t in made) if (t) t.Exit();
@@ -164,12 +177,6 @@ public class TaskTests : EngineTest
 public class ResourceTests : EngineTest
 {
 	public ResourceTests(Engine e) : base(e) { }
-
-	static void LoadAll(int maxFrames = 10)
-	{
-		for (int i = 0; i < maxFrames && ResourceLoader.GetInstance().IsLoading(); ++i) Frames(1);
-		Assert.False(ResourceLoader.GetInstance().IsLoading());
-	}
 
 	[Fact]
 	public void QueuedLoadsFinishAndAMissingFileFailsWithoutHoldingTheQueue()

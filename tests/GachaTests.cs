@@ -1,12 +1,8 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text;
-using System.Text.Json;
-using System.Text.RegularExpressions;
-using System.Threading;
 using Xunit;
+using static PlayerScript;
 
 // The gacha as Gacha.cs plays it, run through the player from the main menu, checked against the data sheet and the save file.
 public class GachaTests
@@ -16,21 +12,13 @@ public class GachaTests
 	const string Draw = "tap button_start\nframes 120\n";		// the machine turns (2.5 s) and the card view opens
 	const string Close = "tap button_back\nframes 5\n";
 
-	// The Data sheet's value of a label, and a card's cells (Neta sheet: No, Picture, Title, Description, -, Rarity, Num).
-	static readonly JsonElement Cells = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", "Excels", "Alnair_neta.asset.json"))).RootElement;
-	static string Cell(int at) => Cells.GetProperty("cellDatas")[at].GetString();
-	static int Value(string label) { int d = Cells.GetProperty("startIndexes")[1].GetInt32(); for (int i = d; ; i += 2) if (Cell(i) == label) return int.Parse(Cell(i + 1)); }
+	// a card's cells in the data sheet (Neta sheet: No, Picture, Title, Description, -, Rarity, Num)
 	static string Card(int id, int col) => Cell((id + 1) * 7 + col);
-
-	static string After(string log, string command, int from = 0) => log.Substring(log.IndexOf("> " + command, from));
-	static string Screen(string log) { int at = log.IndexOf("--- screen"); return log.Substring(at, log.IndexOf("\n---\n", at) - at); }
-	// the coin counter's digits as the screen shows them, ones first
-	static int Coins(string screen) => int.Parse(string.Concat(Regex.Matches(screen, @"Common/coin/number_00_0/\d+: sprite number_0_(\d)").Select(m => m.Groups[1].Value).Reverse()));
 
 	// A first boot through the tutorial and the bonus popups, leaving its save in a new folder.
 	static string FirstBoot()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "alnair-gacha-" + Guid.NewGuid().ToString("N"));
+		string data = Data();
 		PlayerScript.Run(ToMenu + "tap button_help_close\nframes 30\ntap button_ok\nframes 30\ntap button_ok\nframes 30\n", data);
 		return data;
 	}
@@ -57,9 +45,10 @@ public class GachaTests
 		save.Coins = 2 * need + dup;
 		save.Write();
 
-		string log = RunUntil(ToGacha + "tap button_start\nframes 30\nshow\nframes 90\nshow\n" + Close + Draw + "show\n" + Close + "show\ntap button_start\nframes 30\nshow\ntap button_ok\nframes 10\nshow\ntap button_back\nframes 30\n",
-			"[ad] rewarded video loaded",
-			"tap button_gacha_large\nframes 60\ntap button_start\nframes 30\ntap button_ok\nframes 10\nshow\ntap button_yes\nframes 30\nshow\n", data);
+		// the video is offered once it has loaded, a wait the game measures on the wall clock
+		string log = PlayerScript.Run(ToGacha + "tap button_start\nframes 30\nshow\nframes 90\nshow\n" + Close + Draw + "show\n" + Close + "show\ntap button_start\nframes 30\nshow\ntap button_ok\nframes 10\nshow\ntap button_back\nframes 30\n",
+			data, until: "[ad] rewarded video loaded",
+			after: "tap button_gacha_large\nframes 60\ntap button_start\nframes 30\ntap button_ok\nframes 10\nshow\ntap button_yes\nframes 30\nshow\n");
 
 		string turning = After(log, "show");
 		Assert.Contains("gacha_machine/capsule_" + Card(card, 5), Screen(turning));	// the machine plays the card's rarity
@@ -115,29 +104,6 @@ public class GachaTests
 		Assert.Equal(1, save.State(box[box.Length - 1]));
 		Assert.Equal(box.OrderBy(x => x), Enumerable.Range(0, save.BoxLength).Select(save.Box).OrderBy(x => x));
 		Assert.Equal(box[box.Length - 1], save.Box(save.BoxLength - 1));	// the shuffle keeps the last card last
-	}
-
-	// The player fed line by line, for a wait the game measures on the wall clock (Date.GetTime): frames run until the log shows `until`.
-	static string RunUntil(string before, string until, string after, string data)
-	{
-		var info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Player.dll")}\" --data \"{data}\"")
-		{ RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = AppContext.BaseDirectory };
-		var log = new StringBuilder();
-		using Process p = Process.Start(info);
-		p.OutputDataReceived += (_, e) => { lock (log) log.AppendLine(e.Data); };
-		p.ErrorDataReceived += (_, e) => { lock (log) log.AppendLine(e.Data); };
-		p.BeginOutputReadLine();
-		p.BeginErrorReadLine();
-		p.StandardInput.Write(before);
-		for (var end = DateTime.Now.AddMinutes(2); DateTime.Now < end; Thread.Sleep(100))
-		{
-			lock (log) if (log.ToString().Contains(until)) break;
-			p.StandardInput.WriteLine("frames 30");
-		}
-		p.StandardInput.Write(after);
-		p.StandardInput.Close();
-		p.WaitForExit();
-		return log.ToString();
 	}
 
 	// The save file as GameData.Save lays it out (coins at 48, CardCompleted at 56, the box index at 66, then the box,

@@ -1,7 +1,6 @@
 // The framework's graphics the game does not reach, each added by a task through Graphic on a small asset of tests/Resources/Graphics.
 using System;
 using System.Linq;
-using System.Reflection;
 using Evlelia;
 using UnityEngine;
 using Xunit;
@@ -18,7 +17,6 @@ public abstract class GraphicsTest : EngineTest
 	protected GraphicsTest(Engine e) : base(e) { }
 	protected static Graphic graphic => Graphic.GetInstance();
 	protected static Resource resource => Resource.GetInstance();
-	protected static SystemConfig Config => UnityEngine.Object.FindObjectsOfType<SystemConfig>()[0];
 	// runs f inside the test task's next update, as a task's own code would
 	protected T InTask<T>(Func<T> f)
 	{
@@ -28,9 +26,15 @@ public abstract class GraphicsTest : EngineTest
 		Frames(1);
 		return r;
 	}
-	// a child task of the test task, as the task's own AddTask makes it
-	protected T Child<T>() where T : Task =>
-		(T)typeof(Task).GetMethod("AddTask", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(task, new object[] { typeof(T), new object[0] });
+	// a model of a prefab file, placed at `at` if given
+	protected T AddModel<T>(string file, Vector3? at = null) where T : Model => InTask(() =>
+	{
+		resource.LoadRsPrefab(file);
+		var m = (T)graphic.AddModel(typeof(T));
+		m.SetData(file);
+		if (at != null) m.SetPosition(at.Value);
+		return m;
+	});
 	protected static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 1e-3f, expected + " != " + actual);
 }
 
@@ -181,14 +185,6 @@ public class ModelTests : GraphicsTest
 {
 	public ModelTests(Engine e) : base(e) { }
 
-	T AddModel<T>(string file) where T : Model => InTask(() =>
-	{
-		resource.LoadRsPrefab(file);
-		var m = (T)graphic.AddModel(typeof(T));
-		m.SetData(file);
-		return m;
-	});
-
 	[Fact]
 	public void AModelIsPlacedTintedGivenCollidersAndTurnedToLookAtAPoint()
 	{
@@ -338,14 +334,7 @@ public class CameraTests : GraphicsTest
 		cam.SetDepth(2);
 		Assert.Equal((1 << Config.layerDefault3D | 1 << 5, 2f), (unity.cullingMask, unity.depth));
 
-		var wall = InTask(() =>
-		{
-			resource.LoadRsPrefab("Graphics/wall");
-			var m = graphic.AddModel(typeof(Model));
-			m.SetData("Graphics/wall");
-			m.SetPosition(0, 0, 10);
-			return m;
-		});
+		var wall = AddModel<Model>("Graphics/wall", new Vector3(0, 0, 10));
 		Assert.Same(wall.GetParts("Graphics/wall"), cam.Raycast(0, 0, 10));
 		Frames(1);
 		Assert.Null(cam.Raycast(5, 0, 10));
@@ -418,7 +407,7 @@ public class CameraControllerTests : GraphicsTest
 		{
 			var c = graphic.AddCamera();
 			c.SetDefaultSetting(Camera.TargetMode.Target3D);
-			var k = Child<CameraController>();
+			var k = Add<CameraController>(task);
 			k.SetTarget(c);
 			return (c, k);
 		});
@@ -467,17 +456,9 @@ public class ScrollAndHitTests : GraphicsTest
 	[Fact]
 	public void AHitObjectListKeepsTheCollisionsAndTriggersItsBodyTouchesByName()
 	{
-		Model Add(string file, float x, float y) => InTask(() =>
-		{
-			resource.LoadRsPrefab(file);
-			var m = graphic.AddModel(typeof(Model));
-			m.SetData(file);
-			m.SetPosition(x, y, 0);
-			return m;
-		});
-		var ball = Add("Graphics/ball", 0, 0);
-		var wall = Add("Graphics/wall", 5, 0).GetParts("Graphics/wall");
-		var gate = Add("Graphics/gate", 0, 5).GetParts("Graphics/gate");
+		var ball = AddModel<Model>("Graphics/ball", new Vector3(0, 0, 0));
+		var wall = AddModel<Model>("Graphics/wall", new Vector3(5, 0, 0)).GetParts("Graphics/wall");
+		var gate = AddModel<Model>("Graphics/gate", new Vector3(0, 5, 0)).GetParts("Graphics/gate");
 		var hits = ball.GetParts("Graphics/ball").GetComponent<HitObjectList>();
 		Assert.Empty(hits.GetHitCollisions());
 		ball.SetPosition(4, 0, 0);
@@ -540,7 +521,7 @@ public class PinHoleAndEffectTests : GraphicsTest
 	[Fact]
 	public void TheEffectPoolRunsACallersEffectsUpToItsLimitAndFreesTheSlotsTheyLeave()
 	{
-		var pool = InTask(() => Child<Effect>());
+		var pool = InTask(() => Add<Effect>(task));
 		pool.SetObjectMax(2);
 		var shortOne = (Spark)pool.Entry(typeof(Spark), new Vector3(1, 2, 3));
 		var longOne = (Spark)pool.Entry(typeof(Spark), 0, 0, 0, 10);

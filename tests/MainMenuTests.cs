@@ -1,11 +1,8 @@
 // The main menu played through the player: bonuses on entry, the carousel and screen buttons, options and help, ads.
-using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerScript;
 
 public class MainMenuTests
 {
@@ -13,15 +10,6 @@ public class MainMenuTests
 	// first boot: the tutorial help, then the first-boot and day-one login bonus popups, each closed
 	const string PastFirstBoot = ToMenu + "tap button_help_close\nframes 5\ntap button_ok\nframes 5\ntap button_ok\nframes 5\n";
 	const string Menu = "MenuPrefabs/MainMenu/";
-
-	static string Data() => Path.Combine(Path.GetTempPath(), "alnair-menu-" + Guid.NewGuid().ToString("N"));
-
-	// the `show` outputs of a log, in order
-	static string[] Screens(string log) => log.Split("--- screen").Skip(1).Select(s => s.Split("\n---")[0]).ToArray();
-
-	// the number the coin counter shows (its digit sprites, ones first)
-	static int Coins(string screen) => Regex.Matches(screen, @"Common/coin/number_00_0/(\d+): sprite number_0_(\d)")
-		.Sum(m => int.Parse(m.Groups[2].Value) * (int)Math.Pow(10, int.Parse(m.Groups[1].Value) - 1));
 
 	[Fact]
 	public void FirstBootOpensTheHelpThenPaysTheBootAndLoginBonuses()
@@ -105,27 +93,13 @@ public class MainMenuTests
 	[Fact]
 	public void TheMovieButtonWhenDueAsksYesOrNo()
 	{
-		var info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Player.dll")}\" --data \"{Data()}\"")
-		{ RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = AppContext.BaseDirectory };
-		using Process p = Process.Start(info);
-		var log = new StringBuilder();
-		p.OutputDataReceived += (_, e) => { lock (log) log.AppendLine(e.Data); };
-		p.BeginOutputReadLine();
-		string Log() { lock (log) return log.ToString(); }
-		p.StandardInput.Write(PastFirstBoot);
-		var watch = Stopwatch.StartNew();
-		while (!Log().Contains(Menu + "mainmenu_movie/button_movie/button") && watch.Elapsed.TotalSeconds < 100)
-		{
-			p.StandardInput.WriteLine("frames 30\nshow");
-			System.Threading.Thread.Sleep(1000);
-		}
-		p.StandardInput.Write("tap button_movie\nframes 5\nshow\ntap button_yes\nframes 5\nshow\nquit\n");
-		p.WaitForExit();
-		string[] s = Screens(Log()).SkipWhile(x => !x.Contains("mainmenu_movie/button_movie")).ToArray();
+		string log = PlayerScript.Run(PastFirstBoot, until: Menu + "mainmenu_movie/button_movie/button", step: "frames 30\nshow", pause: 1000,
+			after: "tap button_movie\nframes 5\nshow\ntap button_yes\nframes 5\nshow\nquit\n");
+		string[] s = Screens(log).SkipWhile(x => !x.Contains("mainmenu_movie/button_movie")).ToArray();
 		Assert.Contains("popup0_button/button_yes", s[1]);
 		Assert.Contains("popup0_button/button_no", s[1]);
 		Assert.DoesNotContain("popup0", s[2]);
 		Assert.DoesNotContain("button_movie/button", s[2]);
-		Assert.Contains("DoCallAD_Jili", Log());
+		Assert.Contains("DoCallAD_Jili", log);
 	}
 }

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerScript;
 
 // The rock-paper-scissors mini-game as MiniGame.cs plays it, run through the player. The computer's hand is seeded with
 // the frame of the tap in the play phase: 16 frames after start/continue it shows paper, 17 frames after it shows rock.
@@ -11,17 +12,10 @@ public class MiniGameTests
 	const string Win = "frames 16\ntap button_scissors\nframes 35\n", Draw = "frames 16\ntap button_paper\nframes 35\n", Lose = "frames 17\ntap button_scissors\nframes 35\n";
 	const string Continue = "frames 15\ntap button_continue\n";
 
-	static string[] Screens(string log) => log.Split("--- screen").Skip(1).Select(s => s.Substring(0, s.IndexOf("\n---\n"))).ToArray();
-
-	// the number a group of digit sprites shows ("coin/number_00_0/2: sprite number_0_5" ...), highest index first
-	static int Number(string screen, string group) => int.Parse(string.Concat(Regex.Matches(screen, Regex.Escape(group) + @"/(\d+): sprite number_\d+_(\d)$", RegexOptions.Multiline)
-		.OrderByDescending(m => int.Parse(m.Groups[1].Value)).Select(m => m.Groups[2].Value)));
-	static int Coins(string screen) => Number(screen, "Common/coin/number_00_0");
-
 	[Fact]
 	public void PlaysAWinADrawAndALossContinuesAndQuitsPayingTheSheetsWinnings()
 	{
-		string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "alnair-minigame-" + System.Guid.NewGuid().ToString("N"));
+		string data = Data();
 		string[] s = Screens(PlayerScript.Run(ToMiniGame + "tap button_start\n" + Win + "show\n" + Continue + Draw + "show\n" + Continue + Lose + "show\n"
 			+ Continue + Win + "frames 15\nshow\n" + Continue + Win + "frames 15\ntap button_quit\nframes 5\nshow\ntap button_ok\nframes 30\nshow\n", data));
 		Assert.Contains("result_win", s[0]);

@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using Evlelia;
@@ -46,15 +45,6 @@ public class NetworkInputTests : EngineTest
 {
 	public NetworkInputTests(Engine e) : base(e) { }
 
-	static T Add<T>(Task owner) where T : Task =>
-		(T)typeof(Task).GetMethod("AddTask", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(owner, new object[] { typeof(T), new object[0] });
-	// frames at the phone's pace (30 a second) until done, at most max of them
-	static void Until(Func<bool> done, int max = 100)
-	{
-		for (int i = 0; i < max && !done(); ++i) { Thread.Sleep(33); Frames(1); }
-		Assert.True(done());
-	}
-	static SystemConfig Config => UnityEngine.Object.FindObjectsOfType<SystemConfig>()[0];
 	static void Write(HttpListenerContext c, byte[] body) => c.Response.OutputStream.Write(body, 0, body.Length);
 	// the downloader's header scrambling, reversed
 	static byte Scramble(byte b) => (byte)(((b << 3) | (b >> 5)) ^ 0xaa);
@@ -175,9 +165,8 @@ public class NetworkInputTests : EngineTest
 
 		// the loader takes an asset from a downloaded bundle; an encrypted .gdef needs a Unity Pro licence and is refused
 		System.IO.File.WriteAllBytes(dir + "Net/secret.gdef", bundle.Select(Scramble).ToArray());
-		var loader = ResourceLoader.GetInstance();
-		loader.LoadRsPrefab(new[] { "Net/cube", "Net/secret" }, owner);
-		Until(() => !loader.IsLoading(), 10);
+		ResourceLoader.GetInstance().LoadRsPrefab(new[] { "Net/cube", "Net/secret" }, owner);
+		LoadAll();
 		var cube = Resource.GetInstance().GetRsPrefab("Net/cube").GetGameObject();
 		Assert.Equal("cube", cube.name);
 		Assert.NotNull(cube.transform.Find("face"));

@@ -1,11 +1,10 @@
 // Sharing a card (issue 11) from the gacha's card view through the player: the phone stand-in logs each dialog and what
 // goes to which app ("[phone] ...").
-using System;
 using System.IO;
 using System.Linq;
-using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerScript;
 
 public class ShareTests
 {
@@ -14,18 +13,8 @@ public class ShareTests
 		+ "tap button_gacha_large\nframes 40\ntap button_start\nframes 100\nshow\n";
 	const string Text = "#扭扭童年收集册# https://share.example/app";
 
-	static string Data() => Path.Combine(Path.GetTempPath(), "alnair-share-" + Guid.NewGuid().ToString("N"));
 	static string Shared(string app, string data) => "[phone] share to " + app + ": picture " + Path.Combine(data, "files", "image.png") + " (";
 	static string Line(string log, string start) => log.Split('\n').First(l => l.StartsWith(start));
-	static string After(string log, string command) => log.Substring(log.IndexOf("> " + command));
-	static string Screen(string log) => Regex.Match(log, @"--- screen.*?\n---\n", RegexOptions.Singleline).Value;
-	static int Coins(string screen) => int.Parse(string.Concat(Regex.Matches(screen, @"Common/coin/number_00_0/\d+: sprite number_0_(\d)").Select(m => m.Groups[1].Value).Reverse()));
-	static int TwitterPostPt()
-	{
-		JsonElement sheet = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", "Excels", "Alnair_neta.asset.json"))).RootElement;
-		string[] cells = sheet.GetProperty("cellDatas").EnumerateArray().Select(c => c.GetString()).ToArray();
-		return int.Parse(cells[Array.IndexOf(cells, "TwitterPostPt", sheet.GetProperty("startIndexes")[1].GetInt32()) + 1]);
-	}
 
 	[Fact]
 	public void EachButtonPostsThePictureAndTextToItsAppAndTheCardViewWorksAfter()
@@ -42,7 +31,7 @@ public class ShareTests
 		Assert.True(new FileInfo(Path.Combine(data, "files", "image.png")).Length > 0);
 		// the post pays its coins once a day
 		string open = Screen(log), shared = Screen(After(log, "tap Allow")), again = Screen(After(log, "tap button_wechat"));
-		Assert.Equal(Coins(open) + TwitterPostPt(), Coins(shared));
+		Assert.Equal(Coins(open) + Value("TwitterPostPt"), Coins(shared));
 		Assert.Equal(Coins(shared), Coins(again));
 		Assert.Equal(2, Regex.Matches(log, Regex.Escape(Shared("com.twitter.android", data))).Count);
 		Assert.Contains("Gacha/gacha_button/button_start", Screen(After(log, "tap button_back")));

@@ -1,21 +1,11 @@
 using Xunit;
+using static PlayerScript;
 
-// The title screen as Title.cs plays it, run through the player: touch to start, the back key's quit popup.
+// The title screen as Title.cs plays it, run through the player: touch to start, the back key's quit popup (the screen
+// itself: BootTests, whose first boot shows it).
 public class TitleTests
 {
 	const string Boot = "frames 300\n";
-
-	static string After(string log, string command) => log.Substring(log.IndexOf("> " + command));
-
-	[Fact]
-	public void TheTitleComesUpAfterTheSplashWithItsMusic()
-	{
-		string log = PlayerScript.Run(Boot + "show\n");
-		Assert.Contains("sound bgm_common", log);
-		Assert.Contains("Title/title_logo: sprite title_logo", log);
-		Assert.Contains("Title/title_text: label \"TOUCH TO START\"", log);
-		Assert.DoesNotContain("popup3/", log);
-	}
 
 	[Fact]
 	public void ATouchAnywherePlaysTheDecisionSoundAndOpensTheMainMenu()
