@@ -1,6 +1,6 @@
 // The game's scene as the Unity editor saved it: the home camera, the splash and banner objects, and the root object
 // carrying SystemConfig and Main with Main's scene fields set as the inspector does. Another root script (the sample
-// scene's AdSample) stands alone on the root object.
+// scene's AdSample) takes Main's place on the root object, beside SystemConfig.
 using UnityEngine;
 
 public static class Scene
