@@ -80,6 +80,7 @@ public class CollectionTests
 
 		string log = PlayerScript.Run(ToMenu + ToBook + "show\ntap button_switch_02\nframes 60\nshow\nswipe page_07 -400 0\nframes 60\nshow\ntap button_back\nframes 30\n", data);
 		var screens = Screens(log);
+		Assert.DoesNotContain("[phone] notification scheduled", log);	// no push alerts once the book is complete
 		Assert.Contains(screens[0], l => l.EndsWith("collection_seal/image_seal: sprite image_seal"));
 		Assert.Equal(Enumerable.Range(1, 18), Cards(screens[0]).Keys.OrderBy(n => n));
 		Assert.Equal(Enumerable.Range(46, 27), Cards(screens[1]).Keys.OrderBy(n => n));  // tab 2: page 7 in the middle

@@ -195,6 +195,14 @@ public class ResourceTests : EngineTest
 		Assert.Null(resource.GetRsPrefab("Test/nothing"));
 		Assert.Equal(before + 2, resource.GetNumRsObject());
 		Assert.False(resource.LoadRsText("Test/nothing", t));
+		// the game's own placeholder art: Main's letterbox images are real 1 x 1 PNGs
+		loader.LoadRsTexture(Main.CommonTextureDataNames, t);
+		LoadAll();
+		foreach (string name in Main.CommonTextureDataNames)
+		{
+			var png = (Texture2D)resource.GetRsTexture(name).GetTexture();
+			Assert.Equal((1, 1), (png.width, png.height));
+		}
 	}
 
 	[Fact]

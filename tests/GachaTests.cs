@@ -91,6 +91,7 @@ public class GachaTests
 		Assert.Contains("gacha_machine/capsule_6", Screen(last));
 		Assert.Contains("sound Jingle_complete", Screen(last));
 		Assert.DoesNotContain("sound bgm_common", Screen(last));
+		Assert.DoesNotContain("[phone] notification scheduled", last);	// the book is complete: no push alerts, not even on quit
 		AssertCardShown(Screen(After(last, "frames 150")), box[box.Length - 1], true);
 		Assert.Contains("CardBoxCurrentIndex/CardBoxArray::1/" + box.Length, log);	// the next draw is the first of a new shuffle
 		string back = After(log, "key Escape");		// the back key closes the card, then the gacha

@@ -308,7 +308,9 @@ public class ModelTests : GraphicsTest
 		var light = InTask(() => (Light)graphic.AddLight(typeof(Light)));
 		var lamp = light.GetComponent<UnityEngine.Light>();
 		int layer = Config.layerDefault3D;
-		Assert.True(lamp != null && (lamp.cullingMask & (1 << layer)) != 0 && light.gameObject.layer == layer);
+		Assert.True(lamp != null && lamp.cullingMask == 1 << layer && light.gameObject.layer == layer);
+		light.SetCullingMask(7);
+		Assert.Equal(1 << layer | 1 << 7, lamp.cullingMask);
 		Assert.Equal(1, graphic.GetNumOfLight());
 		task.Exit();
 		Frames(3);
@@ -425,6 +427,9 @@ public class CameraControllerTests : GraphicsTest
 		Frames(11);
 		Near(new Vector3(0, 1, -1), cam.GetPosition());
 		Assert.Equal(20f, cam.GetFieldOfView(), 3);
+		orbit.SetUpDirection(new Vector3(1, 0, 0));            // the camera's top turns to the up direction
+		Frames(1);
+		Near(new Vector3(1, 0, 0), cam.transform.rotation * Vector3.up);
 	}
 }
 
@@ -445,12 +450,14 @@ public class ScrollAndHitTests : GraphicsTest
 		var band = menu.GetParts("band").GetComponent<UITexture>();
 		Frames(12);
 		Assert.Equal(0.2f, band.uvRect.x, 3);        // 12 steps of 0.1, wrapped at the width
+		Assert.Equal(0.2f, band.uvRect.y, 3);        // and the same up, at 90 degrees
 		graphic.Pause(true, task);
 		Frames(5);
 		Assert.Equal(0.2f, band.uvRect.x, 3);
 		graphic.Pause(false, task);
 		Frames(3);
 		Assert.Equal(0.5f, band.uvRect.x, 3);
+		Assert.Equal(0.5f, band.uvRect.y, 3);
 	}
 
 	[Fact]

@@ -1,5 +1,8 @@
 // The main menu played through the player: bonuses on entry, the carousel and screen buttons, options and help, ads.
+using System;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
 using static PlayerScript;
@@ -58,23 +61,40 @@ public class MainMenuTests
 		Assert.Contains("Gacha Task Start.", PlayerScript.Run(PastFirstBoot + "tap button_gacha\nframes 60\n"));
 	}
 
+	// the local notifications the game schedules ("[phone] ..." from the phone's notification service), with the message sheet's push text
+	static string[] Scheduled(string log)
+	{
+		string text = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", "Excels", "Alnair_Message.asset.json")))
+			.RootElement.GetProperty("cellDatas").EnumerateArray().Select(c => c.GetString()).SkipWhile(c => c != Evlelia.GlobalData.PUSH_MESSAGE_LABEL).ElementAt(1);
+		return Regex.Matches(log, @"\[phone\] notification scheduled at \S+ (\S+), every day: ""(.*)""").Select(m => m.Groups[2].Value == text ? m.Groups[1].Value : "?").ToArray();
+	}
+
 	[Fact]
-	public void TheSoundSwitchMutesAndIsSavedThePushSwitchTogglesAndHelpReturnsToOptions()
+	public void TheSoundSwitchMutesAndIsSavedThePushSwitchTogglesTheNotificationsAndHelpReturnsToOptions()
 	{
 		string data = Data();
-		string[] s = Screens(PlayerScript.Run(PastFirstBoot + "tap button_option\nframes 5\ntap button_sound\nframes 5\ntap button_push\nframes 5\n"
-			+ "tap button_help\nframes 5\nshow\ntap button_help_close\nframes 5\nshow\n", data));
+		string[] daily = { "08:00:00", "12:00:00", "18:00:00", "21:00:00" };
+		string log = PlayerScript.Run(PastFirstBoot + "tap button_option\nframes 5\ntap button_sound\nframes 5\ntap button_push\nframes 5\n"
+			+ "tap button_help\nframes 5\nshow\ntap button_help_close\nframes 5\nshow\n", data);
+		Assert.Equal(daily, Scheduled(log));             // at boot
+		Assert.Contains("[phone] notifications cancelled", After(log, "tap button_push"));
+		Assert.Empty(Scheduled(After(log, "tap button_push")));   // push off: none, not even on quit
+		string[] s = Screens(log);
 		Assert.Contains("sound bgm_common (muted)", s[0]);
 		Assert.Contains("button_sound/image_off", s[0]);
 		Assert.Contains("button_push/image_off", s[0]);
 		Assert.Contains("help/scroll view/page_01", s[0]);
 		Assert.DoesNotContain(Menu + "help/", s[1]);
 		Assert.Contains(Menu + "option/button_close", s[1]);
-		s = Screens(PlayerScript.Run("frames 300\nshow\ntouch 320 568\nframes 120\ntap button_option\nframes 5\ntap button_sound\nframes 5\nshow\n", data));
+		log = PlayerScript.Run("frames 300\nshow\ntouch 320 568\nframes 120\ntap button_option\nframes 5\ntap button_sound\nframes 5\ntap button_push\nframes 5\nshow\n", data);
+		Assert.Empty(Scheduled(log.Substring(0, log.IndexOf("> tap button_push"))));
+		Assert.Equal(daily, Scheduled(After(log, "tap button_push").Split("> show")[0]));
+		s = Screens(log);
 		Assert.Contains("sound bgm_common (muted)", s[0]);
 		Assert.Contains("sound bgm_common", s[1]);
 		Assert.DoesNotContain("(muted)", s[1]);
 		Assert.Contains("button_sound/image_on", s[1]);
+		Assert.Contains("button_push/image_on", s[1]);
 	}
 
 	[Fact]

@@ -146,15 +146,21 @@ public class NetworkInputTests : EngineTest
 		Assert.Equal(bundle, System.IO.File.ReadAllBytes(dir + "Net/cube.unity3d"));
 		Assert.Equal(readme, System.IO.File.ReadAllBytes(dir + "Net/readme.txt"));
 
-		events.Clear(); Listen();                   // the server fails the first time; a retry fetches the file
+		// the server fails the first time: the failed request leaves the queue, a retry fetches the next one queued,
+		// and asking for the file again fetches it
+		events.Clear(); Listen();
 		d.RequestToServer("plain.unity3d", -1, AssetBundleDownloader.MakeHashSHA1(plain));
+		d.RequestToServer("pack.gdp", -1, AssetBundleDownloader.MakeHashSHA1(pack));
 		Until(() => events.Count == 2);
 		Assert.Equal(new[] { "start plain.unity3d", "error plain.unity3d" }, events);
 		Assert.Equal(AssetBundleDownloader.ErrorCode.FileNotFound, d.GetErrorCode());
 		Listen();
 		d.RetryToServer();
 		Until(() => !d.IsConnecting());
-		Assert.Equal(new[] { "start plain.unity3d", "error plain.unity3d", "start plain.unity3d", "finish plain.unity3d" }, events);
+		Listen();
+		d.RequestToServer("plain.unity3d", -1, AssetBundleDownloader.MakeHashSHA1(plain));
+		Until(() => !d.IsConnecting());
+		Assert.Equal(new[] { "start plain.unity3d", "error plain.unity3d", "start pack.gdp", "finish pack.gdp", "start plain.unity3d", "finish plain.unity3d" }, events);
 		Assert.Equal(plain, System.IO.File.ReadAllBytes(dir + "plain.unity3d"));
 
 		events.Clear(); Listen();                   // a file whose SHA1 is not the one asked for is refused
@@ -162,6 +168,7 @@ public class NetworkInputTests : EngineTest
 		Until(() => events.Count == 2);
 		Assert.Equal("error pack.gdp", events[1]);
 		Assert.Equal(AssetBundleDownloader.ErrorCode.FileBroken, d.GetErrorCode());
+		Assert.False(d.IsConnecting());
 
 		// the loader takes an asset from a downloaded bundle; an encrypted .gdef needs a Unity Pro licence and is refused
 		System.IO.File.WriteAllBytes(dir + "Net/secret.gdef", bundle.Select(Scramble).ToArray());

@@ -345,6 +345,7 @@ namespace Evlelia
 			if(this.GetPhaseTime() == 0)
 			{
 				PlayConnectEvent(CallBackType.Error, f_connectingRequestInfo);
+				this.RemoveRequestInfo(f_connectingRequestInfo);
 			}
 		}
 

@@ -106,13 +106,14 @@ namespace Evlelia
     }
 
     //---------- インタースティシャル
-    public void RequestInterstitial()
+    //notify: ロード完了をゲームに知らせるか(閉じた後の次の広告の準備では知らせない)
+    public void RequestInterstitial(bool notify = true)
     {
       if(null != f_interstitial) {
         f_interstitial.Destroy();
       }
       InterstitialAd ad = new InterstitialAd(INTERSTITIAL_UNIT_ID);
-      ad.OnAdLoaded += (sender, args) => _Post(() => _Call(f_onLoaded, AdType.Interstitial));
+      ad.OnAdLoaded += (sender, args) => _Post(() => { if(notify) { _Call(f_onLoaded, AdType.Interstitial); } });
       ad.OnAdFailedToLoad += (sender, args) => _Post(() => {
         _CallFailedToLoad(AdType.Interstitial, args.Message);
         if(f_interstitial == ad) {
@@ -121,7 +122,7 @@ namespace Evlelia
       });
       ad.OnAdClosed += (sender, args) => _Post(() => {
         _Call(f_onClosed, AdType.Interstitial);
-        RequestInterstitial();	//次の広告を準備する
+        RequestInterstitial(false);	//次の広告を準備する
       });
       f_interstitial = ad;
       ad.LoadAd(new AdRequest());

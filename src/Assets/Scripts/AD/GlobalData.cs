@@ -3,6 +3,7 @@ using System.Collections;
 
 using System;
 using System.Collections.Generic;
+using UnityEngine.iOS;
 
 namespace Evlelia
 {
@@ -27,6 +28,8 @@ namespace Evlelia
     public const int SNS_TWITTER_TYPE_NORMAL = 0;
     public const int SNS_TWITTER_TYPE_COLLECTION = 1;
     public const int SNS_TWITTER_TYPE_GACHA = 2;
+    //ローカルプッシュ通知の文言(メッセージシートのラベル)
+    public const string PUSH_MESSAGE_LABEL = "push";
     //ログインボーナスコインの日数
     public const int LOGIN_BONUS_COUNT = 7;
     public const int LOGIN_BONUS_DAY1 = 0;
@@ -309,7 +312,21 @@ namespace Evlelia
 
     //ローカルプッシュ通知予約
     static public void AddNotification(int hour, int minutes, int second, bool completeCheck=true){
-
+      //プッシュ通知オフ、または図鑑コンプリート後は予約しない
+      if(!GameData.GetInstance().PushAlertOn || (completeCheck && GameData.GetInstance().CardCompleted)){
+        return;
+      }
+      //端末の時刻で次に来る時刻に、毎日通知する
+      DateTime now = DateTime.Now;
+      DateTime fireDate = now.Date.AddHours(hour).AddMinutes(minutes).AddSeconds(second);
+      if(fireDate <= now){
+        fireDate = fireDate.AddDays(1);
+      }
+      LocalNotification notification = new LocalNotification();
+      notification.fireDate = fireDate;
+      notification.alertBody = MessageDict[PUSH_MESSAGE_LABEL];
+      notification.repeatInterval = CalendarUnit.Day;
+      NotificationServices.ScheduleLocalNotification(notification);
     }
     //ローカルプッシュ通知予約まとめ
     static public void AddNotification(bool completeCheck=true){
@@ -321,6 +338,7 @@ namespace Evlelia
     //ローカルプッシュ通知予約解除
     static public void CancelNotification()
     {
+      NotificationServices.CancelAllLocalNotifications();
     }
   };
 }

@@ -123,7 +123,7 @@ namespace Evlelia
 							break;
 
 						case DIRECTION.ANGLE:
-							f_offset.Set(Mathf.Cos(Mathf.Deg2Rad * scrollInfo.angle) * totalSpeed%1 , Mathf.Sin(Mathf.Deg2Rad * scrollInfo.angle) * totalSpeed%1 );
+							f_offset.Set(Mathf.Cos(scrollInfo.angle) * totalSpeed%1 , Mathf.Sin(scrollInfo.angle) * totalSpeed%1 );	// Evlelia.Mathf の Cos/Sin は度で受ける
 							break;
 					}
 

@@ -749,6 +749,15 @@ namespace Evlelia
 		}
 
 		/// <summary>
+		/// Look at, with the camera's top toward worldUp.
+		/// </summary>
+		public virtual void LookAt(Vector3 targetPoint, Vector3 worldUp)
+		{
+			transform.LookAt(targetPoint, worldUp);
+			f_rotation = transform.localEulerAngles;
+		}
+
+		/// <summary>
 		/// 光線によるヒットしたオブジェクトを取得.
 		/// </summary>
 		public GameObject Raycast(float x , float y , float z)

@@ -22,6 +22,7 @@ namespace Evlelia
 			f_lightOfUnityEngine	= this.gameObject.GetComponent(typeof(UnityEngine.Light)) as UnityEngine.Light;
 			if (f_lightOfUnityEngine == null) {
 				f_lightOfUnityEngine	= this.gameObject.AddComponent(typeof(UnityEngine.Light)) as UnityEngine.Light;
+				f_lightOfUnityEngine.cullingMask = 0;	// 照らすレイヤーは SetCullingMask で追加する
 			}
 		}
 

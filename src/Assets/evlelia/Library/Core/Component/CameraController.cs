@@ -137,7 +137,7 @@ namespace Evlelia {
 										   f_param.height,
 										   targetPoint.z + Mathf.Sin(angle) * f_param.distance);
 				//カメラを注視点へ向ける
-				f_targetCamera.LookAt(targetPoint);
+				f_targetCamera.LookAt(targetPoint, f_param.upDirection);
 			}
 		}
 
