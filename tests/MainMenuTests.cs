@@ -1,8 +1,5 @@
 // The main menu played through the player: bonuses on entry, the carousel and screen buttons, options and help, ads.
-using System;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
 using static PlayerScript;
@@ -61,13 +58,12 @@ public class MainMenuTests
 		Assert.Contains("Gacha Task Start.", PlayerScript.Run(PastFirstBoot + "tap button_gacha\nframes 60\n"));
 	}
 
-	// the local notifications the game schedules ("[phone] ..." from the phone's notification service), with the message sheet's push text
-	static string[] Scheduled(string log)
-	{
-		string text = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", "Excels", "Alnair_Message.asset.json")))
-			.RootElement.GetProperty("cellDatas").EnumerateArray().Select(c => c.GetString()).SkipWhile(c => c != Evlelia.GlobalData.PUSH_MESSAGE_LABEL).ElementAt(1);
-		return Regex.Matches(log, @"\[phone\] notification scheduled at \S+ (\S+), every day: ""(.*)""").Select(m => m.Groups[2].Value == text ? m.Groups[1].Value : "?").ToArray();
-	}
+	// the message sheet's push text (the cell after its label), and the times of day of the local notifications the game
+	// schedules with it ("[phone] ..." from the phone's notification service)
+	static readonly string PushText = Excel("Alnair_Message").GetProperty("cellDatas").EnumerateArray().Select(c => c.GetString())
+		.SkipWhile(c => c != Evlelia.GlobalData.PUSH_MESSAGE_LABEL).ElementAt(1);
+	static string[] Scheduled(string log) =>
+		Regex.Matches(log, @"\[phone\] notification scheduled at \S+ (\S+), every day: ""(.*)""").Select(m => m.Groups[2].Value == PushText ? m.Groups[1].Value : "?").ToArray();
 
 	[Fact]
 	public void TheSoundSwitchMutesAndIsSavedThePushSwitchTogglesTheNotificationsAndHelpReturnsToOptions()

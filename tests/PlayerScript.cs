@@ -52,8 +52,10 @@ public static class PlayerScript
 		int.Parse(Regex.Match(screen, Regex.Escape(group) + @":.* number \+?(\d+)$", RegexOptions.Multiline).Groups[1].Value);
 	public static int Coins(string screen) => Number(screen, "Common/coin/number_00_0");
 
+	// One of the game's Excel sheets (Excels/NAME), as the build copies it.
+	public static JsonElement Excel(string name) => JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", "Excels", name + ".asset.json"))).RootElement;
 	// The game's data sheet (Excels/Alnair_neta): a cell, and the Data sheet's value of a label.
-	static readonly JsonElement Sheet = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", "Excels", "Alnair_neta.asset.json"))).RootElement;
+	static readonly JsonElement Sheet = Excel("Alnair_neta");
 	public static string Cell(int at) => Sheet.GetProperty("cellDatas")[at].GetString();
 	public static int Value(string label) { int d = Sheet.GetProperty("startIndexes")[1].GetInt32(); for (int i = d; ; i += 2) if (Cell(i) == label) return int.Parse(Cell(i + 1)); }
 }

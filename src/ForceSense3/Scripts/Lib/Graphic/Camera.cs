@@ -744,8 +744,7 @@ namespace Evlelia
 		/// </summary>
 		public virtual void LookAt(Vector3 targetPoint)
 		{
-			transform.LookAt(targetPoint);
-			f_rotation = transform.localEulerAngles;
+			LookAt(targetPoint, Vector3.up);
 		}
 
 		/// <summary>
