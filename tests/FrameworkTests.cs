@@ -1,4 +1,4 @@
-// The framework's rules run in-process on the engine stand-in: Task, Resource/ResourceLoader, Sheet, SaveData, MenuSprite, tweens.
+// The framework's rules run in-process on the engine stand-in: Task, Resource/ResourceLoader, Sheet, SaveData, Date, MenuSprite, tweens.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -194,6 +194,14 @@ public class ResourceTests : EngineTest
 		Assert.NotNull(resource.GetRsSheet("Test/sheet").GetExcelData());
 		Assert.Null(resource.GetRsPrefab("Test/nothing"));
 		Assert.Equal(before + 2, resource.GetNumRsObject());
+		// an atlas the loader brings is found in its prefab, and stays there when unloaded
+		var atlasOwner = NewTask();
+		loader.LoadRsAtlas("Test/atlas", atlasOwner);
+		LoadAll();
+		Assert.NotNull(resource.GetRsAtlas("Test/atlas").GetAtlas());
+		atlasOwner.Exit();
+		Assert.True(resource.LoadRsAtlas("Test/atlas", t));
+		Assert.NotNull(resource.GetRsAtlas("Test/atlas").GetAtlas());
 		Assert.False(resource.LoadRsText("Test/nothing", t));
 		// the game's own placeholder art: Main's letterbox images are real 1 x 1 PNGs
 		loader.LoadRsTexture(Main.CommonTextureDataNames, t);
@@ -269,13 +277,13 @@ public class SaveDataTests : EngineTest
 	public class TestSave : SaveData
 	{
 		public const string NAME = "fw-test.bin";
-		public long date; public int coins; public bool sound; public byte[] states = new byte[3]; public char[] tag = new char[2];
+		public long date; public int coins; public bool sound; public byte[] states = new byte[3]; public bool[] flags; public char[] tag = new char[2];
 		public override void OnAwake() { base.OnAwake(); SetTempBufferSize(48); }
 		public override bool Init() => Save();
 		public override bool Save()
 		{
 			InitTempBufferCursor();
-			WriteLong(date); WriteInt(coins); WriteBool(sound); WriteBytes(states, states.Length); WriteChars(tag, tag.Length);
+			WriteLong(date); WriteInt(coins); WriteBool(sound); WriteBytes(states, states.Length); WriteBools(flags, 2); WriteChars(tag, tag.Length);
 			WriteCheckSum(CalcCheckSum());
 			return File.Write(NAME, File.DOCUMENT_DIRECTORY_NAME, GetTempBuffer());
 		}
@@ -283,7 +291,7 @@ public class SaveDataTests : EngineTest
 		{
 			if (!CopyToTempBuffer(File.Read(NAME, File.DOCUMENT_DIRECTORY_NAME))) return false;
 			InitTempBufferCursor();
-			date = ReadLong(); coins = ReadInt(); sound = ReadBool(); states = ReadBytes(3); tag = ReadChars(2);
+			date = ReadLong(); coins = ReadInt(); sound = ReadBool(); states = ReadBytes(3); flags = ReadBools(2); tag = ReadChars(2);
 			return CalcCheckSum() == ReadCheckSum();
 		}
 		public override bool Delete() => File.Delete(NAME, File.DOCUMENT_DIRECTORY_NAME);
@@ -303,6 +311,7 @@ public class SaveDataTests : EngineTest
 		Assert.Equal(-123, loaded.coins);
 		Assert.True(loaded.sound);
 		Assert.Equal(new byte[] { 0, 2, 255 }, loaded.states);
+		Assert.Equal(new[] { false, false }, loaded.flags);    // none given: written as false
 		Assert.Equal("ガa", new string(loaded.tag));
 
 		string path = File.GetCurrentDirectory() + File.DOCUMENT_DIRECTORY_NAME + TestSave.NAME;
@@ -312,6 +321,33 @@ public class SaveDataTests : EngineTest
 		Assert.False(Make().Load());
 		Assert.True(saved.Delete());
 		Assert.False(Make().Load());
+	}
+}
+
+public class DateTests : EngineTest
+{
+	public DateTests(Engine e) : base(e) { }
+
+	[Fact]
+	public void UnixTimeTakesTheZonesOffsetOnThatDay()
+	{
+		string tz = Environment.GetEnvironmentVariable("TZ");
+		Environment.SetEnvironmentVariable("TZ", "America/New_York");	// 5 hours behind UTC in winter, 4 in summer
+		TimeZoneInfo.ClearCachedData();
+		try
+		{
+			foreach (var (local, utcHour) in new[] { (new DateTime(2026, 1, 15, 12, 0, 0), 17), (new DateTime(2026, 7, 15, 12, 0, 0), 16) })
+			{
+				long unix = new DateTimeOffset(local.Year, local.Month, local.Day, utcHour, 0, 0, TimeSpan.Zero).ToUnixTimeSeconds();
+				Assert.Equal(unix, Date.GetUnixTime(local.Ticks));
+				Assert.Equal(local, Date.UnixTimeToDateTime(unix));
+			}
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("TZ", tz);
+			TimeZoneInfo.ClearCachedData();
+		}
 	}
 }
 
@@ -361,6 +397,17 @@ public class MenuSpriteTests : EngineTest
 	}
 
 	[Fact]
+	public void AnotherPrefabTakesTheOldOnesScrollViewsAway()
+	{
+		var t = NewTask();
+		var sprite = Menu(t);
+		Assert.True(Resource.GetInstance().LoadRsPrefab("Test/list", t));
+		sprite.SetData("Test/list");
+		Frames(1);
+		Assert.True(sprite.GetScrollInfoAll().Single().scrollObject);
+	}
+
+	[Fact]
 	public void ANumberShowsItsDigitSprites()
 	{
 		var sprite = Menu(NewTask());
@@ -382,11 +429,11 @@ public class MenuSpriteTests : EngineTest
 		Frames(1);
 		sprite.MovePosition(100f, 50f, 0f, 10);
 		Frames(5);
-		Assert.True(sprite.IsPositionMoving());
+		Assert.True(sprite.IsPositionMoving() && Tween.IsPlaying(sprite.gameObject));
 		Assert.InRange(sprite.GetPosition().x, 40f, 60f);
 		Assert.Empty(sprite.completed);
 		Frames(5);
-		Assert.False(sprite.IsPositionMoving());
+		Assert.False(sprite.IsPositionMoving() || Tween.IsPlaying(sprite.gameObject));
 		Assert.Equal(new Vector3(100f, 50f, 0f), sprite.GetPosition());
 		Assert.Equal(new[] { new Vector3(100f, 50f, 0f) }, sprite.completed);
 	}

@@ -107,6 +107,23 @@ public class GachaTests
 		Assert.Equal(box[box.Length - 1], save.Box(save.BoxLength - 1));	// the shuffle keeps the last card last
 	}
 
+	[Fact]
+	public void ASaveWithALongerBoxThanTheGamesLoadsAndTheBoxIsDealtAfresh()
+	{
+		string data = FirstBoot();
+		var save = new SaveFile(data);
+		int length = save.BoxLength;
+		save.GrowBox(3);
+		save.Index = 5;
+		save.Coins = 1234;
+		save.Write();
+
+		string log = PlayerScript.Run(ToMenu + "show\n", data);
+		Assert.Contains("CardBoxSize conflict", log);
+		save = new SaveFile(data);
+		Assert.Equal((length, 0, 1234), (save.BoxLength, save.Index, save.Coins));
+	}
+
 	// The save file as GameData.Save lays it out (coins at 48, CardCompleted at 56, the box index at 66, then the box,
 	// the card states and the get counts, each after its length), decoded, patched and written back with its checksum.
 	sealed class SaveFile
@@ -130,6 +147,8 @@ public class GachaTests
 		public int Count(int card) => I(States + I(States - 4) + 4 + 4 * card);
 		public int Find(int card, int from) => Enumerable.Range(from, BoxLength - from).First(i => Box(i) == card);
 		public void SwapBox(int i, int j) { int t = Box(i); W(74 + 4 * i, Box(j)); W(74 + 4 * j, t); }
+		// n more cards at the end of the box, the rest moved up behind them
+		public void GrowBox(int n) { int at = States - 4; Array.Copy(f_b, at, f_b, at + 4 * n, f_b.Length - 4 - at - 4 * n); W(70, BoxLength + n); }
 		public void Write()
 		{
 			int sum = f_b.Take(f_b.Length - 4).Sum(x => x % 100);

@@ -133,6 +133,13 @@ public class AnimationSpriteTests : GraphicsTest
 		Assert.Equal("smile", renderer.sprite.name);
 		anim.SetColor(0f, 1f, 0f);
 		Assert.Equal(new Color(0, 1, 0), renderer.color);
+
+		// the smile is 2 x 1 about its pivot: hit where the sprite stands, at its scale
+		anim.SetPosition(3, 4, 0);
+		anim.SetScale(2, 2, 1);
+		Assert.True(anim.HitTest(4.9f, 4.9f, 0));
+		Assert.False(anim.HitTest(5.1f, 4, 0));
+		Assert.False(anim.HitTest(3, 5.1f, 0));
 	}
 }
 
@@ -195,6 +202,8 @@ public class ModelTests : GraphicsTest
 		model.SetAlpha(0.5f);
 		foreach (var part in new[] { "Graphics/model", "head" })
 			Assert.Equal(new Color(1, 0, 0, 0.5f), model.GetParts(part).GetComponent<Renderer>().material.color);
+		model.SetGlobalAlpha(0.5f, "head");
+		Assert.Equal(new Color(1, 0, 0, 0.25f), model.GetParts("head").GetComponent<Renderer>().material.color);
 
 		var sphere = (SphereCollider)model.GetCollider(GraphicObject.ColliderType.Sphere, "head");
 		model.SetColliderRadiusOfSphere(0.5f, "head");
@@ -293,7 +302,14 @@ public class ModelTests : GraphicsTest
 		var live = new ParticleSystem.Particle[100];
 		int n = ps.GetParticles(live);
 		Assert.True(n > 0 && live.Take(n).All(p => p.color == red || p.color == green));
-		Frames(21);
+		// a particle born in one of the colours keeps it, though it holds the colour in bytes
+		Color teal = new Color(0.1f, 0.6f, 0.7f), plum = new Color(0.5f, 0.2f, 0.4f);
+		sparks.SetColor(teal);
+		sparks.SetColors(new[] { teal, plum });
+		Frames(10);
+		int born = ps.GetParticles(live);
+		Assert.True(born > n && live.Skip(n).Take(born - n).All(p => p.color == (Color)(Color32)teal));
+		Frames(11);
 		Assert.False(sparks.IsAnimating());              // a one-shot ends after its duration
 		sparks.PlayAnimation(true);
 		Frames(40);
@@ -395,6 +411,12 @@ public class CameraTests : GraphicsTest
 		Color[] px = png.GetPixels(32, 56, 1, 1), corner = png.GetPixels(0, 0, 1, 1);
 		Assert.Equal((0f, 0.2f, 1f, 1f), (px[0].r, px[0].g, px[0].b, px[0].a));
 		Assert.Equal(0f, corner[0].a);        // the capture's edge is cut clear
+		// capturing again takes a new frame
+		cam.SetBackGroundColor(new Color(1, 0, 0, 1));
+		Assert.False(Evlelia.ScreenCapture.Capture(cam).IsCaptured());
+		Frames(1);
+		Assert.True(capture.IsCaptured());
+		Assert.Equal(new Color(1, 0, 0, 1), capture.GetTexture().GetPixels(32, 56, 1, 1)[0]);
 	}
 }
 

@@ -135,6 +135,15 @@ namespace UnityEngine
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 	}
 
+	// a colour in bytes, as particles keep theirs: from a Color each channel is clamped to 0..1 and rounded to 0..255
+	public partial struct Color32
+	{
+		public byte r, g, b, a;
+		static byte B(float v) => (byte)Math.Round(Math.Clamp(v, 0f, 1f) * 255f);
+		public static implicit operator Color32(Color c) => new Color32 { r = B(c.r), g = B(c.g), b = B(c.b), a = B(c.a) };
+		public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
+	}
+
 	public partial struct Rect
 	{
 		public float x, y, width, height;

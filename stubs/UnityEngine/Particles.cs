@@ -1,11 +1,11 @@
-// Stand-in for Unity's ParticleSystem: play/stop/pause over frames with duration, loop and lifetime; particles are plain records (no rendering).
+// Stand-in for Unity's ParticleSystem: play/stop/pause over frames with duration, loop and lifetime; particles are plain records with a colour in bytes (no rendering).
 using System;
 
 namespace UnityEngine
 {
 	public partial class ParticleSystem : Component
 	{
-		public partial struct Particle { public Color color; }
+		public partial struct Particle { public Color32 color; }
 
 		public float duration = 5f, startLifetime = 5f, emissionRate = 10f;
 		public bool loop = true, playOnAwake = true;

@@ -247,6 +247,7 @@ namespace Evlelia
 					f_success = true;
 					System.IO.File.WriteAllBytes( Application.persistentDataPath + "/image.png", f_www.bytes );
 				}
+				f_www.Dispose();
 				SetPhase( PHASE_POST );
 			}
 		}

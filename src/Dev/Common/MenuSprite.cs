@@ -298,6 +298,7 @@ namespace Evlelia {
 
                     f_buttonInfos.Clear();
                     f_sliderInfos.Clear();
+                    f_scrollInfos.Clear();
                     f_numberInfos.Clear();
                     f_textInfos.Clear();
                     f_animationInfos.Clear();
@@ -349,6 +350,7 @@ namespace Evlelia {
 
                 f_buttonInfos.Clear();
                 f_sliderInfos.Clear();
+                f_scrollInfos.Clear();
                 f_numberInfos.Clear();
                 f_textInfos.Clear();
                 f_animationInfos.Clear();

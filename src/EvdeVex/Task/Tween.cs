@@ -192,7 +192,7 @@ namespace Evlelia
 		public static bool IsPlaying(GameObject targetObject, string type = null)
 		{
 			Component[] components = targetObject.GetComponents<iTween>();
-			if (components != null)
+			if (components != null && components.Length > 0)
 			{
 				if (string.IsNullOrEmpty(type) == true)
 					return true;

@@ -198,6 +198,10 @@ namespace Evlelia
 				for (int i = 0; i < size; i ++){
 					WriteBool(v[i]);
 				}
+			}else{
+				for (int i = 0; i < size; i ++){
+					WriteBool(false);
+				}
 			}
 		}
 				
@@ -227,6 +231,10 @@ namespace Evlelia
 			if (v != null){
 				for (int i = 0; i < size; i ++){
 					WriteChar(v[i]);
+				}
+			}else{
+				for (int i = 0; i < size; i ++){
+					WriteChar('\0');
 				}
 			}
 		}

@@ -38,6 +38,9 @@ namespace Evlelia
 			}
 			capture.SetTargetCamera(targetUnityEngineCamera);
 			capture.SetTargetCaptureFrame(targetCaptureFrame);
+			// 前回のキャプチャで止まっていれば、撮り直す
+			capture.f_captureCount = 0;
+			capture.enabled = true;
 
 			return capture;
 		}

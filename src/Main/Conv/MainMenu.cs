@@ -216,6 +216,7 @@ namespace Evlelia {
     public override void OnDestroy()
     {
       GlobalData.TaskAdMobManager.ClearCallBack(AdMobManager.AdType.RewardBasedVideo);
+      GlobalData.TaskAdMobManager.ClearCallBack(AdMobManager.AdType.Interstitial);
     }
 
     private void _Load()
@@ -1129,7 +1130,7 @@ namespace Evlelia {
       calcVal = calcVal + (width / 2);
       var returnVal = calcVal / width;
 
-      returnVal = UnityEngine.Mathf.Clamp(returnVal, 0, f_pageList.Count);
+      returnVal = UnityEngine.Mathf.Clamp(returnVal, 0, f_pageList.Count - 1);
 
       return returnVal;
     }

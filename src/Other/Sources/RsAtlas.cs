@@ -22,6 +22,12 @@ namespace Evlelia
 		//
 		public UIAtlas GetAtlas()
 		{
+			// 非同期ロードではLoad()を通らないので、ここで取得する
+			if (f_uiAtlas == null && f_object != null)
+			{
+				f_uiAtlas = (f_object as GameObject).GetComponent<UIAtlas>();
+			}
+
 			return f_uiAtlas;
 		}
 
@@ -43,11 +49,7 @@ namespace Evlelia
 		{
 			base.Unload();
 
-			if (f_uiAtlas != null)
-			{
-				UnityEngine.Object.DestroyImmediate(f_uiAtlas, true);
-			}
-
+			// アトラスはプレハブ素材のコンポーネントなので破棄せず、参照だけ外す
 			f_uiAtlas = null;
 		}
 	}

@@ -89,6 +89,11 @@ public class AdSample : Evlelia.Task
                     AdMob.ShowInterstitial();
                     f_isLoadingIntersititial = false;
                 });
+                /// 読み込みに失敗したら、もう一度Requestできるようにする
+                AdMob.SetCallBackFailedToLoad(AdType.Interstitial, (error) =>
+                {
+                    f_isLoadingIntersititial = false;
+                });
 
                 f_isLoadingIntersititial = true;
             }

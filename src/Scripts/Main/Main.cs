@@ -303,25 +303,25 @@ namespace Evlelia {
 
             switch(GlobalData.TaskMainMenu.GetExitCode()) {
 			case 1:
-				GlobalData.TaskTitle = null;
+				GlobalData.TaskMainMenu = null;
 				GlobalData.CoinSprite.Show();
                 IsFirstMenu = false;
                 SetPhase(PHASE_GACHA);
 				break;
 			case 2:
-				GlobalData.TaskTitle = null;
+				GlobalData.TaskMainMenu = null;
 				GlobalData.CoinSprite.Show();
                 IsFirstMenu = false;
                 SetPhase(PHASE_MINI_GAME);
 				break;
 			case 3:
-				GlobalData.TaskTitle = null;
+				GlobalData.TaskMainMenu = null;
 				GlobalData.CoinSprite.Hide();
                 IsFirstMenu = false;
                 SetPhase(PHASE_COLLECTION);
 				break;
 			case 4:
-				GlobalData.TaskTitle = null;
+				GlobalData.TaskMainMenu = null;
 				GlobalData.CoinSprite.Hide();
                 IsFirstMenu = false;
                 SetPhase(PHASE_TITLE);

@@ -1186,21 +1186,21 @@ namespace Evlelia
 		{
 			Vector3 objectPos		= this.GetPosition();
 			Vector3 objectRot		= this.GetRotation();
-			Vector3 objectScale		= this.GetScale();	
 			float	objectPosX		= 0;
 			float	objectPosY		= 0;
 			float	objectWidth		= 1;
 			float	objectHeight	= 1;
-			SpriteRenderer sprRend	= null;
+			SpriteRenderer sprRend	= GetSpriteRenderer();
 			if(sprRend == null )
 			{
 				return false;
 			}
 
-			objectWidth		= Mathf.Abs( sprRend.bounds.size.x * objectScale.x);
-			objectHeight	= Mathf.Abs( sprRend.bounds.size.y * objectScale.y);
-			objectPosX		= sprRend.bounds.center.x;
-			objectPosY		= sprRend.bounds.center.y;	
+			// boundsはワールド座標(拡大率込み)なので、位置からの中心のずれとして使う
+			objectWidth		= Mathf.Abs( sprRend.bounds.size.x );
+			objectHeight	= Mathf.Abs( sprRend.bounds.size.y );
+			objectPosX		= objectPos.x - sprRend.bounds.center.x;
+			objectPosY		= objectPos.y - sprRend.bounds.center.y;	
 			
 			// 回転適用
 			float	futureX	= x - objectPos.x;

@@ -203,7 +203,6 @@ namespace Evlelia
 		{
 			int phaseTime = GetPhaseTime();
 			if(phaseTime==0) {
-				f_buttonSprite.EnableButton();
 				EnableBackKey(GetBackKeyGroup());
 				f_quitPopupSprite.Show();
 				f_quitPopupSprite.PlayTweenAnimation("popup3_bg");

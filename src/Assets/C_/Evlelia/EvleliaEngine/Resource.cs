@@ -99,7 +99,7 @@ namespace Evlelia {
         }
 
         private void UnloadRsObject(string fileName, Task owner = null) {
-            RsObject rsObject = GetRsObject(fileName);
+            RsObject rsObject = GetRsObject(fileName, true);
             if (rsObject != null) {
                 if (owner == null) {
                     owner = Task.GetCurrentTask();
@@ -202,8 +202,9 @@ namespace Evlelia {
 
         public IEnumerator LoadRsPrefabAsync(string fileName, Task owner = null) {
             IEnumerator ie = LoadRsObjectAsync(new RsPrefab(), fileName, owner);
-            StartCoroutine(ie);
-            yield return ie.Current;
+            while (ie.MoveNext()) {
+                yield return ie.Current;
+            }
         }
 
         public void UnloadRsPrefab(string fileName, Task owner = null) {
@@ -239,8 +240,9 @@ namespace Evlelia {
 
         public IEnumerator LoadRsBinaryAsync(string fileName, Task owner = null) {
             IEnumerator ie = LoadRsObjectAsync(new RsBinary(), fileName, owner);
-            StartCoroutine(ie);
-            yield return ie.Current;
+            while (ie.MoveNext()) {
+                yield return ie.Current;
+            }
         }
 
         public void UnloadRsBinary(string fileName, Task owner = null) {
@@ -276,8 +278,9 @@ namespace Evlelia {
 
         public IEnumerator LoadRsSoundAsync(string fileName, Task owner = null) {
             IEnumerator ie = LoadRsObjectAsync(new RsSound(), fileName, owner);
-            StartCoroutine(ie);
-            yield return ie.Current;
+            while (ie.MoveNext()) {
+                yield return ie.Current;
+            }
         }
 
         public void UnloadRsSound(string fileName, Task owner = null) {
@@ -313,8 +316,9 @@ namespace Evlelia {
 
         public IEnumerator LoadRsTextAsync(string fileName, Task owner = null) {
             IEnumerator ie = LoadRsObjectAsync(new RsText(), fileName, owner);
-            StartCoroutine(ie);
-            yield return ie.Current;
+            while (ie.MoveNext()) {
+                yield return ie.Current;
+            }
         }
 
         public void UnloadRsText(string fileName, Task owner = null) {
@@ -350,8 +354,9 @@ namespace Evlelia {
 
         public IEnumerator LoadRsSheetAsync(string fileName, Task owner = null) {
             IEnumerator ie = LoadRsObjectAsync(new RsSheet(), fileName, owner);
-            StartCoroutine(ie);
-            yield return ie.Current;
+            while (ie.MoveNext()) {
+                yield return ie.Current;
+            }
         }
 
         public void UnloadRsSheet(string fileName, Task owner = null) {
@@ -387,8 +392,9 @@ namespace Evlelia {
 
         public IEnumerator LoadRsTextureAsync(string fileName, Task owner = null) {
             IEnumerator ie = LoadRsObjectAsync(new RsTexture(), fileName, owner);
-            StartCoroutine(ie);
-            yield return ie.Current;
+            while (ie.MoveNext()) {
+                yield return ie.Current;
+            }
         }
 
         public void UnloadRsTexture(string fileName, Task owner = null) {
@@ -424,8 +430,9 @@ namespace Evlelia {
 
         public IEnumerator LoadRsAnimationAsync(string fileName, Task owner = null) {
             IEnumerator ie = LoadRsObjectAsync(new RsAnimation(), fileName, owner);
-            StartCoroutine(ie);
-            yield return ie.Current;
+            while (ie.MoveNext()) {
+                yield return ie.Current;
+            }
         }
 
         public void UnloadRsAnimation(string fileName, Task owner = null) {
@@ -461,8 +468,9 @@ namespace Evlelia {
 
         public IEnumerator LoadRsAtlasAsync(string fileName, Task owner = null) {
             IEnumerator ie = LoadRsObjectAsync(new RsAtlas(), fileName, owner);
-            StartCoroutine(ie);
-            yield return ie.Current;
+            while (ie.MoveNext()) {
+                yield return ie.Current;
+            }
         }
 
         public void UnloadRsAtlas(string fileName, Task owner = null) {
@@ -498,8 +506,9 @@ namespace Evlelia {
 
         public IEnumerator LoadRsSpriteCollectionAsync(string fileName, Task owner = null) {
             IEnumerator ie = LoadRsObjectAsync(new RsSpriteCollection(), fileName, owner);
-            StartCoroutine(ie);
-            yield return ie.Current;
+            while (ie.MoveNext()) {
+                yield return ie.Current;
+            }
         }
 
         public void UnloadRsSpriteCollection(string fileName, Task owner = null) {
@@ -535,8 +544,9 @@ namespace Evlelia {
 
         public IEnumerator LoadRsMaterialAsync(string fileName, Task owner = null) {
             IEnumerator ie = LoadRsObjectAsync(new RsMaterial(), fileName, owner);
-            StartCoroutine(ie);
-            yield return ie.Current;
+            while (ie.MoveNext()) {
+                yield return ie.Current;
+            }
         }
 
         public void UnloadRsMaterial(string fileName, Task owner = null) {

@@ -2453,9 +2453,7 @@ namespace Evlelia
         {
             if (partsInfo != null)
             {
-                Color tempColor = GetColor(partsInfo);
-                tempColor.a = alpha;
-                SetColor(tempColor, partsInfo);
+                SetAlpha(alpha, partsInfo);
             }
             else
             {

@@ -81,7 +81,8 @@ namespace Evlelia
                                 inStartColors = false;
                                 foreach (Color color in particleInfo.startColors)
                                 {
-                                    if (particleInfo.particles[i].color == color)
+                                    // 파티클의 색은 바이트 정밀도(Color32)이므로 시작 색도 같은 정밀도로 비교한다
+                                    if (particleInfo.particles[i].color == (Color)(Color32)color)
                                     {
                                         inStartColors = true;
                                         break;

@@ -2,7 +2,7 @@ using System;
 
 namespace Evlelia {
 	public class Date {
-		private static readonly DateTime START_TIME = new DateTime(1970, 1, 1).ToLocalTime();
+		private static readonly DateTime START_TIME = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 		
 		public Date() {
 		}
@@ -16,7 +16,7 @@ namespace Evlelia {
 				ticks = DateTime.Now.Ticks;
 			}
 			
-			return (ticks - START_TIME.Ticks) / TimeSpan.TicksPerSecond;
+			return (new DateTime(ticks, DateTimeKind.Local).ToUniversalTime().Ticks - START_TIME.Ticks) / TimeSpan.TicksPerSecond;
 		}
 
 		public static DateTime UnixTimeToDateTime(int unixTime) {
@@ -24,7 +24,7 @@ namespace Evlelia {
 		}
 		
 		public static DateTime UnixTimeToDateTime(long unixTime) {
-			return START_TIME.AddSeconds(unixTime);
+			return START_TIME.AddSeconds(unixTime).ToLocalTime();
 		}
 
 		public static string NowTimeToString(string format = "yyyy/MM/dd HH:mm:ss") {

@@ -299,7 +299,7 @@ namespace Evlelia
 		public static void DestroyInstance()
 		{
 			if(f_instance != null){
-				UnityEngine.Object.Destroy(f_instance);
+				UnityEngine.Object.Destroy(f_instance.gameObject);
 				f_instance = null;
 			}
 		}
@@ -456,7 +456,7 @@ namespace Evlelia
 			if(0 < cardBoxSize)
 			{
 				int[] loadCardBoxArray = ReadInts(cardBoxSize);
-				for(int i = 0; i < loadCardBoxArray.Length; ++i)
+				for(int i = 0; i < loadCardBoxArray.Length && i < this.CardBoxArray.Length; ++i)
 				{
 					this.CardBoxArray[i] = loadCardBoxArray[i];
 				}
@@ -466,7 +466,7 @@ namespace Evlelia
 			if(0 < cardStateSize)
 			{
 				byte[] loadCardStateArray = ReadBytes(cardStateSize);
-				for(int i = 0; i < loadCardStateArray.Length; ++i)
+				for(int i = 0; i < loadCardStateArray.Length && i < this.CardStateArray.Length; ++i)
 				{
 					this.CardStateArray[i] = loadCardStateArray[i];
 				}
@@ -476,7 +476,7 @@ namespace Evlelia
 			if(0 < cardGetCountSize)
 			{
 				int[] loadCardGetCountArray = ReadInts(cardGetCountSize);
-				for(int i = 0; i < loadCardGetCountArray.Length; ++i)
+				for(int i = 0; i < loadCardGetCountArray.Length && i < this.CardGetCountArray.Length; ++i)
 				{
 					this.CardGetCountArray[i] = loadCardGetCountArray[i];
 				}

@@ -349,7 +349,7 @@ namespace Evlelia
 				if(f_firstCompleted == true)
 				{
 					f_firstCompleted = true;
-					sound.stream.Play("Sounds/bgm_common", 1.0f, true, 0, 0.5f, 1.0f);
+					Main.BgmChannel = sound.stream.Play("Sounds/bgm_common", 1.0f, true, 0, 0.5f, 1.0f);
 				}
 			}
 			else
@@ -439,6 +439,7 @@ namespace Evlelia
 			}
 			// 7. Weibo
 			else if(GlobalData.Card.IsButtonDecided("button_weibo")){
+				GlobalData.Card.DisableButton();
 				GlobalData.ShareWeibo = null;
 				GlobalData.ShareWeibo = AddTask(typeof(ShareWeibo)) as ShareWeibo;
 				GlobalData.ShareTwitterType = 0;
@@ -448,6 +449,7 @@ namespace Evlelia
 			}
 			// 8. Wechat
 			else if(GlobalData.Card.IsButtonDecided("button_wechat")){
+				GlobalData.Card.DisableButton();
 				GlobalData.ShareWechat = null;
 				GlobalData.ShareWechat = AddTask(typeof(ShareWechat)) as ShareWechat;
 				GlobalData.ShareWechat.SetCallBackExit(()=>_CallBackEndShare());
