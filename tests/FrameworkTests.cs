@@ -408,6 +408,26 @@ public class MenuSpriteTests : EngineTest
 	}
 
 	[Fact]
+	public void ARootAnimatorWithNoListenerPlaysAndOnceStoppedStaysStoppedThroughAPause()
+	{
+		var t = NewTask();
+		Assert.True(Resource.GetInstance().LoadRsPrefab("Test/list", t));
+		var sprite = Graphic.GetInstance().AddMenuSprite(typeof(MenuSprite), t);
+		sprite.SetData("Test/list");
+		Frames(1);
+		sprite.PlayAnimation();
+		var animator = sprite.GetComponentInChildren<Animator>();
+		Assert.True(animator.enabled);
+		sprite.StopAnimation();
+		t.SetPauseGroup(Task.PauseGroup.B, true);
+		Task.Pause(Task.PauseGroup.B, true);
+		Frames(1);
+		Task.Pause(Task.PauseGroup.B, false);
+		Frames(2);
+		Assert.False(animator.enabled);
+	}
+
+	[Fact]
 	public void ANumberShowsItsDigitSprites()
 	{
 		var sprite = Menu(NewTask());

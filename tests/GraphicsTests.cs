@@ -134,12 +134,14 @@ public class AnimationSpriteTests : GraphicsTest
 		anim.SetColor(0f, 1f, 0f);
 		Assert.Equal(new Color(0, 1, 0), renderer.color);
 
-		// the smile is 2 x 1 about its pivot: hit where the sprite stands, at its scale
+		// the smile is 2 x 1, its centre 0.5 right of its pivot: hit where the sprite stands, at its scale and turn
 		anim.SetPosition(3, 4, 0);
 		anim.SetScale(2, 2, 1);
-		Assert.True(anim.HitTest(4.9f, 4.9f, 0));
-		Assert.False(anim.HitTest(5.1f, 4, 0));
-		Assert.False(anim.HitTest(3, 5.1f, 0));
+		Assert.True(anim.HitTest(5.9f, 4.9f, 0) && anim.HitTest(2.1f, 3.1f, 0));
+		Assert.False(anim.HitTest(1.9f, 4, 0) || anim.HitTest(6.1f, 4, 0) || anim.HitTest(3, 5.1f, 0));
+		anim.SetRotation(0, 0, 90);
+		Assert.True(anim.HitTest(3, 6.9f, 0));
+		Assert.False(anim.HitTest(3, 2.9f, 0) || anim.HitTest(4.5f, 4, 0));
 	}
 }
 

@@ -396,6 +396,8 @@ namespace Evlelia {
             if (newDataFlag == true) {
                 hf.name = fileName;
                 AddPartsInfo(hf, true);
+                // ルートのAnimationListenerはAddPartsInfoで追加されることがあるので取り直す
+                f_animationListener = hf.GetComponent(typeof(AnimationListener)) as AnimationListener;
 
                 // 色、アルファ値をセット
                 SetRenderTarget(f_renderTarget, true);
@@ -3420,7 +3422,7 @@ namespace Evlelia {
                 } else {
                     foreach (AnimationInfo info in f_animationInfos) {
                         if (info != null && info.animator != null) {
-                            info.animator.enabled = paused ? false : true;
+                            info.animator.enabled = f_animationPaused ? false : true;
                         }
                     }
                 }

@@ -233,6 +233,7 @@ namespace Evlelia {
 					f_letterBoxMask.SetSize(new Vector2(117, size.y), LetterBoxMask.Direction.Right);
 
                     // add notification with GlobalData.
+                    GlobalData.CancelNotification();	// 前回までに予約した通知は取り消す
                     GlobalData.AddNotification(true);
                     // <<< end.
 

@@ -1186,27 +1186,28 @@ namespace Evlelia
 		{
 			Vector3 objectPos		= this.GetPosition();
 			Vector3 objectRot		= this.GetRotation();
+			Vector3 objectScale		= this.GetScale();	
 			float	objectPosX		= 0;
 			float	objectPosY		= 0;
 			float	objectWidth		= 1;
 			float	objectHeight	= 1;
 			SpriteRenderer sprRend	= GetSpriteRenderer();
-			if(sprRend == null )
+			if(sprRend == null || sprRend.sprite == null )
 			{
 				return false;
 			}
 
-			// boundsはワールド座標(拡大率込み)なので、位置からの中心のずれとして使う
-			objectWidth		= Mathf.Abs( sprRend.bounds.size.x );
-			objectHeight	= Mathf.Abs( sprRend.bounds.size.y );
-			objectPosX		= objectPos.x - sprRend.bounds.center.x;
-			objectPosY		= objectPos.y - sprRend.bounds.center.y;	
+			// スプライト自身の範囲(ピボット基準)を拡大して使う。中心はピボットからのずれ
+			objectWidth		= Mathf.Abs( sprRend.sprite.bounds.size.x * objectScale.x);
+			objectHeight	= Mathf.Abs( sprRend.sprite.bounds.size.y * objectScale.y);
+			objectPosX		= -sprRend.sprite.bounds.center.x * objectScale.x;
+			objectPosY		= -sprRend.sprite.bounds.center.y * objectScale.y;	
 			
 			// 回転適用
 			float	futureX	= x - objectPos.x;
 			float	futureY	= y - objectPos.y;
 			
-			float sin = objectRot.z * Mathf.PI / 180; // 回転した角度をラジアンに	
+			float sin = objectRot.z; // 回転した角度(Mathf.Sin・Cosは度で受け取る)	
 			float calcX1 = futureX * Mathf.Cos(-sin);
 			float calcY1 = futureY * Mathf.Sin(-sin);
 			float calcX2 = futureX * Mathf.Sin(-sin);

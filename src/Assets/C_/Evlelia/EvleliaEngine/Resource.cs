@@ -74,7 +74,8 @@ namespace Evlelia {
                         rsObject = null;
                     }
 
-                    if (rsObject != null && rsObject.IsUnloadRequest()) {
+                    // ロード中に別のオーナーが付いていれば、アンロードしない
+                    if (rsObject != null && rsObject.IsUnloadRequest() && rsObject.GetNumOwners() == 0) {
                         rsObject.Unload();
                         f_rsList.Remove(rsObject);
                         rsObject = null;
