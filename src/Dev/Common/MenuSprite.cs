@@ -336,7 +336,6 @@ namespace Evlelia {
 
                     f_sprite = hf.GetComponent(typeof(UISprite)) as UISprite;
                     f_animator = hf.GetComponent(typeof(Animator)) as Animator;
-                    f_animationListener = hf.GetComponent(typeof(AnimationListener)) as AnimationListener;
 
                     newDataFlag = true; // データを再生成したよフラグを立てる
                 } else {
@@ -375,7 +374,6 @@ namespace Evlelia {
 
                     f_sprite = hf.GetComponent(typeof(UISprite)) as UISprite;
                     f_animator = hf.GetComponent(typeof(Animator)) as Animator;
-                    f_animationListener = hf.GetComponent(typeof(AnimationListener)) as AnimationListener;
 
                     newDataFlag = true; // データを再生成したよフラグを立てる
                 } else {
@@ -396,7 +394,7 @@ namespace Evlelia {
             if (newDataFlag == true) {
                 hf.name = fileName;
                 AddPartsInfo(hf, true);
-                // ルートのAnimationListenerはAddPartsInfoで追加されることがあるので取り直す
+                // ルートのAnimationListenerはAddPartsInfoで追加されることがあるので、その後で取得する
                 f_animationListener = hf.GetComponent(typeof(AnimationListener)) as AnimationListener;
 
                 // 色、アルファ値をセット
