@@ -32,6 +32,14 @@ namespace Evlelia
     }
 
     /// <summary>
+    /// 破棄.
+    /// </summary>
+    protected virtual void OnDestroy()
+    {
+      Destroy( f_material );
+    }
+
+    /// <summary>
     /// フレームバッファの描画開始時イベント.
     /// </summary>
     protected virtual void OnRenderImage( RenderTexture source, RenderTexture destination)

@@ -10,10 +10,10 @@ public class CryptTests
 	public void AesRoundTrip(CryptAES.Mode mode, string iv)
 	{
 		string key = "0123456789ABCDEF";
-		string text = "セーブデータ save 1234567890 ";
+		string text = "セーブデータ save\n\t1234567890 ";
 		string enc = CryptAES.Encrypt(text, mode, key, iv == "" ? key : iv);
 		Assert.NotEqual(text, enc);
-		Assert.Equal(text.Trim(), CryptAES.Decrypt(enc, mode, key, iv == "" ? key : iv).Trim());
+		Assert.Equal(text, CryptAES.Decrypt(enc, mode, key, iv == "" ? key : iv));
 	}
 
 	[Fact]
@@ -48,6 +48,9 @@ public class CryptTests
 		var copy = new CryptArray<CryptInt, int>(3);
 		cards.CopyTo(copy, 0);
 		Assert.Equal(4, copy[2]);
+		var longer = new CryptArray<CryptInt, int>(5);
+		cards.CopyTo(longer, 1);
+		Assert.Equal(new[] { 0, 3, 9, 4, 0 }, new[] { longer[0], longer[1], longer[2], longer[3], longer[4] });
 	}
 }
 
@@ -66,6 +69,16 @@ public class RandomTests
 		int a = Evlelia.Random.NextInt(1000);
 		Evlelia.Random.SetSeed(42);
 		Assert.Equal(a, Evlelia.Random.NextInt(1000));
+	}
+}
+
+public class MathfTests
+{
+	[Fact]
+	public void AcosTakesACosineAndGivesDegrees()
+	{
+		Assert.Equal(60f, Evlelia.Mathf.Acos(0.5f), 3);
+		Assert.Equal(180f, Evlelia.Mathf.Acos(-1f), 3);
 	}
 }
 

@@ -359,6 +359,18 @@ public class MenuSpriteTests : EngineTest
 	{
 		public List<Vector3> completed = new List<Vector3>();
 		public override void OnPositionMoveCompleted(Vector3 position) { completed.Add(position); }
+		public float fitRate { set { f_fitRateToContainer = value; } }
+	}
+
+	// a menu of two copies of Test/menu, the first added without button and slider checks
+	public class TwoSpriteMenu : Menu
+	{
+		public List<string> events = new List<string>();
+		public MenuSprite Sprite(int i) => f_menuSprites[i];
+		public void Set() { SetData("Test/menu", 0, false, true, false); AddData(new[] { "Test/menu" }); }
+		protected override void OnOpened(int groupNo) { EnableButtonByGroupNo(groupNo); }
+		protected override void OnButtonDecided(string buttonName, int spriteIndex) { events.Add(buttonName + " " + spriteIndex); }
+		protected override void OnSliderChanging(string sliderName, int spriteIndex) { events.Add(sliderName + " " + spriteIndex); }
 	}
 
 	MenuSprite Menu(Probe owner, Type type = null)
@@ -394,6 +406,24 @@ public class MenuSpriteTests : EngineTest
 		Assert.True(UICamera.Tap(Button(sprite, "button_no")));
 		Frames(1);
 		Assert.True(no.Last());
+	}
+
+	[Fact]
+	public void AMenuTellsTheButtonsAndSlidersOfASpriteAddedAfterAnUncheckedOneByThatSpritesIndex()
+	{
+		var t = NewTask();
+		Assert.True(Resource.GetInstance().LoadRsPrefab("Test/menu", t) && Resource.GetInstance().LoadRsPrefab("Test/atlas", t));
+		Evlelia.Menu.SetBaseFileName("Test/atlas");
+		var menu = Add<TwoSpriteMenu>(t);
+		menu.Set();
+		menu.Open();
+		Frames(3);
+		menu.events.Clear();
+		menu.Sprite(1).GetComponentInChildren<UISlider>().value = 0.5f;
+		Frames(1);
+		Assert.True(UICamera.Tap(Button(menu.Sprite(1), "button_ok")));
+		Frames(1);
+		Assert.Equal(new[] { "slider_volume 1", "button_ok 1" }, menu.events);
 	}
 
 	[Fact]
@@ -456,5 +486,11 @@ public class MenuSpriteTests : EngineTest
 		Assert.False(sprite.IsPositionMoving() || Tween.IsPlaying(sprite.gameObject));
 		Assert.Equal(new Vector3(100f, 50f, 0f), sprite.GetPosition());
 		Assert.Equal(new[] { new Vector3(100f, 50f, 0f) }, sprite.completed);
+
+		// a part moves to where it is placed, whatever the container's fit rate
+		sprite.fitRate = 2f;
+		sprite.MovePosition(30f, 20f, 0f, 10, Evlelia.Mathf.InterpolationMode.Linear, Evlelia.Mathf.InterpolationLoopType.Once, 0, "button_no");
+		Frames(11);
+		Assert.Equal(new Vector3(30f, 20f, 0f), sprite.GetPosition("button_no"));
 	}
 }

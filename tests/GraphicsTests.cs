@@ -42,18 +42,19 @@ public class StillSpriteTests : GraphicsTest
 {
 	public StillSpriteTests(Engine e) : base(e) { }
 
+	StillSprite AddStill(string file) => InTask(() =>
+	{
+		resource.LoadRsPrefab(file);
+		var s = (StillSprite)graphic.AddSprite(typeof(StillSprite));
+		s.SetData(file);
+		return s;
+	});
+
 	[Fact]
 	public void ATk2dSpriteSwapsImageCollectionAndTexturePlaysItsClipFlipsTintsAndIsHitInItsBounds()
 	{
-		var still = InTask(() =>
-		{
-			resource.LoadRsPrefab("Graphics/still");
-			resource.LoadRsSpriteCollection("Graphics/still_sheet2");
-			resource.LoadRsTexture("Graphics/dot");
-			var s = (StillSprite)graphic.AddSprite(typeof(StillSprite));
-			s.SetData("Graphics/still");
-			return s;
-		});
+		var still = AddStill("Graphics/still");
+		Assert.True(InTask(() => resource.LoadRsSpriteCollection("Graphics/still_sheet2") && resource.LoadRsTexture("Graphics/dot")));
 		var tk = still.GetGameObject().GetComponent<tk2dSprite>();
 		Assert.Equal("a", tk.CurrentSprite.name);
 		still.SetImage("b");
@@ -90,6 +91,21 @@ public class StillSpriteTests : GraphicsTest
 		Assert.True(still.HitTest(114, 54, 0));
 		Assert.False(still.HitTest(116, 50, 0));
 		Assert.False(still.HitTest(105, 56, 0));
+	}
+
+	[Fact]
+	public void ANamedPartPlaysAndStopsItsClipAlone()
+	{
+		var still = AddStill("Graphics/still_pair");
+		var root = still.GetGameObject().GetComponent<tk2dSpriteAnimator>();
+		var eye = still.GetGameObject("eye").GetComponent<tk2dSpriteAnimator>();
+		still.PlayAnimation("blink", 0, "eye");
+		Assert.True(eye.Playing && still.IsAnimationPlaying("eye"));
+		Assert.False(root.Playing);
+		still.PlayAnimation("blink");
+		still.StopAnimation("eye");
+		Assert.False(eye.Playing || still.IsAnimationPlaying("eye"));
+		Assert.True(root.Playing);
 	}
 }
 

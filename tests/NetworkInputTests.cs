@@ -1,5 +1,5 @@
 // Framework parts the game does not reach, called in-process: HttpConnector and AssetBundleDownloader against a local HTTP
-// server, the loader reading a downloaded bundle, Keyboard, Gyro, FacebookLinkage, and Sound's voice and other channels.
+// server, the loader reading a downloaded bundle, Keyboard, Gyro, Device, FacebookLinkage, and Sound's voice and other channels.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -238,6 +238,13 @@ public class NetworkInputTests : EngineTest
 			UnityEngine.Input.acceleration = new Vector3(0f, -1f, 0f);
 			gyro.userAcceleration = gyro.rotationRate = Vector3.zero;
 		}
+	}
+
+	[Fact]
+	public void TheModelNameIsThePhonesModel()
+	{
+		SystemInfo.deviceModel = "Pixel 7";
+		Assert.Equal("Pixel 7", Device.GetModelName());
 	}
 
 	[Fact]

@@ -724,7 +724,7 @@ namespace Evlelia
         /// <param name="parentName">親パーツの名前（nullならば現在のカレントからだけ検索）</param>
         public virtual void PlayAnimation(string animationName, int startTime, string partsName, string parentName = null)
         {
-            if (!string.IsNullOrEmpty(parentName))
+            if (!string.IsNullOrEmpty(partsName))
             {
                 GraphicObject.PartsInfo partsInfo = GetPartsInfo(partsName, parentName);
                 PlayAnimation(animationName, startTime, partsInfo);
@@ -758,7 +758,7 @@ namespace Evlelia
         /// <param name="parentName">親パーツの名前（nullならば現在のカレントからだけ検索）</param>
         public virtual void StopAnimation(string partsName, string parentName = null)
         {
-            if (!string.IsNullOrEmpty(parentName))
+            if (!string.IsNullOrEmpty(partsName))
             {
                 GraphicObject.PartsInfo partsInfo = GetPartsInfo(partsName, parentName);
                 StopAnimation(partsInfo);
@@ -808,7 +808,7 @@ namespace Evlelia
         /// <param name="parentName">親パーツの名前（nullならば現在のカレントからだけ検索）</param>
         public virtual bool IsAnimationPlaying(string partsName, string parentName = null)
         {
-            if (!string.IsNullOrEmpty(parentName))
+            if (!string.IsNullOrEmpty(partsName))
             {
                 return IsAnimationPlaying(GetPartsInfo(partsName, parentName));
             }

@@ -241,7 +241,7 @@ namespace Evlelia
 		// カメラ削除
 		
 		public void RemoveCamera(Task owner = null) {
-			f_spriteList.RemoveAll(e => e == null);
+			f_cameras.RemoveAll(e => e == null);
 			
 			// 所有権者の指定がない場合
 			if(owner == null) {

@@ -6,7 +6,7 @@ namespace UnityEngine
 	public static partial class SystemInfo
 	{
 		public static string operatingSystem { get; set; } = "Android OS 7.0 / API-24";
-		public static string deviceName { get; set; } = "<unknown>";
+		public static string deviceModel { get; set; } = "<unknown>";
 		public static int systemMemorySize { get; set; } = 2048;
 		public static bool supportsGyroscope { get; set; } = true;
 	}

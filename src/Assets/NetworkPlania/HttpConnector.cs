@@ -50,7 +50,11 @@ namespace Evlelia
 
 		public override void OnDestroy()
 		{
-
+			if(f_www != null)
+			{
+				f_www.Dispose();
+				f_www = null;
+			}
 		}
 
 		public override void OnUpdate()
@@ -105,8 +109,7 @@ namespace Evlelia
 					}
 					this.SetPhase(PHASE_IDLE);
 				}
-
-				if(f_timeOutCount >= systemConfig.networkTimeOut)
+				else if(f_timeOutCount >= systemConfig.networkTimeOut)
 				{
 					Cancel();
 					f_status = Status.TimeOut;

@@ -505,6 +505,7 @@ namespace Evlelia
 
 		protected bool ReadBytesAndWrite(string fileName, string directoryName, int size)
 		{
+			int startCursor = f_tempBufferCursor;
 			try{
 			string directory = File.GetAssetInstallDirectory() + directoryName;
 				if(!Directory.Exists(directory))
@@ -534,6 +535,8 @@ namespace Evlelia
 			}
 			catch(System.Exception)
 			{
+				// 書き込めなくても次のエントリの位置へ進める
+				f_tempBufferCursor = startCursor + size;
 			}
 			return false;
 		}
@@ -633,7 +636,7 @@ namespace Evlelia
 			byte[] hash = null;
 			string result = string.Empty;
 			if(startIndex != endIndex)
-				hash = sha1.ComputeHash(planeBytes, startIndex, endIndex);
+				hash = sha1.ComputeHash(planeBytes, startIndex, endIndex - startIndex);
 			else
 				hash = sha1.ComputeHash(planeBytes);
 			
@@ -731,7 +734,7 @@ namespace Evlelia
 				
 				if(!f_stoped)
 				{
-					result += (long)Date.GetDiffDateTime(f_endTime, f_startTime).TotalMilliseconds;
+					result += (long)Date.GetDiffDateTime(Date.GetTime(), f_startTime).TotalMilliseconds;
 				}
 				return result;
 			}

@@ -45,6 +45,7 @@ namespace Evlelia
 				Vector3 localScale = this.gameObjectOfParts.transform.localScale;
 				Quaternion localRotation = this.gameObjectOfParts.transform.localRotation;
 				this.RemovePartsInfoAll();
+				UnityEngine.Object.Destroy(this.f_meshFilter.sharedMesh);
 				UnityEngine.Object.Destroy(this.gameObjectOfParts);
 				this.f_meshFilter = null;
 				this.f_meshRenderer = null;

@@ -713,6 +713,11 @@ namespace Evlelia {
                 }
             }
 
+            // スライダーが見つからなければ登録しない
+            if (sliderObj == null) {
+                return;
+            }
+
             SliderInfo sliderInfo = new SliderInfo();
 
             sliderInfo.uiSlider = sliderWidget;
@@ -3291,7 +3296,7 @@ namespace Evlelia {
                 {
                     textInfo.savedColor = true;
                     textInfo.defaultColor = color;
-                    textInfo.uiLabel.color = new Color(1.0f, 1.0f, 1.0f);
+                    textInfo.uiLabel.color = color;
                 }
                 else if (textInfo.sysFontText != null)
                 {

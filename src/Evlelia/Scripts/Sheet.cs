@@ -60,8 +60,8 @@ namespace Evlelia {
 				int sheetNo = GetSheetNo(sheetName);
 				int columnNo = GetColumnToNumber(column);
 				int index = f_excelData.startIndexes[sheetNo] + ((row-1) * f_excelData.cellMaxes[sheetNo]) + (columnNo-1);
-				if(	columnNo <= f_excelData.cellMaxes[sheetNo]
-				&&	row <= f_excelData.rowMaxes[sheetNo]
+				if(	1 <= columnNo && columnNo <= f_excelData.cellMaxes[sheetNo]
+				&&	1 <= row && row <= f_excelData.rowMaxes[sheetNo]
 				&&	f_excelData.cellDatas[index] != null){
 					return f_excelData.cellDatas[index];
 				}
@@ -158,8 +158,8 @@ namespace Evlelia {
 			if(f_excelData != null){
 				int sheetNo = GetSheetNo(sheetName);
 				int index = f_excelData.startIndexes[sheetNo] + (row * f_excelData.cellMaxes[sheetNo]) + column;
-				if(	column <= f_excelData.cellMaxes[sheetNo]
-				&&	row <= f_excelData.rowMaxes[sheetNo]){
+				if(	column < f_excelData.cellMaxes[sheetNo]
+				&&	row < f_excelData.rowMaxes[sheetNo]){
 					return f_excelData.cellColors[index];
 				}
 			}

@@ -71,7 +71,7 @@ namespace Evlelia
 				foreach (GraphicObject.PartsInfo current in this.f_partsList)
 				{
 					pinHolePosition = this.GetPinHolePosition(current);
-					if (pinHolePosition.x != 0f && pinHolePosition.y != 0f)
+					if (pinHolePosition.x != 0f || pinHolePosition.y != 0f)
 					{
 						result = pinHolePosition;
 					}

@@ -446,6 +446,12 @@ namespace Evlelia
 			info.owner = owner;
 
 			f_rsInfoList.Add(info);
+
+			// ロード中に追加されたものも総数に数える
+			if (f_loaded)
+			{
+				++f_numLoadResources;
+			}
 		}
 
 		private void RemoveRsInfo(RsInfo info)

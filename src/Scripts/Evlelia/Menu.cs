@@ -750,6 +750,10 @@ namespace Evlelia
 						f_menuSprites[spriteIndex].SetButtonCallback(OnButtonListenerDecided, buttonInfo[j]);
 					}
 				}
+				else {
+					// スプライトのインデックスと揃えるため、空のリストを追加
+					f_buttonInfos.Add(new List<MenuSprite.ButtonInfo>());
+				}
 				if (scrollChecked) {
 					// スクロールがあるか
 					List<MenuSprite.ScrollInfo> scrollInfo = f_menuSprites[spriteIndex].GetScrollInfoAll();
@@ -792,6 +796,10 @@ namespace Evlelia
 				if (sliderChecked) {
 					// スライダーがあるか
 					f_sliderInfos.Add(new List<MenuSprite.SliderInfo>(f_menuSprites[spriteIndex].GetSliderInfoAll()));
+				}
+				else {
+					// スプライトのインデックスと揃えるため、空のリストを追加
+					f_sliderInfos.Add(new List<MenuSprite.SliderInfo>());
 				}
 			}
 

@@ -144,6 +144,13 @@ public class File
 		}
 		catch (System.Exception)
 		{
+			// 開いたままのストリームを閉じる
+			if (f_fileStream != null)
+			{
+				f_fileStream.Close();
+				f_fileStream = null;
+			}
+			f_binaryReader = null;
 			return null;
 		}
 
@@ -175,6 +182,7 @@ public class File
 			}
 			catch (System.Exception)
 			{
+				return false;
 			}
 		}
 		else
@@ -220,6 +228,7 @@ public class File
 			}
 			catch (System.Exception)
 			{
+				return false;
 			}
 		}
 		else

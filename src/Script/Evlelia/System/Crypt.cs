@@ -36,7 +36,7 @@ public class CryptAES
 
 	public static String Encrypt( String baseString, CryptAES.Mode mode, String key, String iv )
 	{
-		System.Security.Cryptography.RijndaelManaged	rijndael	= new System.Security.Cryptography.RijndaelManaged();
+		using System.Security.Cryptography.RijndaelManaged	rijndael	= new System.Security.Cryptography.RijndaelManaged();
 
 		switch( mode )
 		{
@@ -73,9 +73,9 @@ public class CryptAES
 		
 		byteIV			= System.Text.Encoding.UTF8.GetBytes( iv );
 		
-		System.Security.Cryptography.ICryptoTransform	encryptor			= rijndael.CreateEncryptor( byteKey, byteIV );
-		System.IO.MemoryStream							mStream				= new System.IO.MemoryStream();
-		System.Security.Cryptography.CryptoStream		ctStream			= new System.Security.Cryptography.CryptoStream( mStream, encryptor, System.Security.Cryptography.CryptoStreamMode.Write );
+		using System.Security.Cryptography.ICryptoTransform	encryptor			= rijndael.CreateEncryptor( byteKey, byteIV );
+		using System.IO.MemoryStream							mStream				= new System.IO.MemoryStream();
+		using System.Security.Cryptography.CryptoStream		ctStream			= new System.Security.Cryptography.CryptoStream( mStream, encryptor, System.Security.Cryptography.CryptoStreamMode.Write );
 		
 		plain			= System.Text.Encoding.UTF8.GetBytes( baseString );
 		ctStream.Write( plain, 0, plain.Length );
@@ -88,7 +88,7 @@ public class CryptAES
 	
 	public static String Decrypt( String encryptString, CryptAES.Mode mode, String key, String iv )
 	{
-		System.Security.Cryptography.RijndaelManaged	rijndael	= new System.Security.Cryptography.RijndaelManaged();
+		using System.Security.Cryptography.RijndaelManaged	rijndael	= new System.Security.Cryptography.RijndaelManaged();
 
 		switch( mode )
 		{
@@ -122,13 +122,13 @@ public class CryptAES
 		
 		byteIV			= System.Text.Encoding.UTF8.GetBytes( iv );
 		
-		System.Security.Cryptography.ICryptoTransform	decryptor			= rijndael.CreateDecryptor( byteKey, byteIV );
+		using System.Security.Cryptography.ICryptoTransform	decryptor			= rijndael.CreateDecryptor( byteKey, byteIV );
 		
 		Byte[]		DecByteString	= System.Convert.FromBase64String( encryptString );
 		Byte[]		DecptBuffer		= new Byte[ DecByteString.Length ];
 		
-		System.IO.MemoryStream						MemoryStream	= new System.IO.MemoryStream( DecByteString );
-		System.Security.Cryptography.CryptoStream	CryptoStream	= new System.Security.Cryptography.CryptoStream( MemoryStream, decryptor, System.Security.Cryptography.CryptoStreamMode.Read );
+		using System.IO.MemoryStream						MemoryStream	= new System.IO.MemoryStream( DecByteString );
+		using System.Security.Cryptography.CryptoStream	CryptoStream	= new System.Security.Cryptography.CryptoStream( MemoryStream, decryptor, System.Security.Cryptography.CryptoStreamMode.Read );
 		
 		CryptoStream.ReadAtLeast( DecptBuffer, DecptBuffer.Length, false );
 		
@@ -137,7 +137,7 @@ public class CryptAES
 		
 		foreach( Char i in DecString )
 		{
-			if( System.Char.IsControl( i ) == false )
+			if( i != '\0' )
 			{
 				Builder.Append( i );
 			}
@@ -501,7 +501,7 @@ public class CryptArray< CryptType, ValueType > where CryptType : ICryptType< Va
 	{
 		int		j	= 0;
 		
-		for( int num = array.Length, i = index; i < num; ++i )
+		for( int num = System.Math.Min( array.Length, index + Length ), i = index; i < num; ++i )
 		{
 			array[ i ]	= f_cryptValues[ j ].value;
 			j += 1;

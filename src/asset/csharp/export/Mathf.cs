@@ -49,8 +49,8 @@ namespace Evlelia{
 		public static float Cos(float deg){
 			return UnityEngine.Mathf.Cos(deg*PI/180.0F);
 		}
-		public static float Acos(float deg){
-			return UnityEngine.Mathf.Acos(deg*PI/180.0F);
+		public static float Acos(float value){
+			return UnityEngine.Mathf.Acos(value)*180.0F/PI;
 		}
 		public static float Tan(float deg){
 			return UnityEngine.Mathf.Tan(deg*PI/180.0F);

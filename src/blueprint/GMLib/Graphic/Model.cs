@@ -36,7 +36,7 @@ namespace Evlelia
         protected float f_positionScale = 1.0f;
         protected bool f_billBoardEnabled = false;
         protected BillBoardType f_billBoardType = BillBoardType.All;
-        protected UnityEngine.Camera f_billBoardCamera = UnityEngine.Camera.main;
+        protected UnityEngine.Camera f_billBoardCamera = null;
         protected List<MaterialInfo> f_materialInfos = new List<MaterialInfo>();
         protected Rigidbody f_rigidbody = null;
         protected Vector3 f_rigidbodyPausedVelocity = new Vector3(0, 0, 0);
@@ -53,6 +53,8 @@ namespace Evlelia
             base.OnAwake();
 
             SetName("Model");
+
+            f_billBoardCamera = UnityEngine.Camera.main;
 
             if (display != null)
             {

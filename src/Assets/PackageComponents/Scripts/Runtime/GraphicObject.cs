@@ -1356,7 +1356,7 @@ namespace Evlelia
                 }
                 else
                 {
-                    Vector3 toValue = new Vector3((x + partsInfo.positionOffset.x + partsInfo.positionCorrection.x) * f_fitRateToContainer, (y + partsInfo.positionOffset.y + partsInfo.positionCorrection.y) * f_fitRateToContainer, z + partsInfo.positionOffset.z + partsInfo.positionCorrection.z);
+                    Vector3 toValue = new Vector3(x + partsInfo.positionOffset.x + partsInfo.positionCorrection.x, y + partsInfo.positionOffset.y + partsInfo.positionCorrection.y, z + partsInfo.positionOffset.z + partsInfo.positionCorrection.z);
                     UITweenListener eventListener = GetTweenListener(partsInfo);
                     if (eventListener != null)
                     {
@@ -1425,8 +1425,8 @@ namespace Evlelia
                         Vector3[] targetPositions = new Vector3[count];
                         for (int i = 0; i < count; i++)
                         {
-                            float x = (positions[i].x + partsInfo.positionOffset.x + partsInfo.positionCorrection.x) * f_fitRateToContainer;
-                            float y = (positions[i].y + partsInfo.positionOffset.y + partsInfo.positionCorrection.y) * f_fitRateToContainer;
+                            float x = positions[i].x + partsInfo.positionOffset.x + partsInfo.positionCorrection.x;
+                            float y = positions[i].y + partsInfo.positionOffset.y + partsInfo.positionCorrection.y;
                             float z = (positions[i].z + partsInfo.positionOffset.z + partsInfo.positionCorrection.z);
                             targetPositions[i].Set(x, y, z);
                         }

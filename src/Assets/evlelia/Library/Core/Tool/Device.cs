@@ -76,7 +76,7 @@ namespace Evlelia {
 		/// <returns> 端末のモデル名 </returns>
 		public static string GetModelName() {
 			if (string.IsNullOrEmpty(f_modelName)) {
-				f_modelName = SystemInfo.deviceName;
+				f_modelName = SystemInfo.deviceModel;
 			}
 
 			return f_modelName;
