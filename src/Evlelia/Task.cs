@@ -124,7 +124,7 @@ public abstract class Task : Object
 			Evlelia.Display.GetInstance();
 			Evlelia.Sound.GetInstance();
 			
-			UnityEngine.Camera	homeCamera	= ( ( UnityEngine.GameObject )UnityEngine.GameObject.Find( "Camera" ) ).GetComponent< UnityEngine.Camera >();
+			UnityEngine.Camera	homeCamera	= UnityEngine.GameObject.Find( "Camera" ).GetComponent< UnityEngine.Camera >();
 			this.input.touchPanel.SetTargetCamera( homeCamera );
 			this.sound.SetTargetCamera( homeCamera );
 			this.graphic.SetMenuCamera( homeCamera );
