@@ -240,7 +240,7 @@ namespace Evlelia
 		}
 				
 		// データをchar情報に変換し2バイト情報でセーブする
-		protected void WriteBool(CryptChar c)
+		protected void WriteChar(CryptChar c)
 		{
 			WriteChar(c.value);
 		}
