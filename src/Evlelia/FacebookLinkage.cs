@@ -85,9 +85,9 @@ namespace Evlelia
 
 		List<FriendInfo> f_playingFriendList = new List<FriendInfo>();
 		List<FriendInfo> f_noPlayFriendList = new List<FriendInfo>();
-		List<Score>[] f_scoreList = new List<Score>[2];
+		List<Score>[] f_scoreList = new List<Score>[(int)ScoreType.Num];
 		List<NameRequestResult> f_nameResult = new List<NameRequestResult>();
-		int[] f_myScores = new int[2];
+		int[] f_myScores = new int[(int)ScoreType.Num];
 
 		public override void OnAwake()
 		{
