@@ -301,9 +301,9 @@ namespace Evlelia
 				{
 					int value = f_tempBuffer[i] & 0xff;
 					value = value ^ 0xaa;
-					int wan = value << 5;
-					int ian = value >> 3;
-					f_tempBuffer[i] = (byte)((wan & 0xff) | (ian & 0xff));
+					int high = value << 5;
+					int low = value >> 3;
+					f_tempBuffer[i] = (byte)((high & 0xff) | (low & 0xff));
 				}
 				while(f_tempBufferCursor - startIndex < fileInfosSize)
 				{
