@@ -236,9 +236,9 @@ public class CryptSimple
 
 		S32		length	= value.Length;
 		C8[]	str		= new C8[ length ];
-		S32		numBits	= -1;
+		S32		allBits	= -1;
 
-		S32		mask	= key & numBits;
+		S32		mask	= key & allBits;
 
 		for( S32 i = 0; i < length; ++i )
 		{
@@ -257,9 +257,9 @@ public class CryptSimple
 
 		S32		length	= value.Length;
 		C8[]	str		= new C8[ length ];
-		S32		numBits	= -1;
+		S32		allBits	= -1;
 
-		S32		mask	= key & numBits;
+		S32		mask	= key & allBits;
 
 		for( S32 i = 0; i < length; ++i )
 		{
