@@ -29,10 +29,10 @@ namespace Evlelia {
 
 		public static byte[] HexToByte(string hex) {
 			byte[] bytes = new byte[hex.Length / 2];
-			int num = 0;
+			int hexIndex = 0;
 			for (int i = 0; i < bytes.Length; ++i) {
-				bytes[i] = System.Convert.ToByte(hex.Substring(num, 2), 16);
-				num += 2;
+				bytes[i] = System.Convert.ToByte(hex.Substring(hexIndex, 2), 16);
+				hexIndex += 2;
 			}
 			return bytes;
 		}
