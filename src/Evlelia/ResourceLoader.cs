@@ -147,20 +147,20 @@ namespace Evlelia
 				{
 					if (f_onProgressUpdate != null)
 					{
-						int numCompleteResource = -1;
+						int progress = -1;
 						if (f_numLoadedResources == 0)
 						{
-							numCompleteResource = 0;
+							progress = 0;
 						}
 						else if (f_numLoadResources == f_numLoadedResources)
 						{
-							numCompleteResource = 100;
+							progress = 100;
 						}
 						else
 						{
-							numCompleteResource = f_numLoadedResources*100 / f_numLoadResources;
+							progress = f_numLoadedResources*100 / f_numLoadResources;
 						}
-						f_onProgressUpdate(f_openProgressType, numCompleteResource);
+						f_onProgressUpdate(f_openProgressType, progress);
 					}
 				}
 
