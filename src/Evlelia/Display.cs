@@ -112,8 +112,8 @@ namespace Evlelia
 
 			f_positionScale								= 1f;
 
-			f_width										= (float)screenWidth * f_screenScale;
-			f_height									= (float)screenHeight * f_screenScale;
+			f_width										= screenWidth * f_screenScale;
+			f_height									= screenHeight * f_screenScale;
 
 			f_width										/= f_positionScale;
 			f_height									/= f_positionScale;
