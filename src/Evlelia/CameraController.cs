@@ -341,8 +341,8 @@ namespace Evlelia {
 				SetTargetPoint(targetPoint);
 			} else {
 				Tween.TweenInfo tweenInfo = new Tween.TweenInfo();
-				tweenInfo.SetParamOfValueTo((object)targetPoint,
-										    (object)f_param.targetPoint,
+				tweenInfo.SetParamOfValueTo(targetPoint,
+										    f_param.targetPoint,
 								  		    time, mode, loopType, delay,
 								  		    "OnTweenEventStart", MoveEventType.TargetPoint,
 									  	    "OnTweenTargetPointEventUpdate", gameObject,
@@ -364,8 +364,8 @@ namespace Evlelia {
 				SetDistance(distance);
 			} else {
 				Tween.TweenInfo tweenInfo = new Tween.TweenInfo();
-				tweenInfo.SetParamOfValueTo((object)distance,
-				                            (object)f_param.distance,
+				tweenInfo.SetParamOfValueTo(distance,
+				                            f_param.distance,
 				                            time, mode, loopType, delay,
 				                            "OnTweenEventStart", MoveEventType.Distance,
 				                            "OnTweenDistanceEventUpdate", gameObject,
@@ -387,8 +387,8 @@ namespace Evlelia {
 				SetAngle(angle);
 			} else {
 				Tween.TweenInfo tweenInfo = new Tween.TweenInfo();
-				tweenInfo.SetParamOfValueTo((object)angle,
-				                            (object)f_param.angle,
+				tweenInfo.SetParamOfValueTo(angle,
+				                            f_param.angle,
 				                            time, mode, loopType, delay,
 				                            "OnTweenEventStart", MoveEventType.Angle,
 				                            "OnTweenAngleEventUpdate", gameObject,
@@ -410,8 +410,8 @@ namespace Evlelia {
 				SetHeight(height);
 			} else {
 				Tween.TweenInfo tweenInfo = new Tween.TweenInfo();
-				tweenInfo.SetParamOfValueTo((object)height,
-				                            (object)f_param.height,
+				tweenInfo.SetParamOfValueTo(height,
+				                            f_param.height,
 				                            time, mode, loopType, delay,
 				                            "OnTweenEventStart", MoveEventType.Height,
 				                            "OnTweenHeightEventUpdate", gameObject,
@@ -433,8 +433,8 @@ namespace Evlelia {
 				SetFieldOfView(fieldOfView);
 			} else {
 				Tween.TweenInfo tweenInfo = new Tween.TweenInfo();
-				tweenInfo.SetParamOfValueTo((object)fieldOfView,
-				                            (object)f_param.fieldOfView,
+				tweenInfo.SetParamOfValueTo(fieldOfView,
+				                            f_param.fieldOfView,
 				                            time, mode, loopType, delay,
 				                            "OnTweenEventStart", MoveEventType.FieldOfView,
 				                            "OnTweenFieldOfViewEventUpdate", gameObject,
@@ -456,8 +456,8 @@ namespace Evlelia {
 				SetUpDirection(upDirection);
 			} else {
 				Tween.TweenInfo tweenInfo = new Tween.TweenInfo();
-				tweenInfo.SetParamOfValueTo((object)upDirection,
-				                            (object)f_param.upDirection,
+				tweenInfo.SetParamOfValueTo(upDirection,
+				                            f_param.upDirection,
 				                            time, mode, loopType, delay,
 				                            "OnTweenEventStart", MoveEventType.UpDirection,
 				                            "OnTweenUpDirectionEventUpdate", gameObject,
