@@ -785,12 +785,12 @@ namespace Evlelia
 		/// <returns>追加したコンポーネント.</returns>
 		public virtual BaseCameraEffect AddEffect(System.Type componentType)
 		{
-			BaseCameraEffect compoennt	= this.gameObject.GetComponent(componentType) as BaseCameraEffect;
-			if (compoennt == null) {
+			BaseCameraEffect component	= this.gameObject.GetComponent(componentType) as BaseCameraEffect;
+			if (component == null) {
 				return this.gameObject.AddComponent(componentType) as BaseCameraEffect;
 			}
 
-			return compoennt;
+			return component;
 		}
 
 		/// <summary>
