@@ -1,4 +1,3 @@
-using System.Runtime.InteropServices;
 using UnityEngine;
 
 namespace Evlelia
@@ -253,7 +252,7 @@ namespace Evlelia
 		/// <param name="mode">Mode.</param>
 		/// <param name="delay">Delay.</param>
 		/// <param name="loopType">Loop type.</param>
-		public virtual void MoveFieldOfView(float fieldOfView, [Optional, DefaultParameterValue(0)]  int time, [Optional, DefaultParameterValue(Mathf.InterpolationMode.Linear)]  Mathf.InterpolationMode mode, Mathf.InterpolationLoopType loopType = Mathf.InterpolationLoopType.None, int delay = 0)
+		public virtual void MoveFieldOfView(float fieldOfView, int time = 0, Mathf.InterpolationMode mode = Mathf.InterpolationMode.Linear, Mathf.InterpolationLoopType loopType = Mathf.InterpolationLoopType.None, int delay = 0)
 		{
 			if (time <= 0) {
 				SetFieldOfView(fieldOfView);
@@ -336,7 +335,7 @@ namespace Evlelia
 		/// </summary>
 		/// <param name="farClipPlane">FarClipPlane.</param>
 		/// <param name="time">Time.</param>
-		public virtual void MoveFarClipPlane(float farClipPlane, [Optional, DefaultParameterValue(0)]  int time, [Optional, DefaultParameterValue(Mathf.InterpolationMode.Linear)]  Mathf.InterpolationMode mode, Mathf.InterpolationLoopType loopType = Mathf.InterpolationLoopType.None, int delay = 0)
+		public virtual void MoveFarClipPlane(float farClipPlane, int time = 0, Mathf.InterpolationMode mode = Mathf.InterpolationMode.Linear, Mathf.InterpolationLoopType loopType = Mathf.InterpolationLoopType.None, int delay = 0)
 		{
 			if (time <= 0) {
 				SetFarClipPlane(farClipPlane);
@@ -419,7 +418,7 @@ namespace Evlelia
 		/// </summary>
 		/// <param name="nearClipPlane">NearClipPlane.</param>
 		/// <param name="time">Time.</param>
-		public virtual void MoveNearClipPlane(float nearClipPlane, [Optional, DefaultParameterValue(0)]  int time, [Optional, DefaultParameterValue(Mathf.InterpolationMode.Linear)]  Mathf.InterpolationMode mode, Mathf.InterpolationLoopType loopType = Mathf.InterpolationLoopType.None, int delay = 0)
+		public virtual void MoveNearClipPlane(float nearClipPlane, int time = 0, Mathf.InterpolationMode mode = Mathf.InterpolationMode.Linear, Mathf.InterpolationLoopType loopType = Mathf.InterpolationLoopType.None, int delay = 0)
 		{
 			if (time <= 0) {
 				SetNearClipPlane(nearClipPlane);
