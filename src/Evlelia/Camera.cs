@@ -191,7 +191,7 @@ namespace Evlelia
 		public void SetCullingMask(int target)
 		{
 			if (f_cameraOfUnityEngine != null) {
-				f_cameraOfUnityEngine.cullingMask |= 1 << (target & 0x1f);
+				f_cameraOfUnityEngine.cullingMask |= 1 << target;
 			}
 		}
 
