@@ -40,14 +40,14 @@ namespace Evlelia
 			SetName("Sound");
 
 			// サブオブジェクトの作成
-			GameObject g = new GameObject();
-			stream = g.AddComponent(typeof(Sound.Stream)) as Sound.Stream;
+			GameObject streamObject = new GameObject();
+			stream = streamObject.AddComponent(typeof(Sound.Stream)) as Sound.Stream;
 			stream.SetParent(this);
-			GameObject g2 = new GameObject();
-			effect = g2.AddComponent(typeof(Sound.Effect)) as Sound.Effect;
+			GameObject effectObject = new GameObject();
+			effect = effectObject.AddComponent(typeof(Sound.Effect)) as Sound.Effect;
 			effect.SetParent(this);
-			GameObject g3 = new GameObject();
-			voice = g3.AddComponent(typeof(Sound.Voice)) as Sound.Voice;
+			GameObject voiceObject = new GameObject();
+			voice = voiceObject.AddComponent(typeof(Sound.Voice)) as Sound.Voice;
 			voice.SetParent(this);
 		}
 		public override void OnStart()
