@@ -112,7 +112,7 @@ public class AnimationModel : Model
 		}
 
 		RsPrefab rsPrefab = resource.GetRsPrefab(fileName);
-		GameObject gameObject = (rsPrefab != null) ? rsPrefab.GetGameObject() : null;
+		GameObject prefab = (rsPrefab != null) ? rsPrefab.GetGameObject() : null;
 
 		bool loaded = false;
 
@@ -123,19 +123,19 @@ public class AnimationModel : Model
 			RemoveAnimationInfo();
 
 			// まだ表示されていない場合は、ロードし表示する
-			if (gameObject != null)
+			if (prefab != null)
 			{
 				loaded = true;
 
 				// 生成する
-				f_object = Instantiate(gameObject, transform.localPosition, transform.rotation) as GameObject;
+				f_object = Instantiate(prefab, transform.localPosition, transform.rotation) as GameObject;
 				f_object.transform.parent = transform;
 				f_animations = f_object.GetComponent(typeof(UnityEngine.Animation)) as UnityEngine.Animation;
 
 				// 位置調整
-				f_object.transform.localPosition	= gameObject.transform.localPosition;	// ワールド座標でも、localPositionを0にしたい
-				f_object.transform.localRotation	= gameObject.transform.localRotation;
-				f_object.transform.localScale		= gameObject.transform.localScale;
+				f_object.transform.localPosition	= prefab.transform.localPosition;	// ワールド座標でも、localPositionを0にしたい
+				f_object.transform.localRotation	= prefab.transform.localRotation;
+				f_object.transform.localScale		= prefab.transform.localScale;
 			}
 			else if (string.IsNullOrEmpty(fileName) == false)
 			{
@@ -157,19 +157,19 @@ public class AnimationModel : Model
 			f_object = null;
 
 			// 表示する
-			if (gameObject != null)
+			if (prefab != null)
 			{
 				loaded = true;
 
 				// 生成する
-				f_object = Instantiate(gameObject, transform.localPosition, transform.rotation) as GameObject;
+				f_object = Instantiate(prefab, transform.localPosition, transform.rotation) as GameObject;
 				f_object.transform.parent = transform;
 				f_animations = f_object.GetComponent(typeof(UnityEngine.Animation)) as UnityEngine.Animation;
 
 				// 位置調整
-				f_object.transform.localPosition	= gameObject.transform.localPosition;	// ワールド座標でも、localPositionを0にしたい
-				f_object.transform.localRotation	= gameObject.transform.localRotation;
-				f_object.transform.localScale		= gameObject.transform.localScale;
+				f_object.transform.localPosition	= prefab.transform.localPosition;	// ワールド座標でも、localPositionを0にしたい
+				f_object.transform.localRotation	= prefab.transform.localRotation;
+				f_object.transform.localScale		= prefab.transform.localScale;
 			}
 			else if (string.IsNullOrEmpty(fileName) == false)
 			{
