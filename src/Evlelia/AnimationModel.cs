@@ -217,7 +217,7 @@ public class AnimationModel : Model
 			AnimationModel.AnimationWrapMode		animationWrapMode	= animationInfo.animationWapMode;
 			bool						directionForward	= animationInfo.directionForward;
 			AnimationModel.AnimationPlayMode		animationPlayMode	= animationInfo.animationPlayMode;
-			int							animationFlossFadeTime	= animationInfo.clossFadeTime;		// クロスフェードにかける時間
+			int							animationCrossFadeTime	= animationInfo.clossFadeTime;		// クロスフェードにかける時間
 
 			if (f_animations != null)
 			{
@@ -238,9 +238,9 @@ public class AnimationModel : Model
 						f_animations[animationName].speed			= -1;
 						f_animations[animationName].wrapMode		= (UnityEngine.WrapMode)animationWrapMode;
 					}
-					if (animationFlossFadeTime <= 0)
+					if (animationCrossFadeTime <= 0)
 					{
-						// animationFlossFadeTimeの指定が無い場合は直アニメーション再生
+						// animationCrossFadeTimeの指定が無い場合は直アニメーション再生
 						if (f_animations.Play(animationName, (UnityEngine.PlayMode)animationPlayMode) == true)
 						{
 							// アニメーション再生開始
@@ -252,8 +252,8 @@ public class AnimationModel : Model
 					}
 					else
 					{
-						// animationFlossFadeTimeの指定がある場合は、クロスフェードにかける時間を指定して再生
-						float fadeLength = (float)animationFlossFadeTime / (float)Application.targetFrameRate;
+						// animationCrossFadeTimeの指定がある場合は、クロスフェードにかける時間を指定して再生
+						float fadeLength = (float)animationCrossFadeTime / (float)Application.targetFrameRate;
 
 						f_animations.CrossFade(animationName, fadeLength, (UnityEngine.PlayMode)animationPlayMode);
 						f_animationName = animationName;
