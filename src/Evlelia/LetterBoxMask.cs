@@ -148,8 +148,8 @@ public class LetterBoxMask : Task
 
     public void SetTexture(string textureName)
     {
-        RsTexture resource  = this.resource.GetRsTexture(textureName);
-        Texture texture     = resource != null ? resource.GetTexture() : null;
+        RsTexture rsTexture = resource.GetRsTexture(textureName);
+        Texture texture     = rsTexture != null ? rsTexture.GetTexture() : null;
         if (texture != null) {
             for (int i = 0 ; i < (int)Direction.Num ; i++) {
                 SetTexture(texture , (Direction)i);
@@ -167,8 +167,8 @@ public class LetterBoxMask : Task
     public void SetTexture(string textureName , Direction direction)
     {
         if (0 <= (int)direction && (int)direction < (int)Direction.Num) {
-            RsTexture resource  = this.resource.GetRsTexture(textureName);
-            Texture texture     = resource != null ? resource.GetTexture() : null;
+            RsTexture rsTexture = resource.GetRsTexture(textureName);
+            Texture texture     = rsTexture != null ? rsTexture.GetTexture() : null;
             if (texture != null) {
                 f_planeSprites[(int)direction].SetTexture(texture);
             }
