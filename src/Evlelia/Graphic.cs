@@ -319,9 +319,9 @@ namespace Evlelia
 				owner = Task.GetCurrentTask();
 			}
 
-			GameObject gameObject = new GameObject();
-			if(gameObject != null) {
-				Sprite sprite = gameObject.AddComponent(componentType) as Sprite;
+			GameObject spriteObject = new GameObject();
+			if(spriteObject != null) {
+				Sprite sprite = spriteObject.AddComponent(componentType) as Sprite;
 				if(sprite != null) {
 					sprite.SetDebugLogGroup(DebugLogGroup.Graphic);
 					sprite.SetParent(Graphic.GetInstance().GetMenuCamera().gameObject);
@@ -394,9 +394,9 @@ namespace Evlelia
 				owner = Task.GetCurrentTask();
 			}
 			
-			GameObject gameObject = new GameObject();
-			if(gameObject != null) {
-				MenuSprite menuSprite = gameObject.AddComponent(componentType) as MenuSprite;
+			GameObject menuSpriteObject = new GameObject();
+			if(menuSpriteObject != null) {
+				MenuSprite menuSprite = menuSpriteObject.AddComponent(componentType) as MenuSprite;
 				if(menuSprite != null) {
 					menuSprite.SetDebugLogGroup(DebugLogGroup.Graphic);
 					menuSprite.SetParent(Graphic.GetInstance().GetMenuCamera().gameObject);
@@ -471,12 +471,12 @@ namespace Evlelia
 				owner = Task.GetCurrentTask();
 			}
 
-			GameObject gameObject = new GameObject();
-			if(gameObject != null) {
-				Model model = gameObject.AddComponent(componentType) as Model;
+			GameObject modelObject = new GameObject();
+			if(modelObject != null) {
+				Model model = modelObject.AddComponent(componentType) as Model;
 				if(model != null) {
 					model.SetDebugLogGroup(DebugLogGroup.Graphic);
-					model.SetParent(base.gameObject);
+					model.SetParent(gameObject);
 					model.SetOwner(owner);
 
 					// 初期レンダーターゲットでカメラに描画する
@@ -548,9 +548,9 @@ namespace Evlelia
 				owner = Task.GetCurrentTask();
 			}
 
-			GameObject gameObject = new GameObject();
-			if(gameObject != null) {
-				Text text = gameObject.AddComponent(componentType) as Text;
+			GameObject textObject = new GameObject();
+			if(textObject != null) {
+				Text text = textObject.AddComponent(componentType) as Text;
 				if(text != null) {
 					text.SetDebugLogGroup(DebugLogGroup.Graphic);
 					text.SetParent(Graphic.GetInstance().GetMenuCamera().gameObject);
@@ -623,12 +623,12 @@ namespace Evlelia
 				owner = Task.GetCurrentTask();
 			}
 			
-			GameObject gameObject = new GameObject();
-			if(gameObject != null) {
-				Light light = gameObject.AddComponent(componentType) as Light;
+			GameObject lightObject = new GameObject();
+			if(lightObject != null) {
+				Light light = lightObject.AddComponent(componentType) as Light;
 				if(light != null) {
 					light.SetDebugLogGroup(DebugLogGroup.Graphic);
-					light.SetParent(base.gameObject);
+					light.SetParent(gameObject);
 					light.SetOwner(owner);
 					// 初期レンダーターゲットでカメラに描画する
 					light.SetRenderTarget(systemConfig.layerDefault3D, true);
