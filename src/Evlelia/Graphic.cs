@@ -878,8 +878,8 @@ namespace Evlelia
 						} else {
 							dumped += "\"name\"=\"" + cur.GetName() + "\",";
 						}
-					} catch(System.Exception ansyu) {
-						dumped += "\"name\"=\"EXCEPTION_" + ansyu.ToString() + "\",";
+					} catch(System.Exception exception) {
+						dumped += "\"name\"=\"EXCEPTION_" + exception.ToString() + "\",";
 					}
 					if(cur.GetOwner() != null) {
 						dumped += "\"owner\"=\"" + cur.GetOwner().name + "\"";
@@ -901,8 +901,8 @@ namespace Evlelia
 						} else {
 							dumped += "\"name\"=\"" + cur.GetName() + "\",";
 						}
-					} catch(System.Exception ansyu) {
-						dumped += "\"name\"=\"EXCEPTION_" + ansyu.ToString() + "\",";
+					} catch(System.Exception exception) {
+						dumped += "\"name\"=\"EXCEPTION_" + exception.ToString() + "\",";
 					}
 					if(cur.GetOwner() != null) {
 						dumped += "\"owner\"=\"" + cur.GetOwner().name + "\"";
@@ -924,8 +924,8 @@ namespace Evlelia
 						} else {
 							dumped += "\"name\"=\"" + cur.GetName() + "\",";
 						}
-					} catch(System.Exception ansyu) {
-						dumped += "\"name\"=\"EXCEPTION_" + ansyu.ToString() + "\",";
+					} catch(System.Exception exception) {
+						dumped += "\"name\"=\"EXCEPTION_" + exception.ToString() + "\",";
 					}
 					if(cur.GetOwner() != null) {
 						dumped += "\"owner\"=\"" + cur.GetOwner().name + "\"";
@@ -947,8 +947,8 @@ namespace Evlelia
 					} else {
 						dumped += "\"name\"=\"" + cur.GetName() + "\",";
 					}
-					} catch(System.Exception ansyu) {
-						dumped += "\"name\"=\"EXCEPTION_" + ansyu.ToString() + "\",";
+					} catch(System.Exception exception) {
+						dumped += "\"name\"=\"EXCEPTION_" + exception.ToString() + "\",";
 					}
 					if(cur.GetOwner() != null) {
 						dumped += "\"owner\"=\"" + cur.GetOwner().name + "\"";
