@@ -45,7 +45,7 @@ namespace Evlelia
 
             if (f_particleInfos != null)
             {
-                int count = 0, cnt = 0, maxParticles = 0;
+                int count = 0, startColorCount = 0, maxParticles = 0;
                 bool inStartColors = false;
                 
                 foreach (ParticleInfo particleInfo in f_particleInfos)
@@ -55,7 +55,7 @@ namespace Evlelia
                     {
                         if (particleInfo.colorChanged)
                         {
-                            cnt = particleInfo.startColors.Count;
+                            startColorCount = particleInfo.startColors.Count;
                             maxParticles = ps.maxParticles;
                             if (particleInfo.particles == null || particleInfo.particles.Length < maxParticles)
                             {
@@ -70,7 +70,7 @@ namespace Evlelia
 
                                 for (int i = 0; i < size; i++)
                                 {
-                                    k = i % cnt;
+                                    k = i % startColorCount;
                                     c = particleInfo.startColors[k];
                                     particleInfo.particlesColor.Add(new Color(c.r, c.g, c.b, c.a));
                                 }
