@@ -124,22 +124,22 @@ namespace Evlelia
 			else {
 				if(!resourceLoader.IsLoading()) {
 					// プレハブをスプライトに読み込む
-					f_bgSprite = (MenuSprite)graphic.AddMenuSprite(typeof(MenuSprite));
+					f_bgSprite = graphic.AddMenuSprite(typeof(MenuSprite));
 					f_bgSprite.SetData("MenuPrefabs/Title/title_bg");
 
-					f_buttonSprite = (MenuSprite)graphic.AddMenuSprite(typeof(MenuSprite));
+					f_buttonSprite = graphic.AddMenuSprite(typeof(MenuSprite));
 					f_buttonSprite.SetData("MenuPrefabs/Title/title_button");
 					
-					f_entrySprite = (MenuSprite)graphic.AddMenuSprite(typeof(MenuSprite));
+					f_entrySprite = graphic.AddMenuSprite(typeof(MenuSprite));
 					f_entrySprite.SetData("MenuPrefabs/Title/title_entry");
 					
-					f_logoSprite = (MenuSprite)graphic.AddMenuSprite(typeof(MenuSprite));
+					f_logoSprite = graphic.AddMenuSprite(typeof(MenuSprite));
 					f_logoSprite.SetData("MenuPrefabs/Title/title_logo");
 					
-					f_textSprite = (MenuSprite)graphic.AddMenuSprite(typeof(MenuSprite));
+					f_textSprite = graphic.AddMenuSprite(typeof(MenuSprite));
 					f_textSprite.SetData("MenuPrefabs/Title/title_text");
 
-					f_quitPopupSprite = (MenuSprite)graphic.AddMenuSprite(typeof(MenuSprite));
+					f_quitPopupSprite = graphic.AddMenuSprite(typeof(MenuSprite));
 					f_quitPopupSprite.SetData("MenuPrefabs/Common/popup3");
 					f_quitPopupSprite.SetButtonSound("Sounds/se_cancel", MenuSprite.ButtonStatus.Decided, "button_game");
 					f_quitPopupSprite.Hide();
