@@ -109,7 +109,7 @@ namespace Evlelia {
     public override void OnStart()
     {
       UnloadUnusedAssets();
-      GlobalData.TaskTransition.FadeIn(PHASE_PLAY_MOVIE, UnityEngine.Color.white);
+      GlobalData.TaskTransition.FadeIn(Transition.WAIT_TIME_NORMAL, UnityEngine.Color.white);
 
 
       GlobalData.TaskAdMobManager.SetCallBackClosed(AdMobManager.AdType.Interstitial, hasIntersititialClosed);
@@ -493,7 +493,7 @@ namespace Evlelia {
         {
           _DisableButtonAll();
           SetPhase(PHASE_GOTO_GACHA);
-          GlobalData.TaskTransition.FadeOut(PHASE_PLAY_MOVIE, UnityEngine.Color.white);
+          GlobalData.TaskTransition.FadeOut(Transition.WAIT_TIME_NORMAL, UnityEngine.Color.white);
         }
       }
     }
@@ -533,7 +533,7 @@ namespace Evlelia {
         {
           _DisableButtonAll();
           SetPhase(PHASE_GOTO_MINIGAME);
-          GlobalData.TaskTransition.FadeOut(PHASE_PLAY_MOVIE, UnityEngine.Color.white);
+          GlobalData.TaskTransition.FadeOut(Transition.WAIT_TIME_NORMAL, UnityEngine.Color.white);
         }
       }
     }
@@ -573,7 +573,7 @@ namespace Evlelia {
         {
           _DisableButtonAll();
           SetPhase(PHASE_GOTO_COLLECTION);
-          GlobalData.TaskTransition.FadeOut(PHASE_PLAY_MOVIE, UnityEngine.Color.white);
+          GlobalData.TaskTransition.FadeOut(Transition.WAIT_TIME_NORMAL, UnityEngine.Color.white);
         }
       }
     }
@@ -944,7 +944,7 @@ namespace Evlelia {
     {
       if (GetPhaseTime() == 0)
       {
-        GlobalData.TaskTransition.FadeOut(PHASE_PLAY_MOVIE, UnityEngine.Color.white);
+        GlobalData.TaskTransition.FadeOut(Transition.WAIT_TIME_NORMAL, UnityEngine.Color.white);
       }
       else if (!GlobalData.TaskTransition.IsPlaying())
       {
@@ -996,19 +996,19 @@ namespace Evlelia {
       {
         _DisableButtonAll();
         SetPhase(PHASE_GOTO_GACHA);
-        GlobalData.TaskTransition.FadeOut(PHASE_PLAY_MOVIE, UnityEngine.Color.white);
+        GlobalData.TaskTransition.FadeOut(Transition.WAIT_TIME_NORMAL, UnityEngine.Color.white);
       }
       else if (f_menuSprite.IsButtonDecided("button_minigame"))
       {
         _DisableButtonAll();
         SetPhase(PHASE_GOTO_MINIGAME);
-        GlobalData.TaskTransition.FadeOut(PHASE_PLAY_MOVIE, UnityEngine.Color.white);
+        GlobalData.TaskTransition.FadeOut(Transition.WAIT_TIME_NORMAL, UnityEngine.Color.white);
       }
       else if (f_menuSprite.IsButtonDecided("button_collection"))
       {
         _DisableButtonAll();
         SetPhase(PHASE_GOTO_COLLECTION);
-        GlobalData.TaskTransition.FadeOut(PHASE_PLAY_MOVIE, UnityEngine.Color.white);
+        GlobalData.TaskTransition.FadeOut(Transition.WAIT_TIME_NORMAL, UnityEngine.Color.white);
       }
     }
 
