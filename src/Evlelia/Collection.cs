@@ -96,7 +96,7 @@ namespace Evlelia
 
 		public override void OnStart()
 		{
-			GlobalData.TaskTransition.FadeIn(15, Color.white);
+			GlobalData.TaskTransition.FadeIn(Transition.WAIT_TIME_NORMAL, Color.white);
 		}
 		
 		public override void OnUpdate()
@@ -322,7 +322,7 @@ namespace Evlelia
 				Task.DisableBackKey(GetBackKeyGroup());
 				ResetBackKey();
 				SetPhase(PHASE_RETURN);
-				GlobalData.TaskTransition.FadeOut(15, Color.white);
+				GlobalData.TaskTransition.FadeOut(Transition.WAIT_TIME_NORMAL, Color.white);
 			}
 			else if( f_listSprite.IsButtonDecided("button_arrow_l") )
 			{

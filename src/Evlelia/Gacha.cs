@@ -85,7 +85,7 @@ namespace Evlelia
 		public override void OnStart()
 		{	
 			// シーン開始 フェードイン
-			GlobalData.TaskTransition.FadeIn(15, Color.white);
+			GlobalData.TaskTransition.FadeIn(Transition.WAIT_TIME_NORMAL, Color.white);
 			GlobalData.TaskAdMobManager.SetCallBackRewarded(AdMobManager.AdType.RewardBasedVideo, hasRewardBasedVideoWatched);
 			GlobalData.TaskAdMobManager.SetCallBackClosed(AdMobManager.AdType.RewardBasedVideo, hasRewardBasedVideoClosed);
 		}
@@ -180,7 +180,7 @@ namespace Evlelia
 				f_buttonSprite.DisableButton();
 				Task.DisableBackKey(GetBackKeyGroup());
 				ResetBackKey();
-				GlobalData.TaskTransition.FadeOut(15, Color.white);
+				GlobalData.TaskTransition.FadeOut(Transition.WAIT_TIME_NORMAL, Color.white);
 				SetPhase((int)Phase.PHASE_RETURN);
 			}
 			// ガチャ起動

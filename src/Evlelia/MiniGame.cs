@@ -168,7 +168,7 @@ namespace Evlelia
         // ---------------------------------------------------------------- //
         public override void OnStart()
 		{
-            GlobalData.TaskTransition.FadeIn(15, Color.white);
+            GlobalData.TaskTransition.FadeIn(Transition.WAIT_TIME_NORMAL, Color.white);
 			playTimes = 0;
 			getCoins = 0;
 		}
@@ -360,7 +360,7 @@ namespace Evlelia
                 ResetBackKey();
 
                 f_miniGameSpriteButton.DisableButton();
-                GlobalData.TaskTransition.FadeOut( 15, Color.white );
+                GlobalData.TaskTransition.FadeOut( Transition.WAIT_TIME_NORMAL, Color.white );
                 sound.stream.Stop( f_miniGameBgmChannel, 0.0f, SoundObject.FadeMode.OutStop );
                 
 				SetPhase( PHASE_RETURN );
@@ -708,7 +708,7 @@ namespace Evlelia
 				getCoins = 0;
 				GameData.GetInstance().Save();
 				GlobalData.HideOkPopup();
-				GlobalData.TaskTransition.FadeOut( 15, Color.white );
+				GlobalData.TaskTransition.FadeOut( Transition.WAIT_TIME_NORMAL, Color.white );
                 sound.stream.Stop( f_miniGameBgmChannel, 0.0f, SoundObject.FadeMode.OutStop );
                 
 				SetPhase( PHASE_RETURN );

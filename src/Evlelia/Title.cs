@@ -79,7 +79,7 @@ namespace Evlelia
 			GlobalData.TaskAdMobManager.RequestBanner();
 			GlobalData.TaskAdMobManager.HideBanner();
 
-			GlobalData.TaskTransition.FadeIn(15, Color.white);
+			GlobalData.TaskTransition.FadeIn(Transition.WAIT_TIME_NORMAL, Color.white);
 		}
 
 		/** アップデート */
@@ -179,7 +179,7 @@ namespace Evlelia
 					DisableBackKey(GetBackKeyGroup());
 					// PHASE_EXIT に移行
 					SetPhase(PHASE_EXIT);
-					GlobalData.TaskTransition.FadeOut(15, Color.white);
+					GlobalData.TaskTransition.FadeOut(Transition.WAIT_TIME_NORMAL, Color.white);
 				}
 			}
 		}
