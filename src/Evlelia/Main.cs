@@ -270,12 +270,12 @@ namespace Evlelia {
             }
 
             int exitCode = GlobalData.TaskTitle.GetExitCode();
-			if(exitCode == 1) {
+			if(exitCode == Title.EXIT_CODE_END) {
                 GlobalData.TaskTitle = null;
 
                 SetPhase(PHASE_MAIN_MENU);
             }
-            else if(exitCode == 2) {
+            else if(exitCode == Title.EXIT_CODE_APPQUIT) {
                 GlobalData.TaskTitle = null;
 
                 SetPhase(PHASE_QUIT);
@@ -303,25 +303,25 @@ namespace Evlelia {
             }
 
             switch(GlobalData.TaskMainMenu.GetExitCode()) {
-			case 1:
+			case MainMenu.EXIT_CODE_GACHA:
 				GlobalData.TaskMainMenu = null;
 				GlobalData.CoinSprite.Show();
                 IsFirstMenu = false;
                 SetPhase(PHASE_GACHA);
 				break;
-			case 2:
+			case MainMenu.EXIT_CODE_MINIGAME:
 				GlobalData.TaskMainMenu = null;
 				GlobalData.CoinSprite.Show();
                 IsFirstMenu = false;
                 SetPhase(PHASE_MINI_GAME);
 				break;
-			case 3:
+			case MainMenu.EXIT_CODE_COLLECTION:
 				GlobalData.TaskMainMenu = null;
 				GlobalData.CoinSprite.Hide();
                 IsFirstMenu = false;
                 SetPhase(PHASE_COLLECTION);
 				break;
-			case 4:
+			case MainMenu.EXIT_CODE_TITLE:
 				GlobalData.TaskMainMenu = null;
 				GlobalData.CoinSprite.Hide();
                 IsFirstMenu = false;
@@ -343,7 +343,7 @@ namespace Evlelia {
             {
             default:
                 break;
-            case 1:
+            case Gacha.EXIT_CODE_RETURN:
                 GlobalData.TaskGacha = null;
                 SetPhase(PHASE_MAIN_MENU);
                 break;
@@ -363,7 +363,7 @@ namespace Evlelia {
             {
             default:
                 break;
-            case 1:
+            case MiniGame.EXIT_CODE_RETURN:
                 GlobalData.TaskMiniGame = null;
                 SetPhase(PHASE_MAIN_MENU);
                 break;
@@ -383,7 +383,7 @@ namespace Evlelia {
 			{
 			default:
 				break;
-			case 1:
+			case Collection.EXIT_CODE_RETURN:
 				GlobalData.TaskCollection = null;
 				SetPhase(PHASE_MAIN_MENU);
 				break;
