@@ -518,21 +518,21 @@ namespace Evlelia {
 			Sheet sheet = new Sheet();
 			sheet.SetData("Excels/Alnair_neta");
 
-			int row = 1;
+			int row = CardData.EXCEL_CARD_RAW_START;
 			do {
 				CardData d = new CardData();
 
-				string s = sheet.GetString(0, row, 0);
+				string s = sheet.GetString(CardData.EXCEL_CARD_ID, row, CardData.EXCEL_SHEET_NETA);
 				//*****************************
 				d.Id = "No." + s.PadLeft(3, '0');
-				d.PrefabName = sheet.GetString(1, row, 0);
+				d.PrefabName = sheet.GetString(CardData.EXCEL_CARD_PREFAB_NAME, row, CardData.EXCEL_SHEET_NETA);
 				d.CardId = d.PrefabName.Substring(d.PrefabName.Length - 3, 3);
-				d.Title = sheet.GetString(2, row, 0);
-				d.Description = sheet.GetString(3, row, 0);
+				d.Title = sheet.GetString(CardData.EXCEL_CARD_TITLE, row, CardData.EXCEL_SHEET_NETA);
+				d.Description = sheet.GetString(CardData.EXCEL_CARD_DESCRIPTION, row, CardData.EXCEL_SHEET_NETA);
 
 				//*****************************
-				d.Reality = sheet.GetInteger(5, row, 0);
-				d.NumInBox = sheet.GetInteger(6, row, 0);
+				d.Reality = sheet.GetInteger(CardData.EXCEL_CARD_REALITY, row, CardData.EXCEL_SHEET_NETA);
+				d.NumInBox = sheet.GetInteger(CardData.EXCEL_CARD_NUM_IN_BOX, row, CardData.EXCEL_SHEET_NETA);
 				for(int n = 0; n < d.NumInBox; ++n) {
 					int cardIndex = row - 1;
 					if(cardIndex < 0 || GlobalData.COLLECTION_MAX - 1 < cardIndex) {
@@ -545,47 +545,47 @@ namespace Evlelia {
 				//*****************************
 				GlobalData.CardDataList.Add(d);
 				++row;
-			}while(sheet.IsEmpty(0, row, 0) == false);
+			}while(sheet.IsEmpty(CardData.EXCEL_CARD_ID, row, CardData.EXCEL_SHEET_NETA) == false);
 
 			//-----
-			SystemData.GachaNeedPt = sheet.GetInteger(1, 1, 1);
-			SystemData.PtRecoverTime = sheet.GetInteger(1, 2, 1);
-			SystemData.PtRecoverAmount = sheet.GetInteger(1, 3, 1);
-			SystemData.PtRecoverAmountMax = sheet.GetInteger(1, 4, 1);
-			SystemData.PtMax = sheet.GetInteger(1, 5, 1);
+			SystemData.GachaNeedPt = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_GACHA_NEED_PT, SystemData.EXCEL_SHEET_DATA);
+			SystemData.PtRecoverTime = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_PT_RECOVER_TIME, SystemData.EXCEL_SHEET_DATA);
+			SystemData.PtRecoverAmount = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_PT_RECOVER_AMOUNT, SystemData.EXCEL_SHEET_DATA);
+			SystemData.PtRecoverAmountMax = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_PT_RECOVER_AMOUNT_MAX, SystemData.EXCEL_SHEET_DATA);
+			SystemData.PtMax = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_PT_MAX, SystemData.EXCEL_SHEET_DATA);
 
-			SystemData.DuplicationPt = sheet.GetInteger(1, 7, 1);
+			SystemData.DuplicationPt = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_PT_DUPLICATION, SystemData.EXCEL_SHEET_DATA);
 
-			SystemData.GameBetPt = sheet.GetInteger(1, 9, 1);
-			SystemData.GameInARowMax = sheet.GetInteger(1, 10, 1);
+			SystemData.GameBetPt = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_GAME_BET_PT, SystemData.EXCEL_SHEET_DATA);
+			SystemData.GameInARowMax = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_GAME_IN_A_ROW_MAX, SystemData.EXCEL_SHEET_DATA);
 			SystemData.GameWinPt = new int[SystemData.GameInARowMax];
 			for(int i = 0; i < SystemData.GameWinPt.Length; ++i)
-				SystemData.GameWinPt[i] = sheet.GetInteger(1, 11 + i, 1);
+				SystemData.GameWinPt[i] = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_GAME_WIN1_PT + i, SystemData.EXCEL_SHEET_DATA);
 
-			SystemData.Logbo0Pt = sheet.GetInteger(1, 19, 1);
-			SystemData.Logbo1Pt = sheet.GetInteger(1, 20, 1);
-			SystemData.Logbo2Pt = sheet.GetInteger(1, 21, 1);
-			SystemData.Logbo3Pt = sheet.GetInteger(1, 22, 1);
-			SystemData.Logbo4Pt = sheet.GetInteger(1, 23, 1);
-			SystemData.Logbo5Pt = sheet.GetInteger(1, 24, 1);
-			SystemData.Logbo6Pt = sheet.GetInteger(1, 25, 1);
-			SystemData.Logbo7Pt = sheet.GetInteger(1, 26, 1);
+			SystemData.Logbo0Pt = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_LOGIN0_BONUS_PT, SystemData.EXCEL_SHEET_DATA);
+			SystemData.Logbo1Pt = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_LOGIN1_BONUS_PT, SystemData.EXCEL_SHEET_DATA);
+			SystemData.Logbo2Pt = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_LOGIN2_BONUS_PT, SystemData.EXCEL_SHEET_DATA);
+			SystemData.Logbo3Pt = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_LOGIN3_BONUS_PT, SystemData.EXCEL_SHEET_DATA);
+			SystemData.Logbo4Pt = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_LOGIN4_BONUS_PT, SystemData.EXCEL_SHEET_DATA);
+			SystemData.Logbo5Pt = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_LOGIN5_BONUS_PT, SystemData.EXCEL_SHEET_DATA);
+			SystemData.Logbo6Pt = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_LOGIN6_BONUS_PT, SystemData.EXCEL_SHEET_DATA);
+			SystemData.Logbo7Pt = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_LOGIN7_BONUS_PT, SystemData.EXCEL_SHEET_DATA);
 
-			SystemData.ReviewPt = sheet.GetInteger(1, 30, 1);
-			SystemData.ReviewAmountSpan = sheet.GetInteger(1, 31, 1);
-			SystemData.TwitterPostPt = sheet.GetInteger(1, 35, 1);
-			SystemData.TwitterPostLimit = sheet.GetInteger(1, 36, 1);
-			SystemData.MoviePt = sheet.GetInteger(1, 40, 1);
-			SystemData.MovieRecoverPt = sheet.GetInteger(1, 41, 1);
+			SystemData.ReviewPt = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_REVIEW_PT, SystemData.EXCEL_SHEET_DATA);
+			SystemData.ReviewAmountSpan = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_REVIEW_AMOUNT_SPAN, SystemData.EXCEL_SHEET_DATA);
+			SystemData.TwitterPostPt = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_TWITTER_POST_PT, SystemData.EXCEL_SHEET_DATA);
+			SystemData.TwitterPostLimit = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_TWITTER_POST_LIMIT, SystemData.EXCEL_SHEET_DATA);
+			SystemData.MoviePt = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_MOVIE_PT, SystemData.EXCEL_SHEET_DATA);
+			SystemData.MovieRecoverPt = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_MOVIE_RECOVER_TIME, SystemData.EXCEL_SHEET_DATA);
 
-			SystemData.InterstitialDisplay = sheet.GetInteger(1, 45, 1);
-			SystemData.InterstitialMinPt = sheet.GetInteger(1, 46, 1);
-			SystemData.InterstitialMaxPt = sheet.GetInteger(1, 47, 1);
+			SystemData.InterstitialDisplay = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_INTERSTITIAL_DISPLAY, SystemData.EXCEL_SHEET_DATA);
+			SystemData.InterstitialMinPt = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_INTERSTITIAL_PT_MIN, SystemData.EXCEL_SHEET_DATA);
+			SystemData.InterstitialMaxPt = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_INTERSTITIAL_PT_MAX, SystemData.EXCEL_SHEET_DATA);
 
-			SystemData.PushTime00 = sheet.GetInteger(1, 51, 1);
-			SystemData.PushTime01 = sheet.GetInteger(1, 52, 1);
-			SystemData.PushTime02 = sheet.GetInteger(1, 53, 1);
-			SystemData.PushTime03 = sheet.GetInteger(1, 54, 1);
+			SystemData.PushTime00 = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_PUSH_TIME_00, SystemData.EXCEL_SHEET_DATA);
+			SystemData.PushTime01 = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_PUSH_TIME_01, SystemData.EXCEL_SHEET_DATA);
+			SystemData.PushTime02 = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_PUSH_TIME_02, SystemData.EXCEL_SHEET_DATA);
+			SystemData.PushTime03 = sheet.GetInteger(SystemData.EXCEL_DATA_COLUMN, SystemData.EXCEL_DATA_PUSH_TIME_03, SystemData.EXCEL_SHEET_DATA);
 			//*****************************
 			// <<< ここまで.
 
