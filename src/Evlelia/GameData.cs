@@ -417,7 +417,7 @@ namespace Evlelia
 			int salt = CalcCheckSum(100);
 			WriteCheckSum(CryptSimple.EncryptInt(salt, salt, 5));
 
-			return File.Write("i3ew2dkxinq95xzo.bin", File.DOCUMENT_DIRECTORY_NAME, Encode( GetTempBuffer() ) );
+			return File.Write(GlobalData.SAVE_DATA_FILE_NAME, File.DOCUMENT_DIRECTORY_NAME, Encode( GetTempBuffer() ) );
 		}
 
 		/// <summary>
@@ -497,12 +497,12 @@ namespace Evlelia
 		// セーブファイルの読み込み
 		private bool readSaveDataFile()
 		{
-			if( !File.Exists("i3ew2dkxinq95xzo.bin", File.DOCUMENT_DIRECTORY_NAME) ){
+			if( !File.Exists(GlobalData.SAVE_DATA_FILE_NAME, File.DOCUMENT_DIRECTORY_NAME) ){
 				this.DebugPrint("Save file is not found.");
 				return false;
 			}
 	
-			byte[] loadData = File.Read("i3ew2dkxinq95xzo.bin", File.DOCUMENT_DIRECTORY_NAME);
+			byte[] loadData = File.Read(GlobalData.SAVE_DATA_FILE_NAME, File.DOCUMENT_DIRECTORY_NAME);
 			if(loadData == null){
 				return false;
 			}
@@ -520,11 +520,11 @@ namespace Evlelia
 		/// </summary>
 		public override bool Delete()
 		{
-			if( !File.Exists("i3ew2dkxinq95xzo.bin", File.DOCUMENT_DIRECTORY_NAME) ){
+			if( !File.Exists(GlobalData.SAVE_DATA_FILE_NAME, File.DOCUMENT_DIRECTORY_NAME) ){
 				return false;
 			}
 			
-			return File.Delete("i3ew2dkxinq95xzo.bin", File.DOCUMENT_DIRECTORY_NAME);	
+			return File.Delete(GlobalData.SAVE_DATA_FILE_NAME, File.DOCUMENT_DIRECTORY_NAME);	
 		}
 
 		/// <summary>
