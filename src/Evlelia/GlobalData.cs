@@ -150,7 +150,7 @@ namespace Evlelia
     public static int SelectCardId = 0;
 
     //ロード中のカードID(-1はロードなし)
-    private static int f_loadCardId = -1;
+    private static int f_loadCardId = UNDEF_CARD_ID;
     private static bool f_isLoading = false;
 
     //カードデータリスト
@@ -195,13 +195,13 @@ namespace Evlelia
         return;
       }
       //ロード対象のカードが無いなら何もしない
-      if(f_loadCardId == -1) {
+      if(f_loadCardId == UNDEF_CARD_ID) {
         return;
       }
 
       //カードの絵をアンロードする
       ResourceLoader.GetInstance().UnloadRsTexture("Texture/Pictures/" + CardDataList[f_loadCardId].PrefabName);
-      f_loadCardId = -1;
+      f_loadCardId = UNDEF_CARD_ID;
     }
 
     //カードのテクスチャを更新する
