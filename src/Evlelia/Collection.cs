@@ -468,7 +468,7 @@ namespace Evlelia
 				GlobalData.Card.DisableButton();
 				GlobalData.ShareTwitter = null;
 				GlobalData.ShareTwitter = AddTask( typeof(ShareTwitter) ) as ShareTwitter;
-				GlobalData.ShareTwitterType = 1;
+				GlobalData.ShareTwitterType = GlobalData.SNS_TWITTER_TYPE_COLLECTION;
 				
 				GlobalData.ShareTwitter.SetCallBackExit(()=>
 				                                        {
@@ -500,7 +500,7 @@ namespace Evlelia
 				GlobalData.Card.DisableButton();
 				GlobalData.ShareWeibo = null;
 				GlobalData.ShareWeibo = AddTask( typeof(ShareWeibo) ) as ShareWeibo;
-				GlobalData.ShareTwitterType = 0;
+				GlobalData.ShareTwitterType = GlobalData.SNS_TWITTER_TYPE_NORMAL;
 				
 				GlobalData.ShareWeibo.SetCallBackExit(()=>
 				                  {

@@ -423,7 +423,7 @@ namespace Evlelia
 				GlobalData.Card.DisableButton();
 				GlobalData.ShareTwitter = null;
 				GlobalData.ShareTwitter = AddTask(typeof(ShareTwitter)) as ShareTwitter;
-				GlobalData.ShareTwitterType = 2;
+				GlobalData.ShareTwitterType = GlobalData.SNS_TWITTER_TYPE_GACHA;
 				GlobalData.ShareTwitter.SetCallBackExit(()=>_CallBackEndShare());
 				Task.DisableBackKey( GetBackKeyGroup() );
 				this.DebugPrint("--- Press Twitter Button ---");
@@ -442,7 +442,7 @@ namespace Evlelia
 				GlobalData.Card.DisableButton();
 				GlobalData.ShareWeibo = null;
 				GlobalData.ShareWeibo = AddTask(typeof(ShareWeibo)) as ShareWeibo;
-				GlobalData.ShareTwitterType = 0;
+				GlobalData.ShareTwitterType = GlobalData.SNS_TWITTER_TYPE_NORMAL;
 				GlobalData.ShareWeibo.SetCallBackExit(()=>_CallBackEndShare());
 				Task.DisableBackKey( GetBackKeyGroup() );
 				this.DebugPrint("--- Press Weibo Button ---");

@@ -759,7 +759,7 @@ namespace Evlelia {
         f_menuSpriteShare.DisableButton();
         GlobalData.ShareTwitter = null;
         GlobalData.ShareTwitter = AddTask(typeof(ShareTwitter)) as ShareTwitter;
-        GlobalData.ShareTwitterType = 0;
+        GlobalData.ShareTwitterType = GlobalData.SNS_TWITTER_TYPE_NORMAL;
         GlobalData.ShareTwitter.SetCallBackAddBonusStart(() =>
         {
           f_menuSpriteShare.Hide();
@@ -799,7 +799,7 @@ namespace Evlelia {
         f_menuSpriteShare.DisableButton();
         GlobalData.ShareWeibo = null;
         GlobalData.ShareWeibo = AddTask(typeof(ShareWeibo)) as ShareWeibo;
-        GlobalData.ShareTwitterType = 0;
+        GlobalData.ShareTwitterType = GlobalData.SNS_TWITTER_TYPE_NORMAL;
         GlobalData.ShareWeibo.SetCallBackAddBonusStart(() =>
         {
           f_menuSpriteShare.Hide();
