@@ -401,7 +401,7 @@ namespace Evlelia
 				sound.effect.PlayOneShot( "Sounds/se_error" );
 				f_miniGameSpriteButton.Hide( "button_back" );
 				f_miniGameSpriteButton.DisableButton( "button_start" );
-				GlobalData.ShowOkPopup( 1, 0 );
+				GlobalData.ShowOkPopup( GlobalData.POPUP_ANM_NOT_ENOUGH, 0 );
 			}
 			else
 			{
@@ -698,7 +698,7 @@ namespace Evlelia
 		private void _GameLastResult()
 		{
 			if( GetPhaseTime() == 0 ) {
-				GlobalData.ShowOkPopup( 2, getCoins );
+				GlobalData.ShowOkPopup( GlobalData.POPUP_ANM_GET_COIN, getCoins );
 				if(0<getCoins){
 					sound.effect.PlayOneShot( "Sounds/se_money");
 				}
