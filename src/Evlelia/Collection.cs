@@ -610,7 +610,7 @@ namespace Evlelia
 		void _SetTagIndex(int tagIndex)
 		{
 			// Valid range is 0 - 3 (num of tag)
-			if( tagIndex < 0 || 3 < tagIndex )
+			if( tagIndex < 0 || TAG_INDEX_3 < tagIndex )
 				DebugError("ILLEGAL: Set Tag Index -> " + tagIndex);
 			
 			int page = Mathf.CeilToInt( f_pageList.Count/(float)(TAG_INDEX_3+1) ) * tagIndex;
@@ -622,15 +622,15 @@ namespace Evlelia
 		int _GetTagIndex(int page)
 		{
 			int result = 0;
-			if( page >= Mathf.CeilToInt( (float)f_pageList.Count/(TAG_INDEX_3+1) )*(TAG_INDEX_1+TAG_INDEX_2) )
+			if( page >= Mathf.CeilToInt( (float)f_pageList.Count/(TAG_INDEX_3+1) )*TAG_INDEX_3 )
 			{
 				result = TAG_INDEX_3;
 			}
-			else if( page >= Mathf.CeilToInt( (float)f_pageList.Count/(TAG_INDEX_3+1) )*(TAG_INDEX_1+TAG_INDEX_1) )
+			else if( page >= Mathf.CeilToInt( (float)f_pageList.Count/(TAG_INDEX_3+1) )*TAG_INDEX_2 )
 			{
 				result = TAG_INDEX_2;
 			}
-			else if( page >= Mathf.CeilToInt( (float)f_pageList.Count/(TAG_INDEX_3+1) )*(TAG_INDEX_1+TAG_INDEX_0) )
+			else if( page >= Mathf.CeilToInt( (float)f_pageList.Count/(TAG_INDEX_3+1) )*TAG_INDEX_1 )
 			{
 				result = TAG_INDEX_1;
 			}
