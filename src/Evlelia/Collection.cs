@@ -541,7 +541,7 @@ namespace Evlelia
 				}
 
 				// 移動先のカードが獲得済みならIDを更新してカードを表示させてブレイク
-				if (GameData.GetInstance().CardStateArray[myCard] != 0) {
+				if (GameData.GetInstance().CardStateArray[myCard] != (byte)GameData.ObtainStatus.not_got) {
 					GlobalData.SelectCardId = myCard;
 					GlobalData.ShowCard();
 					break;
@@ -564,7 +564,7 @@ namespace Evlelia
 				}
 					
 				// 移動先のカードが獲得済みならIDを更新してカードを表示させてブレイク
-				if (GameData.GetInstance().CardStateArray[myCard] != 0) {
+				if (GameData.GetInstance().CardStateArray[myCard] != (byte)GameData.ObtainStatus.not_got) {
 					GlobalData.SelectCardId = myCard;
 					GlobalData.ShowCard();
 					break;
