@@ -560,9 +560,9 @@ namespace Evlelia
 			{
 				length--;
 				int index = rand.Next(length+1); // ちょうどの要素数までランダムがあるため１を足す
-				int num = shuffleCardIdList[index];
+				int swap = shuffleCardIdList[index];
 				shuffleCardIdList[index] = shuffleCardIdList[length];
-				shuffleCardIdList[length] = num;
+				shuffleCardIdList[length] = swap;
 			}
 
 			// 	最後のカードIDは末尾に来るようにここでチェックしておく
