@@ -263,9 +263,9 @@ namespace Evlelia
 
 		private void _Load()
 		{
-			int f = GetPhaseTime();
+			int frame = GetPhaseTime();
 
-			if( f == 0 )
+			if( frame == 0 )
 			{
 				resourceLoader.LoadRsPrefab( MiniGamePrefabDataNames );
 				resourceLoader.LoadRsSound( MiniGameSoundDataNames );
