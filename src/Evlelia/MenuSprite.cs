@@ -290,9 +290,9 @@ namespace Evlelia {
         public void SetData(string fileName, bool immediatelyPlayback) {
             // fileNameがnullの場合は表示データがセットされていない扱いとする
             if (string.IsNullOrEmpty(fileName) == true) {
-                if (hf != null) {
-                    GameObject.Destroy(hf);
-                    hf = null;
+                if (f_gameObject != null) {
+                    GameObject.Destroy(f_gameObject);
+                    f_gameObject = null;
                     f_animator = null;
                     f_animationListener = null;
 
@@ -318,7 +318,7 @@ namespace Evlelia {
 
             // プレハブを生成するか
             // 未生成、又は名前がfileNameと一致しなければ作成する
-            if (hf == null) {
+            if (f_gameObject == null) {
                 f_animator = null;
                 f_animationListener = null;
 
@@ -327,15 +327,15 @@ namespace Evlelia {
 
                 // プレハブからインスタンスを生成
                 if (obj != null) {
-                    hf = (GameObject)Instantiate(obj, transform.localPosition, transform.rotation);
-                    hf.transform.parent = transform;
+                    f_gameObject = (GameObject)Instantiate(obj, transform.localPosition, transform.rotation);
+                    f_gameObject.transform.parent = transform;
 
-                    hf.transform.localPosition = obj.transform.localPosition;
-                    hf.transform.localRotation = obj.transform.localRotation;
-                    hf.transform.localScale = obj.transform.localScale;
+                    f_gameObject.transform.localPosition = obj.transform.localPosition;
+                    f_gameObject.transform.localRotation = obj.transform.localRotation;
+                    f_gameObject.transform.localScale = obj.transform.localScale;
 
-                    f_sprite = hf.GetComponent(typeof(UISprite)) as UISprite;
-                    f_animator = hf.GetComponent(typeof(Animator)) as Animator;
+                    f_sprite = f_gameObject.GetComponent(typeof(UISprite)) as UISprite;
+                    f_animator = f_gameObject.GetComponent(typeof(Animator)) as Animator;
 
                     newDataFlag = true; // データを再生成したよフラグを立てる
                 } else {
@@ -343,7 +343,7 @@ namespace Evlelia {
                         DebugWarning("[WARNING] File is not loaded! <" + fileName + ">");
                     }
                 }
-            } else if (hf.name != fileName) {
+            } else if (f_gameObject.name != fileName) {
                 f_animator = null;
                 f_animationListener = null;
 
@@ -358,22 +358,22 @@ namespace Evlelia {
                 RemovePartsInfoAll();
                 RemoveColliderInfoAll();
 
-                if (hf != null) {
-                    GameObject.Destroy(hf);
+                if (f_gameObject != null) {
+                    GameObject.Destroy(f_gameObject);
                 }
                 
-                hf = null;
+                f_gameObject = null;
 
                 if (obj != null) {
-                    hf = (GameObject)Instantiate(obj, transform.localPosition, transform.rotation);
-                    hf.transform.parent = transform;
+                    f_gameObject = (GameObject)Instantiate(obj, transform.localPosition, transform.rotation);
+                    f_gameObject.transform.parent = transform;
 
-                    hf.transform.localPosition = obj.transform.localPosition;
-                    hf.transform.localRotation = obj.transform.localRotation;
-                    hf.transform.localScale = obj.transform.localScale;
+                    f_gameObject.transform.localPosition = obj.transform.localPosition;
+                    f_gameObject.transform.localRotation = obj.transform.localRotation;
+                    f_gameObject.transform.localScale = obj.transform.localScale;
 
-                    f_sprite = hf.GetComponent(typeof(UISprite)) as UISprite;
-                    f_animator = hf.GetComponent(typeof(Animator)) as Animator;
+                    f_sprite = f_gameObject.GetComponent(typeof(UISprite)) as UISprite;
+                    f_animator = f_gameObject.GetComponent(typeof(Animator)) as Animator;
 
                     newDataFlag = true; // データを再生成したよフラグを立てる
                 } else {
@@ -392,10 +392,10 @@ namespace Evlelia {
             // データを再生成したなら、各パーツのコライダー、テキストオブジェクト、テキストの色を
             // リストに取得しておく
             if (newDataFlag == true) {
-                hf.name = fileName;
-                AddPartsInfo(hf, true);
+                f_gameObject.name = fileName;
+                AddPartsInfo(f_gameObject, true);
                 // ルートのAnimationListenerはAddPartsInfoで追加されることがあるので、その後で取得する
-                f_animationListener = hf.GetComponent(typeof(AnimationListener)) as AnimationListener;
+                f_animationListener = f_gameObject.GetComponent(typeof(AnimationListener)) as AnimationListener;
 
                 // 色、アルファ値をセット
                 SetRenderTarget(f_renderTarget, true);
@@ -933,7 +933,7 @@ namespace Evlelia {
                 info.uiPanel = uiPanel;
 
                 // 親にUIPanelを貼り付けておく
-                if (hf != partsObject) {
+                if (f_gameObject != partsObject) {
                     UIPanel parentPanel = SearchParentPanelObject(partsObject);
 
                     info.differenceDepth = uiPanel.depth;
@@ -953,7 +953,7 @@ namespace Evlelia {
                 UIPanel uiPanel = gameObject.transform.parent.GetComponent(typeof(UIPanel)) as UIPanel;
                 if (uiPanel != null) return uiPanel;
 
-                if (gameObject != hf) {
+                if (gameObject != f_gameObject) {
                     return SearchParentPanelObject(gameObject.transform.parent.gameObject);
                 }
             }
@@ -1021,7 +1021,7 @@ namespace Evlelia {
                     uiSprite.spriteName = spriteName;
 
                     // ボタンならボタンコンポーネント内の変数も更新しておく
-                    if (hf != null && hf.transform.parent != null) {
+                    if (f_gameObject != null && f_gameObject.transform.parent != null) {
                         if (partsInfo.gameObject.transform.parent != null) {
                             uiButton = partsInfo.gameObject.transform.parent.GetComponent(typeof(UIButton)) as UIButton;
                         }
@@ -3663,8 +3663,8 @@ namespace Evlelia {
         // NGUIアニメーション
         //
         public void PlayTweenAnimation(string partsName = null, string parentName = null) {
-            if (string.IsNullOrEmpty(partsName) == true && hf != null) {
-                UITweener[] tweeners = hf.GetComponents<UITweener>();
+            if (string.IsNullOrEmpty(partsName) == true && f_gameObject != null) {
+                UITweener[] tweeners = f_gameObject.GetComponents<UITweener>();
                 foreach (UITweener tweener in tweeners) {
                     tweener.enabled = true;
                     tweener.ResetToBeginning();
@@ -3688,8 +3688,8 @@ namespace Evlelia {
         }
 
         public void StopTweenAnimation(string partsName = null, string parentName = null) {
-            if (string.IsNullOrEmpty(partsName) == true && hf != null) {
-                UITweener[] tweeners = hf.GetComponents<UITweener>();
+            if (string.IsNullOrEmpty(partsName) == true && f_gameObject != null) {
+                UITweener[] tweeners = f_gameObject.GetComponents<UITweener>();
                 foreach (UITweener tweener in tweeners) {
                     tweener.enabled = false;
                 }
@@ -3711,8 +3711,8 @@ namespace Evlelia {
         }
 
         public void PauseTweenAnimation(bool paused, string partsName = null, string parentName = null) {
-            if (string.IsNullOrEmpty(partsName) == true && hf != null) {
-                UITweener[] tweeners = hf.GetComponents<UITweener>();
+            if (string.IsNullOrEmpty(partsName) == true && f_gameObject != null) {
+                UITweener[] tweeners = f_gameObject.GetComponents<UITweener>();
                 foreach (UITweener tweener in tweeners) {
                     tweener.enabled = !paused;
                 }
@@ -3786,17 +3786,17 @@ namespace Evlelia {
             f_depthChanged = true;
             f_depthSetInChild = inChild;
 
-            if (hf != null) {
-                PanelInfo panelInfo = GetPanelInfo(hf);
+            if (f_gameObject != null) {
+                PanelInfo panelInfo = GetPanelInfo(f_gameObject);
 
                 if (panelInfo != null) {
                     panelInfo.uiPanel.depth = depth;
                 }
 
                 if (inChild == true) {
-                    SetDepthInChild(depth, (panelInfo == null) ? null : hf);
+                    SetDepthInChild(depth, (panelInfo == null) ? null : f_gameObject);
                 } else {
-                    PartsInfo partsInfo = GetPartsInfo(hf);
+                    PartsInfo partsInfo = GetPartsInfo(f_gameObject);
                     if (partsInfo != null && partsInfo.uiWidget != null) {
                         partsInfo.uiWidget.depth = depth;
                     }
@@ -3853,22 +3853,22 @@ namespace Evlelia {
 
         // 相対値で変える
         public void IncrementDepth(int depth) {
-            UIPanel uiPanel = hf.GetComponent(typeof(UIPanel)) as UIPanel;
+            UIPanel uiPanel = f_gameObject.GetComponent(typeof(UIPanel)) as UIPanel;
             if (uiPanel != null) {
                 uiPanel.depth += depth;
             }
 
-            UISprite uiSprite = hf.GetComponent(typeof(UISprite)) as UISprite;
+            UISprite uiSprite = f_gameObject.GetComponent(typeof(UISprite)) as UISprite;
             if (uiSprite != null) {
                 uiSprite.depth += depth;
             }
 
-            UILabel uiLabel = hf.GetComponent(typeof(UILabel)) as UILabel;
+            UILabel uiLabel = f_gameObject.GetComponent(typeof(UILabel)) as UILabel;
             if (uiLabel != null) {
                 uiLabel.depth += depth;
             }
 
-            UITexture uiTexture = hf.GetComponent(typeof(UITexture)) as UITexture;
+            UITexture uiTexture = f_gameObject.GetComponent(typeof(UITexture)) as UITexture;
             if (uiTexture != null) {
                 uiTexture.depth += depth;
             }
@@ -3918,23 +3918,23 @@ namespace Evlelia {
         }
 
         public int GetDepth() {
-            if (hf != null) {
-                UIPanel uiPanel = hf.GetComponent(typeof(UIPanel)) as UIPanel;
+            if (f_gameObject != null) {
+                UIPanel uiPanel = f_gameObject.GetComponent(typeof(UIPanel)) as UIPanel;
                 if (uiPanel != null) {
                     return uiPanel.depth;
                 }
 
-                UISprite uiSprite = hf.GetComponent(typeof(UISprite)) as UISprite;
+                UISprite uiSprite = f_gameObject.GetComponent(typeof(UISprite)) as UISprite;
                 if (uiSprite != null) {
                     return uiSprite.depth;
                 }
 
-                UILabel uiLabel = hf.GetComponent(typeof(UILabel)) as UILabel;
+                UILabel uiLabel = f_gameObject.GetComponent(typeof(UILabel)) as UILabel;
                 if (uiLabel != null) {
                     return uiLabel.depth;
                 }
 
-                UITexture uiTexture = hf.GetComponent(typeof(UITexture)) as UITexture;
+                UITexture uiTexture = f_gameObject.GetComponent(typeof(UITexture)) as UITexture;
                 if (uiTexture != null) {
                     return uiTexture.depth;
                 }
@@ -4004,8 +4004,8 @@ namespace Evlelia {
 
         #region マテリアル制御
         public override void SetMaterial(Material material) {
-            if (hf != null && hf.gameObject != null) {
-                UISprite uiSprite = hf.gameObject.GetComponent(typeof(UISprite)) as UISprite;
+            if (f_gameObject != null && f_gameObject.gameObject != null) {
+                UISprite uiSprite = f_gameObject.gameObject.GetComponent(typeof(UISprite)) as UISprite;
                 if (uiSprite != null) {
                     uiSprite.atlas.spriteMaterial.CopyPropertiesFromMaterial(material);
                 }
@@ -4026,8 +4026,8 @@ namespace Evlelia {
         }
 
         protected override Material GetMaterial() {
-            if (hf != null && hf.gameObject != null) {
-                UISprite uiSprite = hf.gameObject.GetComponent(typeof(UISprite)) as UISprite;
+            if (f_gameObject != null && f_gameObject.gameObject != null) {
+                UISprite uiSprite = f_gameObject.gameObject.GetComponent(typeof(UISprite)) as UISprite;
                 if (uiSprite != null) {
                     return uiSprite.material;
                 }

@@ -42,7 +42,6 @@ namespace Evlelia
 		protected bool[] f_touched;
 		protected int f_firstTouchNo = -1;
 		protected Camera f_targetCamera;
-		protected GameObject hf { get { return f_gameObject; } set { f_gameObject = value; } }	// 生成したオブジェクト (f_gameObject)
 		[SerializeField]
 		protected List<ColliderInfo> f_colliderInfos = new List<ColliderInfo>();
 
@@ -70,9 +69,9 @@ namespace Evlelia
 
 
 		public override void Exit() {
-			if (hf != null) {
-				UnityEngine.Object.Destroy(hf);
-				hf = null;
+			if (f_gameObject != null) {
+				UnityEngine.Object.Destroy(f_gameObject);
+				f_gameObject = null;
 			}
 			UnityEngine.Object.Destroy(gameObject);
 		}
@@ -423,7 +422,7 @@ namespace Evlelia
 
 
 		public override void EnableCollider() {
-			Collider collider = hf.GetComponent<Collider>();
+			Collider collider = f_gameObject.GetComponent<Collider>();
 			if (collider != null) {
 				collider.enabled = true;
 			}
@@ -444,7 +443,7 @@ namespace Evlelia
 
 
 		public override void DisableCollider() {
-			Collider collider = hf.GetComponent<Collider>();
+			Collider collider = f_gameObject.GetComponent<Collider>();
 			if (collider != null) {
 				collider.enabled = false;
 			}
