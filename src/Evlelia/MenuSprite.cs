@@ -199,8 +199,6 @@ namespace Evlelia {
 
         private TextFilterMode f_textFilterMode = TextFilterMode.Bilinear; // Unityのデフォルト
 
-        private Color hm { get { return f_color; } } // 色 (f_color)
-
         // ------------------------------------------------------------------------
         //  Awake
         // ------------------------------------------------------------------------
@@ -399,8 +397,8 @@ namespace Evlelia {
 
                 // 色、アルファ値をセット
                 SetRenderTarget(f_renderTarget, true);
-                SetColor(hm);
-                SetAlpha(hm.a);
+                SetColor(f_color);
+                SetAlpha(f_color.a);
 
                 if (f_depthChanged == true) {
                     SetDepth(f_depth, f_depthSetInChild);
