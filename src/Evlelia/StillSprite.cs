@@ -39,10 +39,6 @@ namespace Evlelia
         /// スプライトのリスト
         /// </summary>
         protected List<SpriteInfo> f_spriteInfos = new List<SpriteInfo>();
-        /// <summary>
-        /// 色 (f_color)
-        /// </summary>
-        protected Color f_internalColor { get { return f_color; } }
 
         public StillSprite()
         {
@@ -221,8 +217,8 @@ namespace Evlelia
                 SetFlipMode(f_flipMode);
             
                 // 色設定
-                SetColor(f_internalColor);
-                SetAlpha(f_internalColor.a);
+                SetColor(f_color);
+                SetAlpha(f_color.a);
             }
         }
 
