@@ -11,7 +11,6 @@ namespace Evlelia
 		private Texture f_texture;
 		private Material f_material;
 		private bool f_autoAdjustedScale = true;
-		private GameObject gameObjectOfParts { get { return this.f_gameObject; } set { this.f_gameObject = value; } }
 		public override void OnAwake()
 		{
 			base.OnAwake();
@@ -30,38 +29,38 @@ namespace Evlelia
 		}
 		public void SetData(float width, float height)
 		{
-			if (this.gameObjectOfParts == null)
+			if (this.f_gameObject == null)
 			{
-				this.gameObjectOfParts = new GameObject("plane");
-				this.gameObjectOfParts.transform.parent = base.transform;
-				this.gameObjectOfParts.transform.localPosition = Vector3.zero;
-				this.gameObjectOfParts.transform.localScale = Vector3.one;
-				this.gameObjectOfParts.transform.localRotation = Quaternion.identity;
-				this.gameObjectOfParts.layer = base.gameObject.layer;
+				this.f_gameObject = new GameObject("plane");
+				this.f_gameObject.transform.parent = base.transform;
+				this.f_gameObject.transform.localPosition = Vector3.zero;
+				this.f_gameObject.transform.localScale = Vector3.one;
+				this.f_gameObject.transform.localRotation = Quaternion.identity;
+				this.f_gameObject.layer = base.gameObject.layer;
 			}
 			else
 			{
-				Vector3 localPosition = this.gameObjectOfParts.transform.localPosition;
-				Vector3 localScale = this.gameObjectOfParts.transform.localScale;
-				Quaternion localRotation = this.gameObjectOfParts.transform.localRotation;
+				Vector3 localPosition = this.f_gameObject.transform.localPosition;
+				Vector3 localScale = this.f_gameObject.transform.localScale;
+				Quaternion localRotation = this.f_gameObject.transform.localRotation;
 				this.RemovePartsInfoAll();
 				UnityEngine.Object.Destroy(this.f_meshFilter.sharedMesh);
-				UnityEngine.Object.Destroy(this.gameObjectOfParts);
+				UnityEngine.Object.Destroy(this.f_gameObject);
 				this.f_meshFilter = null;
 				this.f_meshRenderer = null;
-				this.gameObjectOfParts = null;
-				this.gameObjectOfParts = new GameObject("plane");
-				this.gameObjectOfParts.transform.parent = base.transform;
-				this.gameObjectOfParts.transform.localPosition = localPosition;
-				this.gameObjectOfParts.transform.localScale = localScale;
-				this.gameObjectOfParts.transform.localRotation = localRotation;
-				this.gameObjectOfParts.layer = base.gameObject.layer;
+				this.f_gameObject = null;
+				this.f_gameObject = new GameObject("plane");
+				this.f_gameObject.transform.parent = base.transform;
+				this.f_gameObject.transform.localPosition = localPosition;
+				this.f_gameObject.transform.localScale = localScale;
+				this.f_gameObject.transform.localRotation = localRotation;
+				this.f_gameObject.layer = base.gameObject.layer;
 			}
-			this.f_meshFilter = this.gameObjectOfParts.AddComponent<MeshFilter>();
+			this.f_meshFilter = this.f_gameObject.AddComponent<MeshFilter>();
 			this.f_meshFilter.mesh = new Mesh();
-			this.f_meshRenderer = this.gameObjectOfParts.AddComponent<MeshRenderer>();
+			this.f_meshRenderer = this.f_gameObject.AddComponent<MeshRenderer>();
 			this.f_meshRenderer.material = this.f_material;
-			this.AddPartsInfo(this.gameObjectOfParts, true);
+			this.AddPartsInfo(this.f_gameObject, true);
 			this.SetSize(width, height);
 			this.SetColor(this.f_color);
 			this.SetAlpha(this.f_color.a);
@@ -130,7 +129,7 @@ namespace Evlelia
 		}
 		public override void SetColor(float r, float g, float b)
 		{
-			if (this.gameObjectOfParts == null)
+			if (this.f_gameObject == null)
 			{
 				this.SetData();
 			}
