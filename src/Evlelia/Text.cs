@@ -222,7 +222,6 @@ public class Text : Sprite {
 	protected string f_text = string.Empty;
 	protected float f_lineSpace = 1.0f;
 	protected Vector2 f_textAreaSize = new Vector2(0,0);
-	protected new GameObject gameObject { get{ return f_gameObject; } set{ f_gameObject = value; } }	//	フォントのオブジェクト (f_gameObject)
 	protected Color color { get{ return f_color; } set{ f_color = value; } }
 	protected float scale { get{ return f_fitRateToContainer; } }	//	画面に合わせる率
 
@@ -252,26 +251,26 @@ public class Text : Sprite {
 		}
 
 		bool update = false;
-		if(this.gameObject == null) {
+		if(f_gameObject == null) {
 			RsPrefab rsPrefab = resource.GetRsPrefab(fontName);
 			GameObject prefab = (rsPrefab != null) ? rsPrefab.GetGameObject() : null;
 			if(prefab != null) {
 				f_fontName = fontName;
-				this.gameObject = Instantiate(prefab, this.transform.localPosition, this.transform.rotation) as GameObject;
-				this.gameObject.transform.parent = transform;
+				f_gameObject = Instantiate(prefab, this.transform.localPosition, this.transform.rotation) as GameObject;
+				f_gameObject.transform.parent = transform;
 				update = true;
 			} else if(!string.IsNullOrEmpty(fontName)) {
 				DebugWarning("[WARNING] File is not loaded! <"+fontName+">");
 			}
 		} else if(f_fontName != fontName) {
-			Destroy(this.gameObject);
-			this.gameObject = null;
+			Destroy(f_gameObject);
+			f_gameObject = null;
 			RsPrefab rsPrefab = resource.GetRsPrefab(fontName);
 			GameObject prefab = (rsPrefab != null) ? rsPrefab.GetGameObject() : null;
 			if(prefab != null) {
 				f_fontName = fontName;
-				this.gameObject = Instantiate(prefab, this.transform.localPosition, this.transform.rotation) as GameObject;
-				this.gameObject.transform.parent = transform;
+				f_gameObject = Instantiate(prefab, this.transform.localPosition, this.transform.rotation) as GameObject;
+				f_gameObject.transform.parent = transform;
 				update = true;
 			} else if(!string.IsNullOrEmpty(fontName)) {
 				DebugWarning("[WARNING] File is not loaded! <"+fontName+">");
@@ -279,9 +278,9 @@ public class Text : Sprite {
 		}
 
 		if(update) {
-			f_fontObject.BindObject(gameObject);
+			f_fontObject.BindObject(f_gameObject);
 
-			gameObject.name = f_fontName;
+			f_gameObject.name = f_fontName;
 			SetRenderTarget(f_renderTarget, true);
 		}
 
