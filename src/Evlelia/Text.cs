@@ -222,7 +222,6 @@ public class Text : Sprite {
 	protected string f_text = string.Empty;
 	protected float f_lineSpace = 1.0f;
 	protected Vector2 f_textAreaSize = new Vector2(0,0);
-	protected Color color { get{ return f_color; } set{ f_color = value; } }
 	protected float scale { get{ return f_fitRateToContainer; } }	//	画面に合わせる率
 
 	//	enum
@@ -287,8 +286,8 @@ public class Text : Sprite {
 		if(GetString() != text) {
 			f_text = text;
 			f_fontObject.text = text;
-			SetColor(color);
-			SetAlpha(color.a);
+			SetColor(f_color);
+			SetAlpha(f_color.a);
 			SetFontSize(f_fontSize);
 			SetFontStyle(f_fontStyle);
 			SetAlignment(f_alignment);
@@ -313,12 +312,12 @@ public class Text : Sprite {
 	}
 
 	public override void SetColor(Color color) {
-		this.color = color;
-		f_fontObject.color = this.color;
+		f_color = color;
+		f_fontObject.color = f_color;
 	}
 
 	public override Color GetColor() {
-		return color;
+		return f_color;
 	}
 
 	public virtual void SetFontSize(float size) {
