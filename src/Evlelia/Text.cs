@@ -222,7 +222,6 @@ public class Text : Sprite {
 	protected string f_text = string.Empty;
 	protected float f_lineSpace = 1.0f;
 	protected Vector2 f_textAreaSize = new Vector2(0,0);
-	protected float scale { get{ return f_fitRateToContainer; } }	//	画面に合わせる率
 
 	//	enum
 	public enum FontStyle {
@@ -322,7 +321,7 @@ public class Text : Sprite {
 
 	public virtual void SetFontSize(float size) {
 		f_fontSize = size;
-		f_fontObject.size = (int)UnityEngine.Mathf.Floor(f_fontSize * this.scale);
+		f_fontObject.size = (int)UnityEngine.Mathf.Floor(f_fontSize * f_fitRateToContainer);
 	}
 
 	public virtual float GetFontSize() {
