@@ -309,8 +309,8 @@ namespace Evlelia {
             }
 
             // プレハブ取得
-            RsPrefab prefab = resource.GetRsPrefab(fileName);
-            GameObject obj = (prefab != null) ? prefab.GetGameObject() : null;
+            RsPrefab rsPrefab = resource.GetRsPrefab(fileName);
+            GameObject prefab = (rsPrefab != null) ? rsPrefab.GetGameObject() : null;
 
             bool newDataFlag = false;
 
@@ -324,13 +324,13 @@ namespace Evlelia {
                 RemoveColliderInfoAll();
 
                 // プレハブからインスタンスを生成
-                if (obj != null) {
-                    f_gameObject = (GameObject)Instantiate(obj, transform.localPosition, transform.rotation);
+                if (prefab != null) {
+                    f_gameObject = (GameObject)Instantiate(prefab, transform.localPosition, transform.rotation);
                     f_gameObject.transform.parent = transform;
 
-                    f_gameObject.transform.localPosition = obj.transform.localPosition;
-                    f_gameObject.transform.localRotation = obj.transform.localRotation;
-                    f_gameObject.transform.localScale = obj.transform.localScale;
+                    f_gameObject.transform.localPosition = prefab.transform.localPosition;
+                    f_gameObject.transform.localRotation = prefab.transform.localRotation;
+                    f_gameObject.transform.localScale = prefab.transform.localScale;
 
                     f_sprite = f_gameObject.GetComponent(typeof(UISprite)) as UISprite;
                     f_animator = f_gameObject.GetComponent(typeof(Animator)) as Animator;
@@ -362,13 +362,13 @@ namespace Evlelia {
                 
                 f_gameObject = null;
 
-                if (obj != null) {
-                    f_gameObject = (GameObject)Instantiate(obj, transform.localPosition, transform.rotation);
+                if (prefab != null) {
+                    f_gameObject = (GameObject)Instantiate(prefab, transform.localPosition, transform.rotation);
                     f_gameObject.transform.parent = transform;
 
-                    f_gameObject.transform.localPosition = obj.transform.localPosition;
-                    f_gameObject.transform.localRotation = obj.transform.localRotation;
-                    f_gameObject.transform.localScale = obj.transform.localScale;
+                    f_gameObject.transform.localPosition = prefab.transform.localPosition;
+                    f_gameObject.transform.localRotation = prefab.transform.localRotation;
+                    f_gameObject.transform.localScale = prefab.transform.localScale;
 
                     f_sprite = f_gameObject.GetComponent(typeof(UISprite)) as UISprite;
                     f_animator = f_gameObject.GetComponent(typeof(Animator)) as Animator;
