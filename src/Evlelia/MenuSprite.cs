@@ -489,11 +489,11 @@ namespace Evlelia {
         }
 
         protected AnimationInfo GetAnimationInfo(string animationObject, string parentName) {
-            bool flag = string.IsNullOrEmpty(parentName);
+            bool disableParent = string.IsNullOrEmpty(parentName);
 
             foreach (AnimationInfo info in f_animationInfos) {
                 if (info.animationObject.name == animationObject) {
-                    if (flag == true || (flag == false && Object.FindParentObject(parentName, info.animationObject))) {
+                    if (disableParent == true || (disableParent == false && Object.FindParentObject(parentName, info.animationObject))) {
                         return info;
                     }
                 }
@@ -656,12 +656,12 @@ namespace Evlelia {
         }
 
         protected ButtonInfo GetButtonInfo(string buttonName, string parentName) {
-            bool flag = string.IsNullOrEmpty(parentName);
+            bool disableParent = string.IsNullOrEmpty(parentName);
 
             foreach (ButtonInfo info in f_buttonInfos) {
                 if (info.buttonObject.name == buttonName)
                 {
-                    if (flag == true || (flag == false && Object.FindParentObject(parentName, info.buttonObject)))
+                    if (disableParent == true || (disableParent == false && Object.FindParentObject(parentName, info.buttonObject)))
                     {
                         return info;
                     }
@@ -746,12 +746,12 @@ namespace Evlelia {
         }
 
         protected SliderInfo GetSliderInfo(string sliderName, string parentName) {
-            bool flag = string.IsNullOrEmpty(parentName);
+            bool disableParent = string.IsNullOrEmpty(parentName);
 
             foreach (SliderInfo info in f_sliderInfos) {
                 if (info.sliderObject.name == sliderName)
                 {
-                    if (flag == true || (flag == false && Object.FindParentObject(parentName, info.sliderObject)))
+                    if (disableParent == true || (disableParent == false && Object.FindParentObject(parentName, info.sliderObject)))
                     {
                         return info;
                     }
@@ -802,11 +802,11 @@ namespace Evlelia {
         }
 
         protected ScrollInfo GetScrollInfo(string scrollName, string parentName) {
-            bool flag = string.IsNullOrEmpty(parentName);
+            bool disableParent = string.IsNullOrEmpty(parentName);
 
             foreach (ScrollInfo info in f_scrollInfos) {
                 if (info.scrollObject.name == scrollName) {
-                    if (flag == true || (flag == false && Object.FindParentObject(parentName, info.scrollObject))) {
+                    if (disableParent == true || (disableParent == false && Object.FindParentObject(parentName, info.scrollObject))) {
                         return info;
                     }
                 }
@@ -869,11 +869,11 @@ namespace Evlelia {
         }
 
         protected NumberInfo GetNumberInfo(string numberName, string parentName) {
-            bool flag = string.IsNullOrEmpty(parentName);
+            bool disableParent = string.IsNullOrEmpty(parentName);
 
             foreach (NumberInfo info in f_numberInfos) {
                 if (info.numberObject.name == numberName) {
-                    if (flag == true || (flag == false && Object.FindParentObject(parentName, info.numberObject))) {
+                    if (disableParent == true || (disableParent == false && Object.FindParentObject(parentName, info.numberObject))) {
                         return info;
                     }
                 }
@@ -906,11 +906,11 @@ namespace Evlelia {
         }
 
         protected TextInfo GetTextInfo(string textName, string parentName) {
-            bool flag = string.IsNullOrEmpty(parentName);
+            bool disableParent = string.IsNullOrEmpty(parentName);
 
             foreach (TextInfo info in f_textInfos) {
                 if (info.textObject.name == textName) {
-                    if (flag == true || (flag == false && Object.FindParentObject(parentName, info.textObject))) {
+                    if (disableParent == true || (disableParent == false && Object.FindParentObject(parentName, info.textObject))) {
                         return info;
                     }
                 }
@@ -964,11 +964,11 @@ namespace Evlelia {
         }
 
         protected PanelInfo GetPanelInfo(string panelName, string parentName) {
-            bool flag = string.IsNullOrEmpty(parentName);
+            bool disableParent = string.IsNullOrEmpty(parentName);
 
             foreach (PanelInfo info in f_panelInfos) {
                 if (info.panelObject.name == panelName) {
-                    if (flag == true || (flag == false && Object.FindParentObject(parentName, info.panelObject))) {
+                    if (disableParent == true || (disableParent == false && Object.FindParentObject(parentName, info.panelObject))) {
                         return info;
                     }
                 }
