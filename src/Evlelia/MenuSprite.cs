@@ -1004,11 +1004,11 @@ namespace Evlelia {
             UISprite uiSprite = null;
             UIButton uiButton = null;
 
-            GameObject obj = null;
+            GameObject partsObject = null;
             string beforeSpriteName = string.Empty;
 
             if (partsInfo != null && partsInfo.gameObject != null) {
-                obj = partsInfo.gameObject;
+                partsObject = partsInfo.gameObject;
 
                 uiSprite = partsInfo.gameObject.GetComponent(typeof(UISprite)) as UISprite;
                 if (uiSprite != null) {
@@ -1025,7 +1025,7 @@ namespace Evlelia {
                         }
 
                         if (uiButton != null) {
-                            if (uiButton.tweenTarget == obj) {
+                            if (uiButton.tweenTarget == partsObject) {
                                 if (string.IsNullOrEmpty(uiButton.normalSprite) == false &&
                                     uiButton.normalSprite.Equals(beforeSpriteName)) {
                                     uiButton.normalSprite = spriteName;
@@ -2677,13 +2677,13 @@ namespace Evlelia {
 
         // アイテム付活して中央になっているのか
         public GameObject GetScrollCenteredObject() {
-            GameObject obj = null;
+            GameObject centeredObject = null;
 
             if (f_scrollInfos != null) {
                 foreach (ScrollInfo info in f_scrollInfos) {
-                    obj = GetScrollCenteredObject(info);
-                    if (obj != null) {
-                        return obj;
+                    centeredObject = GetScrollCenteredObject(info);
+                    if (centeredObject != null) {
+                        return centeredObject;
                     }
                 }
             }
