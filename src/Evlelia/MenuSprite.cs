@@ -838,8 +838,7 @@ namespace Evlelia {
                 uiSpriteInfo.gameObject = childObject.gameObject;
                 
                 // 幅取得
-                Vector3 pos = uiSpriteInfo.gameObject.transform.localScale;
-                sizeX = pos.x;
+                sizeX = uiSpriteInfo.gameObject.transform.localScale.x;
                 
                 uiSpriteInfo.uiSprite = childObject.gameObject.GetComponent(typeof(UISprite)) as UISprite;
                 uiSpriteInfo.index = int.Parse(childObject.gameObject.name);
