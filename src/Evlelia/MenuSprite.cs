@@ -3037,7 +3037,7 @@ namespace Evlelia {
                 Vector3 localPos;
                 int digitNumber = Mathf.GetDigitNumber(numberInfo.volume) - 1;
                 long restNumber = numberInfo.volume;
-                float leftPoint = numberInfo.rightPoint - numberInfo.leftPoint;
+                float digitSpacing = numberInfo.rightPoint - numberInfo.leftPoint;
                 int uiSpriteListLength = numberInfo.uiSpriteInfos.Count - 1;
                 float point = 0.0f;
                 string sprintName = string.Empty;
@@ -3050,7 +3050,7 @@ namespace Evlelia {
 
                 // X座標の差
                 if (uiSpriteListLength != 0) {
-                    leftPoint /= uiSpriteListLength;
+                    digitSpacing /= uiSpriteListLength;
                 }
 
                 // 固定表示（位オーバー数分を計算）
@@ -3061,11 +3061,11 @@ namespace Evlelia {
                 // 左、中央、右なら
                 switch (numberInfo.alignmentType) {
                 case AlignmentType.Left:
-                    point = numberInfo.leftPoint + leftPoint * digitNumber;
+                    point = numberInfo.leftPoint + digitSpacing * digitNumber;
                     break;
                 case AlignmentType.Center:
                     point = numberInfo.leftPoint + (numberInfo.rightPoint - numberInfo.leftPoint) / 2;
-                    point += digitNumber / 2.0f * leftPoint;
+                    point += digitNumber / 2.0f * digitSpacing;
                     break;
                 case AlignmentType.Right:
                     point = numberInfo.rightPoint;
@@ -3110,7 +3110,7 @@ namespace Evlelia {
                         // 数の表示位置
                         if (numberInfo.alignmentType != AlignmentType.None) {
                             localPos = numberInfo.uiSpriteInfos[i].gameObject.transform.localPosition;
-                            numberInfo.uiSpriteInfos[i].gameObject.transform.localPosition = new Vector3(point - leftPoint * i, localPos.y, localPos.z);
+                            numberInfo.uiSpriteInfos[i].gameObject.transform.localPosition = new Vector3(point - digitSpacing * i, localPos.y, localPos.z);
                         }
                     }
                     // 数表示不要
