@@ -1153,7 +1153,7 @@ namespace Evlelia {
         }
 
         // 個別セット
-        protected void SetTextureMask(Texture texture, PartsInfo partsInfo, string propertyName = "_MaskTex") {
+        protected void SetTextureMask(Texture texture, PartsInfo partsInfo, string propertyName = TEXTURE_PROPERTY_DEFAULT_MASK) {
             UITexture uiTexture = null;
 
             if (partsInfo != null) {
@@ -1167,7 +1167,7 @@ namespace Evlelia {
             }
         }
 
-        public void SetTextureMask(Texture texture, string partsName, string parentName = null, string propertyName = "_MaskTex") {
+        public void SetTextureMask(Texture texture, string partsName, string parentName = null, string propertyName = TEXTURE_PROPERTY_DEFAULT_MASK) {
             if (string.IsNullOrEmpty(partsName) == false) {
                 SetTextureMask(texture, GetPartsInfo(partsName, parentName), propertyName);
             } else {
@@ -1179,7 +1179,7 @@ namespace Evlelia {
             }
         }
 
-        public void SetTextureMask(string textureName, string partsName, string parentName = null, string propertyName = "_MaskTex") {
+        public void SetTextureMask(string textureName, string partsName, string parentName = null, string propertyName = TEXTURE_PROPERTY_DEFAULT_MASK) {
             if (string.IsNullOrEmpty(textureName) == false) {
                 RsTexture rsTexture = resource.GetRsTexture(textureName);
                 if (rsTexture != null) {
