@@ -33,7 +33,7 @@ namespace Evlelia
 		// メニューの数
 		private static int f_menuCount = 0;
 		// ボタンの状態音
-		private static string[] f_buttonSENames = new string[8];
+		private static string[] f_buttonSENames = new string[(int)MenuSprite.ButtonStatus.Num];
 
 		// メンバ変数/////////////////////////////////////////////
 
