@@ -1022,7 +1022,7 @@ namespace Evlelia
 		void OnClick(GameObject buttonObject)
 		{
 			// 押されたボタンオブジェクトのスクリプト取得
-			GameObject parentObject = ((Component)base.gameObject.transform.parent).gameObject;
+			GameObject parentObject = base.gameObject.transform.parent.gameObject;
 			// どのスプライトのボタンか
 			for (int i = 0; i < f_menuSprites.Count; i++) {
 				foreach (MenuSprite.ButtonInfo info in f_buttonInfos[i]) {
@@ -1057,7 +1057,7 @@ namespace Evlelia
 			f_buttonCanceled = true;
 
 			// 押されたボタンオブジェクトのスクリプト取得
-			GameObject parentObject = ((Component)base.gameObject.transform.parent).gameObject;
+			GameObject parentObject = base.gameObject.transform.parent.gameObject;
 			// どのスプライトのボタンか
 			for (int i = 0; i < f_menuSprites.Count; i++) {
 				foreach (MenuSprite.ButtonInfo info in f_buttonInfos[i]) {
@@ -1569,7 +1569,7 @@ namespace Evlelia
 		public virtual Vector3 GetPositionTransform(int spriteIndex, string partsName = null)
 		{
 			if (partsName == null) {
-				return ((Component)f_menuSprites[spriteIndex]).gameObject.transform.position;
+				return f_menuSprites[spriteIndex].gameObject.transform.position;
 			}
 			else {
 				return f_menuSprites[spriteIndex].GetGameObject(partsName).transform.position;
