@@ -238,10 +238,10 @@ namespace Evlelia
             }
             else
             {
-                GameObject webView = GetParts(partsName, parentName);
-                if (webView != null)
+                GameObject partsObject = GetParts(partsName, parentName);
+                if (partsObject != null)
                 {
-                    webView.SetActive(true);
+                    partsObject.SetActive(true);
                 }
             }
         }
@@ -258,10 +258,10 @@ namespace Evlelia
             }
             else
             {
-                GameObject webView = GetParts(partsName, parentName);
-                if (webView != null)
+                GameObject partsObject = GetParts(partsName, parentName);
+                if (partsObject != null)
                 {
-                    webView.SetActive(false);
+                    partsObject.SetActive(false);
                 }
             }
         }
@@ -277,10 +277,10 @@ namespace Evlelia
             }
             else
             {
-                GameObject webView = GetParts(partsName, parentName);
-                if (webView != null)
+                GameObject partsObject = GetParts(partsName, parentName);
+                if (partsObject != null)
                 {
-                    return webView.activeSelf;
+                    return partsObject.activeSelf;
                 }
             }
             return false;
