@@ -1096,10 +1096,10 @@ namespace Evlelia
             {
                 Vector3 position = new Vector3(0.0f, 0.0f, 0.0f);
 
-                Vector3 htempPosition = partsInfo.gameObject.transform.localPosition;
-                position.x = htempPosition.x - (partsInfo.positionOffset.x + partsInfo.positionCorrection.x);
-                position.y = htempPosition.y - (partsInfo.positionOffset.y + partsInfo.positionCorrection.y);
-                position.z = htempPosition.z - (partsInfo.positionOffset.z + partsInfo.positionCorrection.z);
+                Vector3 localPosition = partsInfo.gameObject.transform.localPosition;
+                position.x = localPosition.x - (partsInfo.positionOffset.x + partsInfo.positionCorrection.x);
+                position.y = localPosition.y - (partsInfo.positionOffset.y + partsInfo.positionCorrection.y);
+                position.z = localPosition.z - (partsInfo.positionOffset.z + partsInfo.positionCorrection.z);
                 return position;
             }
             return GetPosition();
