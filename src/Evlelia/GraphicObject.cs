@@ -675,13 +675,13 @@ namespace Evlelia
         virtual protected void PlayTweenColor(GameObject targetObject, Color fromValue, Color toValue, int time, Mathf.InterpolationMode mode, Mathf.InterpolationLoopType loopType, int delay)
         {
             Tween.TweenInfo info = new Tween.TweenInfo();
-            info.SetParamOfValueTo(toValue, fromValue, time, mode, loopType, delay, "OnTweenEventStart", MoveEventType.COLOR, "OnTweenColorEventUpdate", (string)null, "OnTweenEventComplete", MoveEventType.COLOR);
+            info.SetParamOfValueTo(toValue, fromValue, time, mode, loopType, delay, "OnTweenEventStart", MoveEventType.COLOR, "OnTweenColorEventUpdate", null, "OnTweenEventComplete", MoveEventType.COLOR);
             Tween.PlayValueTo(targetObject, info);
         }
         virtual protected void PlayTweenAlpha(GameObject targetObject, float fromValue, float toValue, int time, Mathf.InterpolationMode mode, Mathf.InterpolationLoopType loopType, int delay)
         {
             Tween.TweenInfo info = new Tween.TweenInfo();
-            info.SetParamOfValueTo(toValue, fromValue, time, mode, loopType, delay, "OnTweenEventStart", MoveEventType.ALPHA, "OnTweenAlphaEventUpdate", (string)null, "OnTweenEventComplete", MoveEventType.ALPHA);
+            info.SetParamOfValueTo(toValue, fromValue, time, mode, loopType, delay, "OnTweenEventStart", MoveEventType.ALPHA, "OnTweenAlphaEventUpdate", null, "OnTweenEventComplete", MoveEventType.ALPHA);
             Tween.PlayValueTo(targetObject, info);
         }
 
