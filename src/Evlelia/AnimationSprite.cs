@@ -1207,11 +1207,11 @@ namespace Evlelia
 			float	futureX	= x - objectPos.x;
 			float	futureY	= y - objectPos.y;
 			
-			float sin = objectRot.z; // 回転した角度(Mathf.Sin・Cosは度で受け取る)	
-			float calcX1 = futureX * Mathf.Cos(-sin);
-			float calcY1 = futureY * Mathf.Sin(-sin);
-			float calcX2 = futureX * Mathf.Sin(-sin);
-			float calcY2 = futureY * Mathf.Cos(-sin);
+			float angle = objectRot.z; // 回転した角度(Mathf.Sin・Cosは度で受け取る)	
+			float calcX1 = futureX * Mathf.Cos(-angle);
+			float calcY1 = futureY * Mathf.Sin(-angle);
+			float calcX2 = futureX * Mathf.Sin(-angle);
+			float calcY2 = futureY * Mathf.Cos(-angle);
 			
 			if ((Mathf.Abs(objectPosX + calcX1 - calcY1) < (objectWidth / 2)) && (Mathf.Abs(objectPosY + calcX2 + calcY2) < (objectHeight / 2)))
 			{
