@@ -1204,14 +1204,14 @@ namespace Evlelia
 			objectPosY		= -sprRend.sprite.bounds.center.y * objectScale.y;	
 			
 			// 回転適用
-			float	futureX	= x - objectPos.x;
-			float	futureY	= y - objectPos.y;
+			float	relativeX	= x - objectPos.x;
+			float	relativeY	= y - objectPos.y;
 			
 			float angle = objectRot.z; // 回転した角度(Mathf.Sin・Cosは度で受け取る)	
-			float calcX1 = futureX * Mathf.Cos(-angle);
-			float calcY1 = futureY * Mathf.Sin(-angle);
-			float calcX2 = futureX * Mathf.Sin(-angle);
-			float calcY2 = futureY * Mathf.Cos(-angle);
+			float calcX1 = relativeX * Mathf.Cos(-angle);
+			float calcY1 = relativeY * Mathf.Sin(-angle);
+			float calcX2 = relativeX * Mathf.Sin(-angle);
+			float calcY2 = relativeY * Mathf.Cos(-angle);
 			
 			if ((Mathf.Abs(objectPosX + calcX1 - calcY1) < (objectWidth / 2)) && (Mathf.Abs(objectPosY + calcX2 + calcY2) < (objectHeight / 2)))
 			{
