@@ -304,11 +304,11 @@ namespace Evlelia
             // パーツのGameObjectの検索
             if (string.IsNullOrEmpty(partsName) == false)
             {
-                GameObject obj = GetParts(partsName, parentName);
+                GameObject partsObject = GetParts(partsName, parentName);
                 // 値がnullならば関数を抜ける
-                if (obj != null)
+                if (partsObject != null)
                 {
-                    return (obj.GetComponent("tk2dSpriteAnimator") as tk2dSpriteAnimator);
+                    return (partsObject.GetComponent("tk2dSpriteAnimator") as tk2dSpriteAnimator);
                 }
                 return null;
             }
@@ -324,10 +324,10 @@ namespace Evlelia
             if (partsInfo != null)
             {
                 // パーツのGameObjectの検索
-                GameObject obj = partsInfo.gameObject;
-                if (obj != null)
+                GameObject partsObject = partsInfo.gameObject;
+                if (partsObject != null)
                 {
-                    return (obj.GetComponent(typeof(tk2dSpriteAnimator)) as tk2dSpriteAnimator);
+                    return (partsObject.GetComponent(typeof(tk2dSpriteAnimator)) as tk2dSpriteAnimator);
                 }
             }
             return null;
