@@ -463,8 +463,7 @@ namespace Evlelia
 		}
 		public override void UpdateTweenEvent(GraphicObject.MoveEventState moveEventState, int moveEventType, bool completed, GraphicObject.PartsInfo partsInfo = null)
 		{
-			int num = moveEventType;
-			if (num != PinHoleMenuSprite.PinHoleMoveEventType.PINHOLE_SIZE)
+			if (moveEventType != PinHoleMenuSprite.PinHoleMoveEventType.PINHOLE_SIZE)
 			{
 				base.UpdateTweenEvent(moveEventState, moveEventType, completed, partsInfo);
 				return;
@@ -490,8 +489,7 @@ namespace Evlelia
 		}
 		protected override void StopTween(GameObject targetObject, int moveEventType)
 		{
-			int num = moveEventType;
-			if (num != PinHoleMenuSprite.PinHoleMoveEventType.PINHOLE_SIZE)
+			if (moveEventType != PinHoleMenuSprite.PinHoleMoveEventType.PINHOLE_SIZE)
 			{
 				base.StopTween(targetObject, moveEventType);
 				return;
