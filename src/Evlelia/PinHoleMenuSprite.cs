@@ -324,7 +324,7 @@ namespace Evlelia
 			}
 			return 0f;
 		}
-		public virtual void MovePinHoleSize(float pinHoleSize, int time = 0, Mathf.InterpolationMode mode = Mathf.InterpolationMode.Linear, Mathf.InterpolationLoopType loopType = 0, int delay = 0)
+		public virtual void MovePinHoleSize(float pinHoleSize, int time = 0, Mathf.InterpolationMode mode = Mathf.InterpolationMode.Linear, Mathf.InterpolationLoopType loopType = Mathf.InterpolationLoopType.None, int delay = 0)
 		{
 			if (time <= 0)
 			{
