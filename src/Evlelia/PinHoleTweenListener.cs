@@ -9,7 +9,7 @@ namespace Evlelia {
 		public override void CancelTween(int moveEventType) {
 			if(f_partsInfo == null) return;
 			switch(moveEventType) {
-			case 1000:{
+			case PinHoleMenuSprite.PinHoleMoveEventType.PINHOLE_SIZE:{
 				TweenInfo tweenInfo = GetTweenInfo(moveEventType);
 				if(tweenInfo == null) {
 					tweenInfo = AddTweenInfo(moveEventType);
@@ -25,9 +25,9 @@ namespace Evlelia {
 
 		public virtual void OnTweenPinHoleSizeEventUpdate(float value) {
 		if(f_partsInfo == null) return;
-		TweenInfo tweenInfo = GetTweenInfo(1000);
+		TweenInfo tweenInfo = GetTweenInfo(PinHoleMenuSprite.PinHoleMoveEventType.PINHOLE_SIZE);
 		if(tweenInfo == null) {
-			tweenInfo = AddTweenInfo(1000);
+			tweenInfo = AddTweenInfo(PinHoleMenuSprite.PinHoleMoveEventType.PINHOLE_SIZE);
 		}
 		tweenInfo.processing = true;
 		PinHoleMenuSprite sprite = (PinHoleMenuSprite)f_sprite;
