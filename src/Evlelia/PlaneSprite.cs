@@ -91,16 +91,16 @@ namespace Evlelia
 					width *= base.display.GetScreenScale();
 					height *= base.display.GetScreenScale();
 				}
-				float num = width / 2f;
-				float num2 = height / 2f;
+				float halfWidth = width / 2f;
+				float halfHeight = height / 2f;
 				Mesh sharedMesh = this.f_meshFilter.sharedMesh;
 				sharedMesh.name = "plane";
 				sharedMesh.vertices = new Vector3[]
 				{
-					new Vector3(-num, num2, 0f),
-					new Vector3(num, num2, 0f),
-					new Vector3(num, -num2, 0f),
-					new Vector3(-num, -num2, 0f)
+					new Vector3(-halfWidth, halfHeight, 0f),
+					new Vector3(halfWidth, halfHeight, 0f),
+					new Vector3(halfWidth, -halfHeight, 0f),
+					new Vector3(-halfWidth, -halfHeight, 0f)
 				};
 				sharedMesh.triangles = new int[]
 				{
