@@ -139,10 +139,10 @@ namespace Evlelia
 		{
 			if (partsInfo != null)
 			{
-				MeshRenderer component = partsInfo.gameObject.GetComponent<MeshRenderer>();
-				if (component != null && component.material != null)
+				MeshRenderer meshRenderer = partsInfo.gameObject.GetComponent<MeshRenderer>();
+				if (meshRenderer != null && meshRenderer.material != null)
 				{
-					Material material = component.material;
+					Material material = meshRenderer.material;
 					if (material.HasProperty(partsInfo.colorPropertyName))
 					{
 						partsInfo.color = material.GetColor(partsInfo.colorPropertyName);
@@ -154,10 +154,10 @@ namespace Evlelia
 		{
 			if (partsInfo != null)
 			{
-				MeshRenderer component = partsInfo.gameObject.GetComponent<MeshRenderer>();
-				if (component != null && component.material != null)
+				MeshRenderer meshRenderer = partsInfo.gameObject.GetComponent<MeshRenderer>();
+				if (meshRenderer != null && meshRenderer.material != null)
 				{
-					Material material = component.material;
+					Material material = meshRenderer.material;
 					if (material.HasProperty(partsInfo.colorPropertyName))
 					{
 						material.SetColor(partsInfo.colorPropertyName, color);
