@@ -68,7 +68,7 @@ namespace Evlelia
 		}
 		protected Shader GetShader()
 		{
-			return Shader.Find("Custom/Sprites/Default");
+			return Shader.Find(SHADER_NAME);
 		}
 		public Material FindDefaultSpriteMaterial()
 		{
