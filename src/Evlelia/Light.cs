@@ -32,7 +32,7 @@ namespace Evlelia
 		public void SetCullingMask(int target)
 		{
 			if (f_lightOfUnityEngine != null) {
-				f_lightOfUnityEngine.cullingMask |= 1 << (target & 0x1f);
+				f_lightOfUnityEngine.cullingMask |= 1 << target;
 			}
 		}
 	}
